@@ -1,0 +1,10 @@
+namespace DrataRo.Revit.ExcelReader.Utils
+{
+    /// <summary>
+    /// A value handed to the Excel reader.
+    /// </summary>
+    interface IArgument<T>
+    {
+        T Value { get; }
+    }
+}

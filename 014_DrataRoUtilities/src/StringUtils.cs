@@ -1,0 +1,25 @@
+using System.IO;
+using System.Linq;
+
+namespace DrataRo.Utilities
+{
+    /// <summary>
+    /// String helpers shared by the suite.
+    /// </summary>
+    public static class StringUtils
+    {
+        /// <summary>
+        /// Trims the name and strips characters that no path may hold. Folder separators and a
+        /// drive colon stay, so a name may carry sub-folders or be a full path.
+        /// </summary>
+        public static string PrepareFileName(string fileName)
+        {
+            if (fileName == null)
+            {
+                return null;
+            }
+            var invalid = Path.GetInvalidPathChars();
+            return new string(fileName.Trim().Where(c => !invalid.Contains(c)).ToArray());
+        }
+    }
+}
