@@ -11,12 +11,14 @@ fi
 
 dotnet build DrataRo.sln -c Release -nologo -v q
 
-runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools" -name xunit.console.exe -path '*net48*' | head -1)"
 out="tests/DrataRo.Tests/bin/Release"
+# The runner is copied beside the tests and runs them in its own AppDomain (-noappdomain), so the
+# program's config file (AppSettings) is the runner copy's own.
+cp "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/* "$out/"
 result="$out/TestResults.xml"
 rm -f "$result"
 set +e
-(cd "$out" && MONO_IOMAP=all xvfb-run -a mono "$runner" DrataRo.Tests.dll -noshadow -xml TestResults.xml)
+(cd "$out" && MONO_IOMAP=all xvfb-run -a mono xunit.console.exe DrataRo.Tests.dll -noshadow -noappdomain -parallel none -xml TestResults.xml)
 code=$?
 set -e
 if [ ! -f "$result" ]; then

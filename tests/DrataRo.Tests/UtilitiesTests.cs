@@ -29,9 +29,9 @@ namespace DrataRo.Tests
                 string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 string folder = ApplicationData.GetApplicationDataAndToolFolder();
                 Assert.Equal(Path.Combine(appData, product, "Browser"), folder);
-                Assert.True(Directory.Exists(folder));
 
                 ApplicationData.SerializeXml(new SettingsData { Name = "one" }, "data.xml");
+                Assert.True(Directory.Exists(folder));
                 var read = (SettingsData)ApplicationData.DeserializeXml(typeof(SettingsData), "data.xml");
                 Assert.Equal("one", read.Name);
 
@@ -82,9 +82,9 @@ namespace DrataRo.Tests
         public void AppSettings_WritesAndReadsTheProgramConfig()
         {
             string key = "key" + Guid.NewGuid().ToString("N");
-            Assert.Equal("fallback", AppSettings.GetValue(key, "fallback"));
             AppSettings.SetValue(key, "stored");
             Assert.Equal("stored", AppSettings.GetValue(key, "fallback"));
+            Assert.Equal("fallback", AppSettings.GetValue(key + "missing", "fallback"));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("DrataRo.SmartBrowser.Mui")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Release")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+e5cdb23b50fd000aefcfbd7b91c46b7ac6c058c0")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+e439b02424f8dd347442fbd11f0020e6b41ba30a")]
 [assembly: System.Reflection.AssemblyProductAttribute("DrataRo.SmartBrowser.Mui")]
 [assembly: System.Reflection.AssemblyTitleAttribute("DrataRo.SmartBrowser.Mui")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
