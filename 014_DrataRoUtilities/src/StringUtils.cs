@@ -21,5 +21,14 @@ namespace DrataRo.Utilities
             var invalid = Path.GetInvalidPathChars();
             return new string(fileName.Trim().Where(c => !invalid.Contains(c)).ToArray());
         }
+
+        /// <summary>
+        /// Date and time to the minute, "yyyy-MM-dd HH:mm", which DateTime.TryParse reads back. With
+        /// forFileName the separators are ones a file name may hold: "yyyy-MM-dd_HH-mm".
+        /// </summary>
+        public static string GetTimestampWithHoursAndMinutes(System.DateTime date, bool forFileName = false)
+        {
+            return date.ToString(forFileName ? "yyyy-MM-dd_HH-mm" : "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }
