@@ -39,5 +39,25 @@ namespace DrataRo.Utilities.SerializationUtils
                 return serializer.Deserialize(reader);
             }
         }
+
+        /// <summary>
+        /// A deep copy made by writing the object as XML and reading it back, so only what the
+        /// XmlSerializer writes (public read/write properties and fields) is copied. A null object
+        /// gives null.
+        /// </summary>
+        public static T CloneObjectByXmlSerialization<T>(T obj)
+        {
+            if (obj == null)
+            {
+                return default(T);
+            }
+            var serializer = new XmlSerializer(typeof(T));
+            using (var stream = new MemoryStream())
+            {
+                serializer.Serialize(stream, obj);
+                stream.Position = 0;
+                return (T)serializer.Deserialize(stream);
+            }
+        }
     }
 }
