@@ -9,6 +9,26 @@ namespace DrataRo.Utilities
     public static class StringUtils
     {
         /// <summary>
+        /// Decodes %-escapes of a stored path or address ("My%20Door.rfa" gives "My Door.rfa");
+        /// '+' stays as it is, since it is a legal file-name character.
+        /// </summary>
+        public static string DecodeString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+            try
+            {
+                return System.Uri.UnescapeDataString(text);
+            }
+            catch
+            {
+                return text;
+            }
+        }
+
+        /// <summary>
         /// Trims the name and strips characters that no path may hold. Folder separators and a
         /// drive colon stay, so a name may carry sub-folders or be a full path.
         /// </summary>
