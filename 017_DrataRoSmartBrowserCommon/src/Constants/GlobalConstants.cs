@@ -1,4 +1,4 @@
-using DrataRo.Utilities.AppDomainUtils;
+using System.Configuration;
 
 namespace DrataRo.SmartBrowser.Common.Constants
 {
@@ -21,13 +21,22 @@ namespace DrataRo.SmartBrowser.Common.Constants
 
         /// <summary>
         /// Base address of the library cloud web service, without a trailing slash; read from the
-        /// SBApiUrl setting on each use.
+        /// SBApiUrl setting of the program's config file on each use (the file itself, not the
+        /// cached ConfigurationManager.AppSettings, which Mono does not refresh after
+        /// AppSettings.SetValue), so a changed setting takes effect at once.
         /// </summary>
         public static string SBApiUrl
         {
             get
             {
-                string url = AppSettings.GetValue(SBApiUrlSetting, DefaultSBApiUrl);
+                string url = null;
+                try
+                {
+                    url = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[SBApiUrlSetting]?.Value;
+                }
+                catch
+                {
+                }
                 return string.IsNullOrWhiteSpace(url) ? DefaultSBApiUrl : url.TrimEnd('/');
             }
         }

@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Xml.Serialization;
+using DrataRo.Repository.Data.Xml.Interfaces;
+using DrataRo.SmartBrowser.Common.Cloud.Clients;
+using DrataRo.SmartBrowser.Common.Cloud.Models;
+
+namespace DrataRo.Repository.Data.Xml.Implemantations
+{
+    /// <summary>
+    /// Reads and writes a library index kept in a cloud bucket at Url + BucketId + "/xml". Writing
+    /// creates the bucket when it has none yet (reporting the new id through OnIdChanged),
+    /// uploads the files registered with AddFilePath and keeps a local copy at OriginalXMLPath.
+    /// </summary>
+    public class XmlCloudReader<T> : IXmlReader<T>
+    {
+        private readonly List<string> _filePaths = new List<string>();
+        private Dictionary<string, object> _properties = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Address of the buckets resource, e.g. "http://host/buckets/".
+        /// </summary>
+        public string Url { get; set; }
+
+        /// <summary>
+        /// Name given to the bucket when it is created.
+        /// </summary>
+        public string BucketName { get; set; }
+
+        /// <summary>
+        /// The bucket is public: it is read without the sign-in and created as public.
+        /// </summary>
+        public bool PublicBucket { get; set; }
+
+        /// <summary>
+        /// Id of the bucket; a value the service does not know means the bucket is created on the
+        /// first write.
+        /// </summary>
+        public string BucketId { get; set; }
+
+        /// <summary>
+        /// Local copy of the index, read when the bucket cannot be; empty for none.
+        /// </summary>
+        public string OriginalXMLPath { get; set; }
+
+        /// <summary>
+        /// Cover image of a new bucket.
+        /// </summary>
+        public string Image { get; set; }
+
+        /// <summary>
+        /// Description of a new bucket.
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Company name of a new bucket.
+        /// </summary>
+        public string CompanyName { get; set; }
+
+        /// <summary>
+        /// Notes of a new bucket.
+        /// </summary>
+        public string Notes { get; set; }
+
+        /// <summary>
+        /// Workspace id of a new bucket.
+        /// </summary>
+        public string Workspace { get; set; }
+
+        /// <summary>
+        /// Applied to the value after it is read, when set.
+        /// </summary>
+        public Func<T, T> LoadProcessingFunc { get; set; }
+
+        /// <summary>
+        /// Applied to the value before it is written, when set.
+        /// </summary>
+        public Func<T, T> SaveProcessingFunc { get; set; }
+
+        /// <summary>
+        /// Turns the index XML text into T; when not set, XmlSerializer reads it.
+        /// </summary>
+        public Func<string, T> DeserializeFunc { get; set; }
+
+        /// <summary>
+        /// The client the requests go through (signed in for writes).
+        /// </summary>
+        public ApiClient Api { get; set; }
+
+        /// <summary>
+        /// Called with the id of a bucket created by a write.
+        /// </summary>
+        public Action<string> OnIdChanged { get; set; }
+
+        /// <summary>
+        /// Extra properties sent when the bucket is created.
+        /// </summary>
+        public void SetProperties(Dictionary<string, object> properties)
+        {
+            _properties = properties ?? new Dictionary<string, object>();
+        }
+
+        /// <summary>
+        /// Sets the local copy of the index.
+        /// </summary>
+        public void SetOriginalXMLPath(string path)
+        {
+            OriginalXMLPath = path;
+        }
+
+        /// <summary>
+        /// Registers a local file to upload into the bucket on the next write; missing files are
+        /// skipped then.
+        /// </summary>
+        public void AddFilePath(string path)
+        {
+            if (!string.IsNullOrEmpty(path) && !_filePaths.Contains(path))
+            {
+                _filePaths.Add(path);
+            }
+        }
+
+        private ApiClient Client
+        {
+            get { return Api ?? ApiClient.GetInstance(); }
+        }
+
+        private string BucketAddress(string id)
+        {
+            return Url.TrimEnd('/') + "/" + id;
+        }
+
+        /// <summary>
+        /// The bucket's index, else the local copy, else default(T).
+        /// </summary>
+        public T Read()
+        {
+            string xml = null;
+            try
+            {
+                if (!string.IsNullOrEmpty(BucketId))
+                {
+                    xml = Encoding.UTF8.GetString(Client.Transfer("GET", BucketAddress(BucketId) + "/xml", null, PublicBucket));
+                }
+            }
+            catch (WebException)
+            {
+            }
+            try
+            {
+                if (xml == null && !string.IsNullOrEmpty(OriginalXMLPath) && File.Exists(OriginalXMLPath))
+                {
+                    xml = File.ReadAllText(OriginalXMLPath);
+                }
+                if (xml == null)
+                {
+                    return default(T);
+                }
+                T value = DeserializeFunc != null ? DeserializeFunc(xml) : (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
+                return LoadProcessingFunc != null ? LoadProcessingFunc(value) : value;
+            }
+            catch
+            {
+                return default(T);
+            }
+        }
+
+        /// <summary>
+        /// Uploads the index (creating the bucket when the service does not know BucketId) and the
+        /// registered files, and writes the local copy. Failures throw, so callers can retry.
+        /// </summary>
+        public bool Write(T value)
+        {
+            if (SaveProcessingFunc != null)
+            {
+                value = SaveProcessingFunc(value);
+            }
+            byte[] xml;
+            using (var memory = new MemoryStream())
+            {
+                new XmlSerializer(typeof(T)).Serialize(memory, value);
+                xml = memory.ToArray();
+            }
+
+            if (string.IsNullOrEmpty(BucketId) || !Client.Buckets().Get(BucketId).success)
+            {
+                var bucket = new Dictionary<string, object>(_properties)
+                {
+                    ["name"] = BucketName,
+                    ["workspace"] = Workspace,
+                    ["public"] = PublicBucket,
+                    ["image"] = Image,
+                    ["description"] = Description,
+                    ["company"] = CompanyName,
+                    ["notes"] = Notes
+                };
+                var created = Client.Send<Bucket>("POST", Url.TrimEnd('/'), bucket);
+                if (!created.success)
+                {
+                    throw new WebException("The bucket " + BucketName + " could not be created.");
+                }
+                BucketId = created.data._id;
+                OnIdChanged?.Invoke(BucketId);
+            }
+
+            Client.Transfer("PUT", BucketAddress(BucketId) + "/xml", xml);
+            foreach (string path in _filePaths.Where(File.Exists).ToList())
+            {
+                Client.Transfer("PUT", BucketAddress(BucketId) + "/files/" + Uri.EscapeDataString(Path.GetFileName(path)), File.ReadAllBytes(path));
+                _filePaths.Remove(path);
+            }
+
+            if (!string.IsNullOrEmpty(OriginalXMLPath))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(OriginalXMLPath)));
+                File.WriteAllBytes(OriginalXMLPath, xml);
+            }
+            return true;
+        }
+    }
+}
