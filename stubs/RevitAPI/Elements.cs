@@ -1,5 +1,6 @@
 // Stand-in for Revit's element model (Autodesk.Revit.DB.ElementId, Element, ElementType, Category,
-// Family, FamilySymbol, FamilyInstance, FilteredElementCollector, Mechanical.Space): a Document keeps
+// Family, FamilySymbol, FamilyInstance, FilteredElementCollector, Mechanical.Space, an element's
+// parameters and text values: Element.LookupParameter, Parameter.AsString / Set(string)): a Document keeps
 // its elements in memory under integer ids. Elements are made with the stand-in's public
 // constructors (Revit makes them through loading and placing); each joins its document at once,
 // and one made while a transaction is open is removed again when that transaction rolls back.
@@ -97,6 +98,58 @@ namespace Autodesk.Revit.DB
         public virtual string Name { get; set; } = "";
 
         public virtual Category Category { get; set; }
+
+        private readonly List<Parameter> _parameters = new List<Parameter>();
+
+        /// <summary>
+        /// Stand-in: gives the element a parameter (Revit makes them with the element).
+        /// </summary>
+        public Parameter AddParameter(Definition definition, StorageType storageType)
+        {
+            var parameter = new Parameter(this, definition, storageType);
+            _parameters.Add(parameter);
+            return parameter;
+        }
+
+        /// <summary>
+        /// The element's first parameter with the name, or null.
+        /// </summary>
+        public Parameter LookupParameter(string name)
+        {
+            return _parameters.FirstOrDefault(p => p.Definition?.Name == name);
+        }
+    }
+
+    /// <summary>
+    /// The text value of a parameter.
+    /// </summary>
+    public partial class Parameter
+    {
+        private string _string;
+
+        /// <summary>
+        /// The text of a parameter that stores text, else null.
+        /// </summary>
+        public string AsString()
+        {
+            return StorageType == StorageType.String ? _string : null;
+        }
+
+        /// <summary>
+        /// Sets the text; false for a parameter that does not store text.
+        /// </summary>
+        public bool Set(string value)
+        {
+            if (StorageType != StorageType.String)
+            {
+                return false;
+            }
+            var (oldValue, oldHasValue) = (_string, HasValue);
+            _string = value;
+            HasValue = true;
+            Element.Document.AddUndo(() => (_string, HasValue) = (oldValue, oldHasValue));
+            return true;
+        }
     }
 
     /// <summary>
