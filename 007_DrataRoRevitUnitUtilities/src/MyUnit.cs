@@ -1465,7 +1465,7 @@ namespace DrataRo.Revit.UnitUtilities
                 case DisplayUnitType.DUT_KILOWATT_HOURS:
                     return 2.58064e-8;
                 case DisplayUnitType.DUT_KIPS:
-                    return 0.224808943099711;
+                    return 6.85217658567918E-05;
                 case DisplayUnitType.DUT_KIPS_PER_CUBIC_FOOT:
                     return 6.85217658567918E-05;
                 case DisplayUnitType.DUT_KIPS_PER_CUBIC_INCH:
@@ -1541,7 +1541,7 @@ namespace DrataRo.Revit.UnitUtilities
                 case DisplayUnitType.DUT_PERCENTAGE:
                     return 100;
                 case DisplayUnitType.DUT_POUNDS_FORCE:
-                    return 224.80894309971;
+                    return 0.0685217658567918;
                 case DisplayUnitType.DUT_POUNDS_FORCE_PER_CUBIC_FOOT:
                     return 0.0685217658567918;
                 case DisplayUnitType.DUT_POUNDS_FORCE_PER_FOOT:

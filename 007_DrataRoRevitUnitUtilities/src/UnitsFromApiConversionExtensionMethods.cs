@@ -118,11 +118,11 @@ namespace DrataRo.Revit.UnitUtilities
         //Parameter from DUT_PASCALS
         public static double DUT_PASCALS_To_Parameter_Dut(this double val, Parameter p)
         {
-            // The value passes through DUT_PASCALS_FromApi and then To_Parameter_Dut, so
-            // CovertFromAPI runs twice. Any exception gives 0.
+            // The value in pascals goes to internal units and then to the parameter's display
+            // unit. Any exception gives 0.
             try
             {
-                double api = val.DUT_PASCALS_FromApi();
+                double api = val.DUT_PASCALS_ToApi();
                 return api.To_Parameter_Dut(p);
             }
             catch { }; return 0;
@@ -132,7 +132,7 @@ namespace DrataRo.Revit.UnitUtilities
         {
             try
             {
-                double api = val.DUT_LITERS_PER_SECOND_FromApi();
+                double api = val.DUT_LITERS_PER_SECOND_ToApi();
                 return api.To_Parameter_Dut(p);
             }
             catch { }; return 0;

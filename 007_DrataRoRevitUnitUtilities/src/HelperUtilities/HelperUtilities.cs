@@ -30,7 +30,7 @@ namespace DrataRo.Revit.UnitUtilities.HelperUtilities
             string[] tokens = value.Split('\'');
             if (tokens.Length == 2)
             {
-                result = tokens[1].Trim().Replace("-","");
+                result = tokens[1].Replace("-","").Trim();
                 if (result.Contains("/"))
                 {
                     // Needs a single space between whole and fraction. For example, "5' 3 1/2\""
