@@ -109,7 +109,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
         {
             if ((e.LeftButton == MouseButtonState.Pressed) && !_isDragging && (_startPoint != _nullPoint))
             {
-                Point position = e.GetPosition(null);
+                Point position = e.GetPosition(this);
 
                 // Starts a drag only once the pointer moves past the system drag threshold, so
                 // ordinary clicks do not start one.
@@ -127,7 +127,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
         }
         private void DragSource_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            _startPoint = e.GetPosition(null);
+            _startPoint = e.GetPosition(this);
         }
 
         private void DragSource_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
