@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DrataRo.Common.Services.Caching;
 using DrataRo.Repository.Data.Factory.Interfaces;
 using DrataRo.Repository.Data.Xml.Implemantations;
 using DrataRo.Repository.Repositories.Implementations;
@@ -81,7 +82,8 @@ namespace DrataRo.Tests
             api.Login("bob@example.com", "any");
             string workspace = api.Workspaces().Get().data[0]._id;
             string id = api.Send<Bucket>("POST", GlobalConstants.SBApiUrl + "/buckets", new { name = "Doors", workspace }).data._id;
-            BucketClient buckets = BucketClient.GetInstance();
+            BucketClient buckets = BucketClient.GetInstance().SetBucketCacheService(MemoryCacheManager.Cache.GetInstance()
+                .SetCacheItemSettings(MemoryCacheManager.CacheItemSettings.GetInstance().SetSlidingExpiration(TimeSpan.FromSeconds(180))));
 
             Bucket bucket = buckets.Get(id).data;
             Assert.Equal("bob@example.com", bucket.founder.email);

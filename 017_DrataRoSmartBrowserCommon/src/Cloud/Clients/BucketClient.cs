@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using DrataRo.Common.Services.Caching;
 using DrataRo.SmartBrowser.Common.Cloud.Misc;
 using DrataRo.SmartBrowser.Common.Cloud.Models;
 using DrataRo.SmartBrowser.Common.Constants;
+using Newtonsoft.Json;
 
 namespace DrataRo.SmartBrowser.Common.Cloud.Clients
 {
@@ -13,6 +15,7 @@ namespace DrataRo.SmartBrowser.Common.Cloud.Clients
     public class BucketClient
     {
         private static BucketClient _instance;
+        private MemoryCacheManager.Cache _cache;
 
         /// <summary>
         /// The one bucket client of the process.
@@ -42,11 +45,27 @@ namespace DrataRo.SmartBrowser.Common.Cloud.Clients
         }
 
         /// <summary>
-        /// The bucket with this id.
+        /// Keeps the buckets that Get reads in cache, under the cache's item settings; returns
+        /// this client.
+        /// </summary>
+        public BucketClient SetBucketCacheService(MemoryCacheManager.Cache cache)
+        {
+            _cache = cache;
+            return this;
+        }
+
+        /// <summary>
+        /// The bucket with this id, from the cache when one is set and holds it.
         /// </summary>
         public ApiResponse<Bucket> Get(string id)
         {
-            return Api.Send<Bucket>("GET", BucketsAddress + "/" + id);
+            // The cache holds the bucket's JSON, so callers that change the returned bucket do
+            // not change the cached one; an empty text marks a deleted bucket.
+            if (_cache?.Get(CacheKey(id)) is string json && json.Length > 0)
+            {
+                return new ApiResponse<Bucket> { success = true, data = JsonConvert.DeserializeObject<Bucket>(json) };
+            }
+            return Cached(id, Api.Send<Bucket>("GET", BucketsAddress + "/" + id));
         }
 
         /// <summary>
@@ -54,7 +73,21 @@ namespace DrataRo.SmartBrowser.Common.Cloud.Clients
         /// </summary>
         public ApiResponse<Bucket> Update(Bucket bucket)
         {
-            return Api.Send<Bucket>("PUT", BucketsAddress + "/" + bucket._id, bucket);
+            return Cached(bucket._id, Api.Send<Bucket>("PUT", BucketsAddress + "/" + bucket._id, bucket));
+        }
+
+        private static string CacheKey(string id)
+        {
+            return "DrataRo.SmartBrowser.Bucket." + id;
+        }
+
+        private ApiResponse<Bucket> Cached(string id, ApiResponse<Bucket> response)
+        {
+            if (response.success && _cache != null)
+            {
+                _cache.Set(CacheKey(id), JsonConvert.SerializeObject(response.data));
+            }
+            return response;
         }
 
         /// <summary>
@@ -67,7 +100,7 @@ namespace DrataRo.SmartBrowser.Common.Cloud.Clients
             {
                 return new ApiResponse<Bucket>();
             }
-            return Api.Send<Bucket>("PUT", BucketsAddress + "/" + id + "/cover", File.ReadAllBytes(imagePath));
+            return Cached(id, Api.Send<Bucket>("PUT", BucketsAddress + "/" + id + "/cover", File.ReadAllBytes(imagePath)));
         }
 
         /// <summary>
@@ -75,6 +108,7 @@ namespace DrataRo.SmartBrowser.Common.Cloud.Clients
         /// </summary>
         public ApiResponse<object> Delete(string id)
         {
+            _cache?.Set(CacheKey(id), string.Empty);
             return Api.Send<object>("DELETE", BucketsAddress + "/" + id);
         }
 
