@@ -384,7 +384,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 // The typed name takes priority over the stored name. For example, with a typed
                 // name of "abc" the text becomes ".../buckets/abc" even if the active entry's name
                 // differs.
-                var cloudLocation = "http://api.library-cloud.example/buckets/" + (_storageLibraryNameText ?? _activeLibraryLocation?.StorageName);
+                var cloudLocation = GlobalConstants.SBApiUrl + "/buckets/" + (_storageLibraryNameText ?? _activeLibraryLocation?.StorageName);
                 if (StorageCloudLocationText != cloudLocation || cloudLocation != _activeLibraryLocation?.StorageName)
                 {
                     StorageCloudLocationText = cloudLocation;
@@ -561,7 +561,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 }
                 else
                 {
-                    var storageLocation = string.IsNullOrEmpty(_storageLibraryNameText) ? string.Empty : "http://api.library-cloud.example/buckets/" + _storageLibraryNameText;
+                    var storageLocation = string.IsNullOrEmpty(_storageLibraryNameText) ? string.Empty : GlobalConstants.SBApiUrl + "/buckets/" + _storageLibraryNameText;
                     var cloud = GroupedLibraryLocations?.Find(x => URLUtils.IsValidURL(x.StorageLocation) && x.StorageLocation == storageLocation);
 
                     if (cloud != null)                    
