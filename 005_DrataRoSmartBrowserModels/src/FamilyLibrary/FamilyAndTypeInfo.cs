@@ -1,3 +1,4 @@
+using DrataRo.Revit.Extentions.Utilities;
 using System.Collections.Generic;
 
 namespace DrataRo.SmartBrowser.Models.FamilyLibrary

@@ -1,0 +1,18 @@
+namespace DrataRo.SmartBrowser.Models.FamiliesRepresentation.TypesSearching.Wrappers
+{
+    /// <summary>
+    /// Bindable wrapper of a value-getter choice.
+    /// </summary>
+    public class FamilyValuesGetterFactoryWrapper : ModelWrapperSB<FamilyValuesGetterFactory>
+    {
+        public FamilyValuesGetterFactoryWrapper(FamilyValuesGetterFactory model) : base(model)
+        {
+        }
+
+        public string Name
+        {
+            get { return GetValue<string>(); }
+            set { SetValue(value); }
+        }
+    }
+}
