@@ -34,7 +34,7 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles.ViewModels {
 
         public string FamilyTypeName
         {
-            get { return _familyType.Name; }
+            get { return _familyTypeName ?? _familyType.Name; }
             set { SetProperty(ref _familyTypeName, value); }
         }
 
@@ -109,7 +109,7 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles.ViewModels {
         /// </summary>
         public bool IsPNGAvailable => ImageData != null;
 
-        public string Path => DrataRo.Utilities.AppDomainUtils.ApplicationData.GetFileName(_familyType.Family.Name + ".rfa", true);
+        public string Path => DrataRo.Utilities.AppDomainUtils.ApplicationData.GetFileName(_familyType.Family.Name + ".rfa", false);
 
         public string FamilyName => _familyType.Family.Name;
         public string DisplayName => FamilyTypeName;
