@@ -154,19 +154,16 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
         #region Private methods
 
         /// <summary>
-        /// Fills the search window's choices; its search starts with the first of each.
+        /// Fills the search window's choices; its search starts with the first place to look in.
         /// </summary>
         private void InitializeSearch()
         {
             FamilyValueGetterModels = _familyValueGetterModelRepository.Load().Select(m => new FamilyValuesGetterFactoryWrapper(m)).ToList();
-            SearchFilters = _searchModelRepository.Load();
 
-            FamilySearch = new FamilySearchWrapper(new SearchModel
-            {
-                SearchCriteria = string.Empty,
-                SearchFilterFactory = SearchFilters.FirstOrDefault(),
-                FamilyValueGetterFactory = FamilyValueGetterModels.FirstOrDefault()?.Model
-            });
+            SearchModel search = _searchModelRepository.Load();
+            search.FamilyValueGetterFactory = FamilyValueGetterModels.FirstOrDefault()?.Model;
+            SearchFilters = new List<SearchFilterFactory> { search.SearchFilterFactory };
+            FamilySearch = new FamilySearchWrapper(search);
             SelectedFamilyValueGetterModel = FamilyValueGetterModels.FirstOrDefault();
         }
 
