@@ -585,7 +585,10 @@ namespace Autodesk.Revit.DB
                 {
                     graphics.DrawImage(_familyPreview, 0, 0, width, height);
                 }
-                picture.Save(path, extension == ".png" ? ImageFormat.Png : ImageFormat.Bmp);
+                using (var stream = File.Create(path))
+                {
+                    picture.Save(stream, extension == ".png" ? ImageFormat.Png : ImageFormat.Bmp);
+                }
             }
         }
 
