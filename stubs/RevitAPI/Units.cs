@@ -26,7 +26,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public Units(UnitSystem unitSystem)
         {
-            System = unitSystem;
+            SystemOfUnits = unitSystem;
             foreach (var entry in UnitTables.Defaults)
             {
                 var d = unitSystem == UnitSystem.Metric ? entry.Value.Metric : entry.Value.Imperial;
@@ -36,14 +36,14 @@ namespace Autodesk.Revit.DB
 
         internal Units(Units other)
         {
-            System = other.System;
+            SystemOfUnits = other.SystemOfUnits;
             foreach (var entry in other._formatOptions)
             {
                 _formatOptions[entry.Key] = new FormatOptions(entry.Value);
             }
         }
 
-        internal UnitSystem System { get; }
+        internal UnitSystem SystemOfUnits { get; }
 
         /// <summary>
         /// A copy of the format options for the unit type: changing it leaves these units as they are.
@@ -396,7 +396,7 @@ namespace Autodesk.Revit.DB
         /// <summary>
         /// The system the document's units were made from.
         /// </summary>
-        public DisplayUnit DisplayUnitSystem => _units.System == UnitSystem.Metric ? DisplayUnit.METRIC : DisplayUnit.IMPERIAL;
+        public DisplayUnit DisplayUnitSystem => _units.SystemOfUnits == UnitSystem.Metric ? DisplayUnit.METRIC : DisplayUnit.IMPERIAL;
     }
 
     /// <summary>
