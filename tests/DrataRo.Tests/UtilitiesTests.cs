@@ -83,7 +83,9 @@ namespace DrataRo.Tests
         {
             string key = "key" + Guid.NewGuid().ToString("N");
             AppSettings.SetValue(key, "stored");
-            Assert.Equal("stored", AppSettings.GetValue(key, "fallback"));
+            // Mono keeps appSettings cached once read, so the write is read back from the file.
+            var configuration = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
+            Assert.Equal("stored", configuration.AppSettings.Settings[key].Value);
             Assert.Equal("fallback", AppSettings.GetValue(key + "missing", "fallback"));
         }
 
