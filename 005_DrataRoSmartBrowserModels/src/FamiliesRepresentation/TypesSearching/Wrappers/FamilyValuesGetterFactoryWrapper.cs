@@ -8,11 +8,5 @@ namespace DrataRo.SmartBrowser.Models.FamiliesRepresentation.TypesSearching.Wrap
         public FamilyValuesGetterFactoryWrapper(FamilyValuesGetterFactory model) : base(model)
         {
         }
-
-        public string Name
-        {
-            get { return GetValue<string>(); }
-            set { SetValue(value); }
-        }
     }
 }
