@@ -61,6 +61,15 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.View
         }
 
         /// <summary>
+        /// Passes the validation errors of the path boxes to the view model, which keeps Save
+        /// disabled while any stands.
+        /// </summary>
+        private void ViewValidationError(object sender, System.Windows.Controls.ValidationErrorEventArgs e)
+        {
+            ((ViewModelBaseWithUIValidation)this.DataContext).UIValidationErrorChanged(e.Error, e.Action == System.Windows.Controls.ValidationErrorEventAction.Added);
+        }
+
+        /// <summary>
         /// Called from the view model. DialogResult is set before Close. The handler is removed
         /// before Close, so the Closing path cannot raise it a second time.
         /// </summary>
