@@ -11,7 +11,7 @@ namespace DrataRo.SmartBrowser.DAL.XmlLibraryStatusProviders
 
         public bool Reset { get; private set; }
 
-        public LibraryStatusProviderArgs(LibraryLocation lib, bool reset)
+        public LibraryStatusProviderArgs(LibraryLocation lib, bool reset = false)
         {
             Lib = lib;
             Reset = reset;
