@@ -30,47 +30,6 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void SMWallEnumsConfigurator_ListsExistingEnumParameters_AndWritesEditedMarksBackTrimmed()
-        {
-            var wall = new SMEnumWallFunction();
-            wall.Names.Add(0, "Interior");
-            wall.Names.Add(1, "Exterior");
-            wall.Marks.Add(0, "I");
-            wall.Marks.Add(1, "E");
-            wall.MarksNonBearing.Add(0, "In");
-            wall.MarksNonBearing.Add(1, "En");
-            var parameters = new SMParameters { { SMParameterId.WallFunction, new SMParameter { DisplayName = "Function", Exists = false } } };
-            using (var form = new Form())
-            {
-                var control = new SMWallEnumsConfigurator { Dock = DockStyle.Fill };
-                form.Controls.Add(control);
-                form.Show();
-                control.Enums = new SMEnums { { SMParameterId.WallFunction, wall } };
-                control.Params = parameters;
-                Assert.Empty(control.ListBoxEnums.Items);
-                Assert.Null(control.DataGridViewEnumMarks.DataSource);
-
-                parameters[SMParameterId.WallFunction].Exists = true;
-                control.Params = parameters;
-                Assert.Equal("Function", control.ListBoxEnums.Items.Cast<MyListBoxItem>().Single().ToString());
-                var rows = ((DataTable)control.DataGridViewEnumMarks.DataSource).Rows;
-                Assert.Equal(new[] { "Exterior", "E", "En" }, new[] { rows[1]["EnumName"], rows[1]["BearingMark"], rows[1]["NonBearingMark"] });
-
-                var grid = control.DataGridViewEnumMarks;
-                grid.CurrentCell = grid[3, 1];
-                grid.BeginEdit(false);
-                grid.EditingControl.Text = "  EX-N ";
-                grid.EndEdit();
-                grid.CurrentCell = grid[2, 0];
-                grid.BeginEdit(false);
-                grid.EditingControl.Text = "";
-                grid.EndEdit();
-                Assert.Equal(new[] { "", "E" }, new[] { wall.Marks[0], wall.Marks[1] });
-                Assert.Equal(new[] { "In", "EX-N" }, new[] { wall.MarksNonBearing[0], wall.MarksNonBearing[1] });
-            }
-        }
-
-        [Fact]
         public void CategoryBrowserVM_TreeOfCategoriesAndFamilies_ListsTypesOfRecordedNodes()
         {
             var doc = new Document();
@@ -189,6 +148,61 @@ namespace DrataRo.Tests
             var info = new SelectedElementsInfo(new ElementId(7), XYZ.Zero, null, new XYZ(0, 1, 0), 1.5, new XYZ(1, 0, 0));
             Assert.Equal(new object[] { 7, 1.5, 1.0 }, new object[] { info.Id.IntegerValue, info.Rotation, info.HandOrientation.X });
             Assert.Null(new SelectedElementsInfo(new ElementId(7), XYZ.Zero, null).FacingOrientation);
+        }
+    }
+
+    /// <summary>
+    /// WinForms starts the process's configuration system, after which Mono no longer refreshes
+    /// appSettings that AppSettings.SetValue saved; these tests therefore run alone, after the
+    /// parallel collections.
+    /// </summary>
+    [CollectionDefinition("WinForms", DisableParallelization = true)]
+    public class WinFormsCollection
+    {
+    }
+
+    [Collection("WinForms")]
+    public class SortMarkControlTests
+    {
+        [Fact]
+        public void SMWallEnumsConfigurator_ListsExistingEnumParameters_AndWritesEditedMarksBackTrimmed()
+        {
+            var wall = new SMEnumWallFunction();
+            wall.Names.Add(0, "Interior");
+            wall.Names.Add(1, "Exterior");
+            wall.Marks.Add(0, "I");
+            wall.Marks.Add(1, "E");
+            wall.MarksNonBearing.Add(0, "In");
+            wall.MarksNonBearing.Add(1, "En");
+            var parameters = new SMParameters { { SMParameterId.WallFunction, new SMParameter { DisplayName = "Function", Exists = false } } };
+            using (var form = new Form())
+            {
+                var control = new SMWallEnumsConfigurator { Dock = DockStyle.Fill };
+                form.Controls.Add(control);
+                form.Show();
+                control.Enums = new SMEnums { { SMParameterId.WallFunction, wall } };
+                control.Params = parameters;
+                Assert.Empty(control.ListBoxEnums.Items);
+                Assert.Null(control.DataGridViewEnumMarks.DataSource);
+
+                parameters[SMParameterId.WallFunction].Exists = true;
+                control.Params = parameters;
+                Assert.Equal("Function", control.ListBoxEnums.Items.Cast<MyListBoxItem>().Single().ToString());
+                var rows = ((DataTable)control.DataGridViewEnumMarks.DataSource).Rows;
+                Assert.Equal(new[] { "Exterior", "E", "En" }, new[] { rows[1]["EnumName"], rows[1]["BearingMark"], rows[1]["NonBearingMark"] });
+
+                var grid = control.DataGridViewEnumMarks;
+                grid.CurrentCell = grid[3, 1];
+                grid.BeginEdit(false);
+                grid.EditingControl.Text = "  EX-N ";
+                grid.EndEdit();
+                grid.CurrentCell = grid[2, 0];
+                grid.BeginEdit(false);
+                grid.EditingControl.Text = "";
+                grid.EndEdit();
+                Assert.Equal(new[] { "", "E" }, new[] { wall.Marks[0], wall.Marks[1] });
+                Assert.Equal(new[] { "In", "EX-N" }, new[] { wall.MarksNonBearing[0], wall.MarksNonBearing[1] });
+            }
         }
     }
 }
