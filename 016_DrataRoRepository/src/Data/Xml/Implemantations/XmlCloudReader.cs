@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Xml.Serialization;
 using DrataRo.Repository.Data.Xml.Interfaces;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
@@ -145,7 +144,11 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
             {
                 if (!string.IsNullOrEmpty(BucketId))
                 {
-                    xml = Encoding.UTF8.GetString(Client.Transfer("GET", BucketAddress(BucketId) + "/xml", null, PublicBucket));
+                    // The reader drops a byte order mark, as File.ReadAllText does for the local copy.
+                    using (var reader = new StreamReader(new MemoryStream(Client.Transfer("GET", BucketAddress(BucketId) + "/xml", null, PublicBucket))))
+                    {
+                        xml = reader.ReadToEnd();
+                    }
                 }
             }
             catch (WebException)
