@@ -5,7 +5,7 @@ namespace DrataRo.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Repos
     /// <summary>
     /// The filter factories the families tree can group by, each known by its id.
     /// </summary>
-    public class FilterFactoryDisplayModelRepository
+    public partial class FilterFactoryDisplayModelRepository
     {
         /// <summary>
         /// Id of the factory that groups families by category; the default tree uses it.
