@@ -105,7 +105,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
         public void BuildTree()
         {
             var levels = OrganizerVm.GetLevels();
-            LevelNames = levels.Select(l => l.Name).ToList();
+            LevelNames = levels.Select(l => l.Key).ToList();
 
             FilterTreeNode<oFamily> root = _treeSearcherFactory.Construct(levels.Select(l => l.Value).ToList()).Search(_families);
             Nodes = ToNodeViewModel(root).Children;

@@ -50,14 +50,14 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
         /// </summary>
         public string ServiceUrl => GlobalConstants.SBApiUrl;
 
-        public RelayCommand LoginCommand { get; private set; }
+        public RelayCommandWithRS LoginCommand { get; private set; }
 
         public RelayCommand CancelCommand { get; private set; }
 
         public LoginViewModel(IEventAggregator eventAggregator)
         {
             _eventAggregator = eventAggregator;
-            LoginCommand = new RelayCommand(ExecuteLoginCommand, o => !string.IsNullOrWhiteSpace(Email));
+            LoginCommand = new RelayCommandWithRS(ExecuteLoginCommand, o => !string.IsNullOrWhiteSpace(Email));
             CancelCommand = new RelayCommand(o => CloseView(false));
         }
 

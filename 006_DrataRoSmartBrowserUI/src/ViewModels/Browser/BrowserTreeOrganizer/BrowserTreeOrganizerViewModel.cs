@@ -7,6 +7,7 @@ using DrataRo.Common.Model;
 using DrataRo.CommonControls.UI.DialogService;
 using DrataRo.CommonControls.UI.Progress;
 using DrataRo.ElementExtentions;
+using DrataRo.Repository.Data.Factory.Interfaces;
 using DrataRo.Repository.Repositories.Interfaces;
 using DrataRo.SmartBrowser.DAL.FamiliesTreeRepositories;
 using DrataRo.SmartBrowser.Models;
@@ -37,10 +38,10 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         private FilterFactoryDisplayModelRepository _filterRepository;
         private IRepository<TreeFiltersConfiguration> _configurationRepository;
 
-        private ObservableCollection<DisplayModel<Func<oFamily, string>>> _availableFilters = new ObservableCollection<DisplayModel<Func<oFamily, string>>>();
-        private ObservableCollection<DisplayModel<Func<oFamily, string>>> _selectedFilters = new ObservableCollection<DisplayModel<Func<oFamily, string>>>();
-        private DisplayModel<Func<oFamily, string>> _selectedAvailableFilter;
-        private DisplayModel<Func<oFamily, string>> _selectedLevel;
+        private ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>> _availableFilters = new ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>>();
+        private ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>> _selectedFilters = new ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>>();
+        private DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>> _selectedAvailableFilter;
+        private DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>> _selectedLevel;
 
         #endregion
 
@@ -58,7 +59,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         /// <summary>
         /// The filters not used as a level.
         /// </summary>
-        public ObservableCollection<DisplayModel<Func<oFamily, string>>> AvailableFilters
+        public ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>> AvailableFilters
         {
             get => _availableFilters;
             set => SetProperty(ref _availableFilters, value);
@@ -67,19 +68,19 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         /// <summary>
         /// The tree's levels, outermost first.
         /// </summary>
-        public ObservableCollection<DisplayModel<Func<oFamily, string>>> SelectedFilters
+        public ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>> SelectedFilters
         {
             get => _selectedFilters;
             set => SetProperty(ref _selectedFilters, value);
         }
 
-        public DisplayModel<Func<oFamily, string>> SelectedAvailableFilter
+        public DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>> SelectedAvailableFilter
         {
             get => _selectedAvailableFilter;
             set => SetProperty(ref _selectedAvailableFilter, value);
         }
 
-        public DisplayModel<Func<oFamily, string>> SelectedLevel
+        public DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>> SelectedLevel
         {
             get => _selectedLevel;
             set => SetProperty(ref _selectedLevel, value);
@@ -125,18 +126,40 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
         /// </summary>
         public override void ViewLoaded()
         {
-            List<DisplayModel<Func<oFamily, string>>> filters = _filterRepository.Load();
-            List<DisplayModel<Func<oFamily, string>>> levels = GetLevels();
-            SelectedFilters = new ObservableCollection<DisplayModel<Func<oFamily, string>>>(levels);
-            AvailableFilters = new ObservableCollection<DisplayModel<Func<oFamily, string>>>(filters.Where(f => levels.All(l => l.Id != f.Id)));
+            var filters = _filterRepository.Load();
+            var levels = LoadConfiguration().TreeFilters
+                .Select(t => filters.FirstOrDefault(f => f.Id == t.FactoryId))
+                .Where(f => f != null)
+                .ToList();
+            SelectedFilters = new ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>>(levels);
+            AvailableFilters = new ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>>(filters.Where(f => !levels.Contains(f)));
         }
 
         /// <summary>
-        /// The saved levels, outermost first; ids the repository does not offer are skipped.
+        /// The saved levels, outermost first, each with its name and the group name it gives a
+        /// family; levels of filters the repository does not offer are skipped.
         /// </summary>
-        public List<DisplayModel<Func<oFamily, string>>> GetLevels()
+        public List<KeyValuePair<string, Func<oFamily, string>>> GetLevels()
         {
-            List<DisplayModel<Func<oFamily, string>>> filters = _filterRepository.Load();
+            var filters = _filterRepository.Load();
+            var levels = new List<KeyValuePair<string, Func<oFamily, string>>>();
+            foreach (var treeFilter in LoadConfiguration().TreeFilters)
+            {
+                var filter = filters.FirstOrDefault(f => f.Id == treeFilter.FactoryId);
+                if (filter != null)
+                {
+                    levels.Add(new KeyValuePair<string, Func<oFamily, string>>(filter.Name, filter.Value.Construct(treeFilter)));
+                }
+            }
+            return levels;
+        }
+
+        #endregion
+
+        #region Private methods
+
+        private TreeFiltersConfiguration LoadConfiguration()
+        {
             TreeFiltersConfiguration configuration = null;
             try
             {
@@ -146,20 +169,14 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
             {
                 // ignored: no levels
             }
-
-            return (configuration?.TreeFilters ?? new List<TreeFilter>())
-                .Select(t => filters.FirstOrDefault(f => f.Id == t.FactoryId))
-                .Where(f => f != null)
-                .ToList();
+            configuration = configuration ?? new TreeFiltersConfiguration();
+            configuration.TreeFilters = configuration.TreeFilters ?? new List<TreeFilter>();
+            return configuration;
         }
 
-        #endregion
-
-        #region Private methods
-
-        private void Move(DisplayModel<Func<oFamily, string>> item,
-            ObservableCollection<DisplayModel<Func<oFamily, string>>> from,
-            ObservableCollection<DisplayModel<Func<oFamily, string>>> to)
+        private void Move(DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>> item,
+            ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>> from,
+            ObservableCollection<DisplayModel<IFactory<Func<oFamily, string>, TreeFilter>>> to)
         {
             if (item == null || !from.Remove(item))
             {
