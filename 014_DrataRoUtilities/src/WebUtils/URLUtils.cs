@@ -73,6 +73,44 @@ namespace DrataRo.Utilities.WebUtils
         }
 
         /// <summary>
+        /// Deletes the file at the address: asks the server with a DELETE request and removes the
+        /// downloaded copy from the local cache. True when the server accepted; any failure gives
+        /// false.
+        /// </summary>
+        public static bool DeleteFile(string url)
+        {
+            if (!IsValidURL(url))
+            {
+                return false;
+            }
+            try
+            {
+                string cached = GetCachedFilePath(url);
+                if (File.Exists(cached))
+                {
+                    File.Delete(cached);
+                }
+            }
+            catch
+            {
+            }
+            try
+            {
+                var request = WebRequest.Create(url);
+                request.Method = "DELETE";
+                request.Timeout = 10000;
+                using (var response = (HttpWebResponse)request.GetResponse())
+                {
+                    return (int)response.StatusCode < 400;
+                }
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// True when a downloaded copy of the address is kept in the local cache folder.
         /// </summary>
         public static bool CachedFileExists(this string url)

@@ -566,11 +566,11 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
                     if (cloud != null)                    
                     {
-                        SelectedGroupedLibraryLocations = cloud;
+                        SelectedCloudLibraryLocations = cloud;
                     }
                     else
                     {
-                        SelectedGroupedLibraryLocations = null;
+                        SelectedCloudLibraryLocations = null;
                         StorageCloudLocationText = storageLocation;
                     }
                 }
@@ -756,11 +756,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         public void BackToMain()
         {
-            if (AvailableLibraryLocations == null || AvailableLibraryLocations.Count == 0)
-            {
-                EnableOptionButton = false;
-                IfNullEnableOptionButton = false;
-            }
+            SetOptionButtonsEnabled();
             ResetLibSelectionButtonsBackground();
             NavigationVm = _libraryTreeVM;
             SideOptionsVm = new OptionSelectionViewModel(this);
@@ -768,6 +764,16 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             State = OptionsMainVMState.Edit;
             WindowContentText = string.Empty;
             _preventEnterLibraryText = true;
+        }
+
+        /// <summary>
+        /// The options that work on a library are enabled while at least one library is configured.
+        /// </summary>
+        private void SetOptionButtonsEnabled()
+        {
+            bool hasLibraries = _settings?.AvailableLibraries?.Count > 0;
+            EnableOptionButton = hasLibraries;
+            IfNullEnableOptionButton = hasLibraries;
         }
 
         private void InitializeCommands()
@@ -836,14 +842,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         public override void ViewLoaded()
         {
-            if (AvailableLibraryLocations == null || AvailableLibraryLocations.Count == 0)
-            {
-                EnableOptionButton = false;
-                IfNullEnableOptionButton = false;
-            }
             ResetViewsOnLoad();
             _librarySyncStatusProvider?.ResetCache();
             LoadSettings();
+            // The option buttons follow the libraries just loaded: tested before the load, the list
+            // was always empty and the buttons stayed disabled for good.
+            SetOptionButtonsEnabled();
             LoadBrowserLibraryLocationConfig();
             SideOptionsVm = new OptionSelectionViewModel(this);
             NavigationVm = new LibraryTreeViewModel(this);
@@ -1369,6 +1373,9 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
 
                 var libraryLocation = _settings.AvailableLibraries.Find(x => x.StorageLocation == args.Path);
+                // Compared before the name fallback below, which would otherwise make the names
+                // always match.
+                bool isActiveLibrary = ActiveLibraryLocation?.StorageName == libInformation.StorageName;
 
                 // Missing image and name values fall back to the default resource and the active
                 // entry's name, so the information panel never shows them empty.
@@ -1388,7 +1395,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 LibraryInformationVm.Image = libInformation.Image;
                 // The entry's image is updated only when the names match, so information read from
                 // another file never overwrites it.
-                if (AvailableLibraryLocations != null && ActiveLibraryLocation.StorageName == libInformation.StorageName)
+                if (AvailableLibraryLocations != null && isActiveLibrary)
                 {
                     ActiveLibraryLocation.Image = libInformation.Image;
                 }
@@ -1451,7 +1458,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         {
             long totalFileSize = 0;
             List<string> familyFilesPaths = new List<string>();
-            if (mode == ReaderMode.New)
+            if (mode == ReaderMode.New || mode == ReaderMode.AddInformation)
             {
                 familyFilesPaths = Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(FamiliesLocationText, "*.rfa");
             }
@@ -1475,7 +1482,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         private int GetNumberOfElements(ReaderMode mode)
         {
 
-            if (mode == ReaderMode.New)
+            if (mode == ReaderMode.New || mode == ReaderMode.AddInformation)
             {
                 return Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(FamiliesLocationText, "*.rfa").Count;
             }
@@ -1569,7 +1576,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 {
                     EnableOptionButton = false;
                 }
-                OnClose();
+                ActivateFirstRemainingLibrary();
                 _libraryTreeVM?.GetStorageLocations();
                 _eventAggregator.GetEvent<BucketsListViewEvent>().Publish();
             }
@@ -1588,11 +1595,24 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 {
                     BucketClient.GetInstance().Delete(library.ID);
                     _settings.AvailableLibraries.Remove(library);
-                    OnClose();
+                    ActivateFirstRemainingLibrary();
                     _libraryTreeVM?.GetStorageLocations();
                     _eventAggregator.GetEvent<BucketsListViewEvent>().Publish();
                 }
             }
+        }
+
+        /// <summary>
+        /// After the active library was removed from the list, the first remaining library (or
+        /// none) becomes active and the list is saved; the removed entry no longer stays active,
+        /// which made the next close save its ID.
+        /// </summary>
+        private void ActivateFirstRemainingLibrary()
+        {
+            _activeLibraryLocation = null;
+            _settings.ActiveLibraryID = _settings.AvailableLibraries.FirstOrDefault()?.ID;
+            _settingsRepository.Save(_settings);
+            LoadSettings();
         }
 
         private void OnLogin(User user)
