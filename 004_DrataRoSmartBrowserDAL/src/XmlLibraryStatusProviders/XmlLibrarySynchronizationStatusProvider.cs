@@ -181,9 +181,9 @@ namespace DrataRo.SmartBrowser.DAL.XmlLibraryStatusProviders
 
         private LibraryStatus CheckDWFXFiles(List<FamilyDatePathAndExternalFilesPaths> libInfo)
         {
-            // Reports DWFX3D when an entry has a DWFX path but no local preview file, or when its
-            // URL component has no cached copy.
-            if (!libInfo.Any(x => (!x.PngPath.FileExists() && !string.IsNullOrWhiteSpace(x.DwfxPath)) || (x.Path.IsValidURL() && !x.Path.CachedFileExists())))
+            // Reports DWFX3D when an entry has a DWFX path whose file is missing: a local file that
+            // does not exist, or a URL without a cached copy.
+            if (!libInfo.Any(x => !string.IsNullOrWhiteSpace(x.DwfxPath) && ((!x.DwfxPath.IsValidURL() && !x.DwfxPath.FileExists()) || (x.DwfxPath.IsValidURL() && !x.DwfxPath.CachedFileExists()))))
                 return LibraryStatus.None;
 
             return LibraryStatus.DWFX3D;

@@ -101,12 +101,6 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
                 // "doors.xml".
                 if (savedJob.OriginalFileName.Equals(storageLibName + ".xml"))
                 {
-                    jobName = savedJob.JobName;
-                    // For "C:\Jobs\J1\Files\a.xml", jobOriginalFilePath becomes "C:\Jobs\J1\Files"
-                    // and jobOriginalFolder becomes "C:\Jobs\J1". Only the last match's values are
-                    // kept.
-                    jobOriginalFilePath = Path.GetDirectoryName(savedJob.JobOriginalFilePath);
-                    jobOriginalFolder = Path.GetDirectoryName(jobOriginalFilePath);
                     savedJobsToRemove.Add(savedJob);
                 }
             }
@@ -115,6 +109,12 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
             {
                 foreach (SavedJob savedJob in savedJobsToRemove)
                 {
+                    // Each job's own values: for "C:\Jobs\J1\Files\a.xml", jobOriginalFilePath
+                    // becomes "C:\Jobs\J1\Files" and jobOriginalFolder becomes "C:\Jobs\J1".
+                    jobName = savedJob.JobName;
+                    jobOriginalFilePath = Path.GetDirectoryName(savedJob.JobOriginalFilePath);
+                    jobOriginalFolder = Path.GetDirectoryName(jobOriginalFilePath);
+
                     savedJobs.SavedJobs.Remove(savedJob);
 
                     SavedJobsData.DeleteAllTopFilesofSavedJob(jobOriginalFilePath, jobName);
@@ -122,12 +122,14 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
                     // The saved-jobs file is rewritten after each removal, so it reflects every
                     // removal made before any later step throws.
                     ApplicationData.SerializeXml(savedJobs, SBGlobalConstants.File_SavedJobs);
-                }
 
-                // Recursive delete of the job's parent folder and everything below it. It runs
-                // once, after all matching jobs are removed, and throws if the folder does not
-                // exist.
-                Directory.Delete(jobOriginalFolder, true);
+                    // Recursive delete of the job's parent folder and everything below it, unless
+                    // an earlier job of the same folder already removed it.
+                    if (Directory.Exists(jobOriginalFolder))
+                    {
+                        Directory.Delete(jobOriginalFolder, true);
+                    }
+                }
 
                 // When deleteAllElements is true, the success dialog is not shown.
                 if (!deleteAllElements)
@@ -171,8 +173,9 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
                     if (item.Extension == ".png")
                     {
                         // This must be an exact string match with family.PNGPath, including case
-                        // and separators.
-                        if ((extraFilesLoc + "\\" + item) == family.PNGPath)
+                        // and separators. item.Name is the file name (FileInfo.ToString() is the
+                        // name only on .NET Framework; Mono gives the full path).
+                        if ((extraFilesLoc + "\\" + item.Name) == family.PNGPath)
                         {
                             item.Delete();
                             _successCount++;
@@ -224,7 +227,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
                     if (item.Extension == ".dwfx")
                     {
                         // This must be an exact string match, including case and separators.
-                        if ((extraFilesLoc + "\\" + item) == family.DWFXPath)
+                        if ((extraFilesLoc + "\\" + item.Name) == family.DWFXPath)
                         {
                             item.Delete();
                             _successCount++;

@@ -285,7 +285,8 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                 // with the total taken after removal.
                                 string finalmess = $"{updatedFamilies}/{lib.Family.Count}{Mui.SmartBrowserMui.GetString("messageElementsWereUpdatedSuccessfully")}";
                                 if(removedFiles > 0)
-                                    finalmess = $"{finalmess}\n{string.Format(Mui.SmartBrowserMui.GetString("messageRemovedElementsFromLibrary"), removedFiles, lib.Family.Count)}";
+                                    // "Removed 2 of 10": the total is the count before removal.
+                                    finalmess = $"{finalmess}\n{string.Format(Mui.SmartBrowserMui.GetString("messageRemovedElementsFromLibrary"), removedFiles, removedFiles + lib.Family.Count)}";
 
                                 this._messageService.ShowOkDialog(
                                     ConfigAppDomain.GetComponentDisplayName(), finalmess);
