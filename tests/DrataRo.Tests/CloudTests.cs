@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Web;
 using DrataRo.Common.Services.Caching;
-using DrataRo.Repository.Data.Factory.Interfaces;
-using DrataRo.Repository.Data.Xml.Implemantations;
 using DrataRo.Repository.Repositories.Implementations;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
 using DrataRo.SmartBrowser.Common.Cloud.Events;
 using DrataRo.SmartBrowser.Common.Cloud.Models;
 using DrataRo.SmartBrowser.Common.Cloud.Utilities;
 using DrataRo.SmartBrowser.Common.Constants;
+using DrataRo.SmartBrowser.DAL.BucketGroupSelector;
+using DrataRo.SmartBrowser.DAL.LibraryReaders.Cloud;
+using DrataRo.SmartBrowser.DAL.XmlLibraryReaders;
+using DrataRo.SmartBrowser.Models;
+using DrataRo.SmartBrowser.Models.BrowserSettings;
+using DrataRo.SmartBrowser.Models.FamilyLibrary;
 using DrataRo.Utilities.AppDomainUtils;
 using Prism.Events;
 using WebService;
@@ -17,19 +23,6 @@ using Xunit;
 
 namespace DrataRo.Tests
 {
-    public class CloudIndex
-    {
-        public List<string> Family { get; set; } = new List<string>();
-    }
-
-    public class CloudIndexFactory : IFactory<CloudIndex>
-    {
-        public CloudIndex Construct()
-        {
-            return new CloudIndex();
-        }
-    }
-
     /// <summary>
     /// The cloud clients against the stand-in web service, started in-process on 127.0.0.1.
     /// </summary>
@@ -56,23 +49,41 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void ApiClient_SignsInAndOut_PublishingTheEvents()
+        public void SignInAndOut_PublishesTheEvents_AndBucketSelectorFollows()
         {
-            User signedIn = null;
-            bool signedOut = false;
-            _events.GetEvent<OnLoginEvent<User>>().Subscribe(user => signedIn = user);
-            _events.GetEvent<OnLogoutEvent>().Subscribe(() => signedOut = true);
+            var selector = new BucketSelector(SmartBrowserType.SbInserter, _events);
             ApiClient api = ApiClient.GetInstance();
 
             Assert.True(api.Login("ann@example.com", "any").success);
-            Assert.Equal("ann@example.com", signedIn.email);
             Assert.Equal("ann@example.com", api.CurrentUser.email);
-            Assert.Equal("ann@example.com", api.Workspaces().Get().data[0].name);
+            string workspace = api.Workspaces().Get().data[0]._id;
+            Assert.Equal(new[] { "local", "public", "favorites", workspace }, selector.Groups.Select(g => g.id));
+            selector.SelectedBucket = selector.Groups[3];
 
             api.Logout();
-            Assert.True(signedOut);
             Assert.Null(api.CurrentUser);
-            Assert.False(api.Workspaces().Get().success);
+            Assert.Equal(2, selector.Groups.Count);
+            Assert.True(selector.IsLocal);
+        }
+
+        [Fact]
+        public void BucketFilter_FindsCloudLibrariesByQueryAndPhrase_NoAuthOnlyPublicOnes()
+        {
+            ApiClient api = ApiClient.GetInstance();
+            api.Login("eve@example.com", "any");
+            string workspace = api.Workspaces().Get().data[0]._id;
+            api.Send<Bucket>("POST", GlobalConstants.SBApiUrl + "/buckets", new { name = "Doors", workspace, @public = true });
+            api.Send<Bucket>("POST", GlobalConstants.SBApiUrl + "/buckets", new { name = "Doors inside", workspace });
+            api.Send<Bucket>("POST", GlobalConstants.SBApiUrl + "/buckets", new { name = "Windows", workspace });
+            var filter = new BucketFilter(new CloudReader());
+
+            filter.SetQuery(HttpUtility.ParseQueryString("workspace=" + workspace)).Search("door");
+            Assert.Equal(2, filter.results.Count);
+            filter.SetQuery(HttpUtility.ParseQueryString("public=true&withPublic=true&noAuth=true")).Search();
+            LibraryLocation found = Assert.Single(filter.results);
+            Assert.Equal(GlobalConstants.SBApiUrl + "/buckets/Doors", found.StorageLocation);
+            Assert.Equal(LibraryStorageType.Cloud, found.StorageType);
+            Assert.Equal("eve@example.com", found.PersonCreated);
         }
 
         [Fact]
@@ -100,31 +111,30 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void XmlCloudRepository_CreatesTheBucketOnFirstSave_AndLoadsTheIndexBack()
+        public void CloudLibraryIndex_IsCreatedInItsBucketOnFirstSave_LoadedBack_AndDownloaded()
         {
             ApiClient api = ApiClient.GetInstance();
             api.Login("cid@example.com", "any");
             string family = Path.Combine(_folder, "Door.rfa");
             File.WriteAllText(family, "family");
-            string newId = null;
-            var reader = new XmlCloudReader<CloudIndex>
+            var library = new LibraryLocation(GlobalConstants.SBApiUrl + "/buckets/Windows")
             {
-                BucketName = "Windows",
-                BucketId = "not-created-yet",
-                Workspace = api.Workspaces().Get().data[0]._id,
-                Api = api,
-                OnIdChanged = id => newId = id
+                StorageType = LibraryStorageType.Cloud,
+                WorkspaceId = api.Workspaces().Get().data[0]._id
             };
-            var repository = new XmlCloudRepository<CloudIndex>(GlobalConstants.SBApiUrl + "/buckets/", reader, new CloudIndexFactory());
+            string firstId = library.ID;
+            var repository = new FamiliesXmlLibraryRepositoryFactory().Construct(library);
             Assert.Empty(repository.Load().Family);
 
-            reader.AddFilePath(family);
-            Assert.True(repository.Save(new CloudIndex { Family = { family } }));
-            Assert.NotNull(newId);
+            ((XmlCloudRepository<Families>)repository).DataReader.AddFilePath(family);
+            Assert.True(repository.Save(new Families { Family = { new oFamily { Path = family, FamilyName = "Door" } } }));
+            Assert.NotEqual(firstId, library.ID);
+            Assert.Equal(family, new FamiliesXmlLibraryRepositoryFactory().Construct(library).Load().Family.Single().Path);
 
-            var again = new XmlCloudRepository<CloudIndex>(GlobalConstants.SBApiUrl + "/buckets/", new XmlCloudReader<CloudIndex> { BucketId = newId }, new CloudIndexFactory());
-            Assert.Equal(family, again.Load().Family[0]);
-            Assert.Equal(6, BucketClient.GetInstance().Get(newId).data.stats.size);
+            string target = Path.Combine(_folder, "download");
+            Assert.True(api.Buckets().Download(library.ID, target));
+            Assert.Equal("family", File.ReadAllText(Path.Combine(target, "Door.rfa")));
+            Assert.True(File.Exists(Path.Combine(target, "Windows.xml")));
         }
     }
 }
