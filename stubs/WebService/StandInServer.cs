@@ -16,6 +16,7 @@
 //   POST /buckets {name, workspace, public, image, description, company, notes} -> the new bucket
 //   GET|PUT|DELETE /buckets/<id>     GET|PUT /buckets/<id>/xml     GET|PUT /buckets/<id>/cover
 //   GET  /buckets/<id>/files -> file names      GET|PUT /buckets/<id>/files/<name>
+//   HEAD on any GET address answers as GET without the body (an existence check).
 // Without a sign-in only public buckets are listed or read; other keys (local, withPublic) do not
 // filter. A bucket's index and files are read by id without a sign-in, as the library status
 // check reads the index with a plain request. Changing a bucket needs its founder or a member of
@@ -122,11 +123,11 @@ namespace WebService
                     status = 500;
                     result = e.Message;
                 }
-                Write(context.Response, status, result);
+                Write(context.Request, context.Response, status, result);
             }
         }
 
-        private static void Write(HttpListenerResponse response, int status, object result)
+        private static void Write(HttpListenerRequest request, HttpListenerResponse response, int status, object result)
         {
             try
             {
@@ -143,8 +144,11 @@ namespace WebService
                     response.ContentType = "application/octet-stream";
                 }
                 response.StatusCode = status;
-                response.ContentLength64 = body.Length;
-                response.OutputStream.Write(body, 0, body.Length);
+                if (request.HttpMethod != "HEAD")
+                {
+                    response.ContentLength64 = body.Length;
+                    response.OutputStream.Write(body, 0, body.Length);
+                }
                 response.Close();
             }
             catch
@@ -158,7 +162,8 @@ namespace WebService
         /// </summary>
         private object Handle(HttpListenerRequest request)
         {
-            string method = request.HttpMethod;
+            // HEAD (an existence check) is answered as GET without the body.
+            string method = request.HttpMethod == "HEAD" ? "GET" : request.HttpMethod;
             string[] parts = request.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
             if (parts[0] == "help" && method == "GET")
             {
