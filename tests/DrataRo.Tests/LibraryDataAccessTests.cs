@@ -20,6 +20,7 @@ using DrataRo.SmartBrowser.DAL.FamiliesTreeRepositories;
 using DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController;
 using DrataRo.SmartBrowser.DAL.LibraryReaders.LibraryControllers;
 using DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader;
+using DrataRo.SmartBrowser.DAL.RfaReaders;
 using DrataRo.SmartBrowser.DAL.XmlInformationReaders;
 using DrataRo.SmartBrowser.DAL.XmlLibraryReaders;
 using DrataRo.SmartBrowser.DAL.XmlLibraryStatusProviders;
@@ -189,7 +190,7 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void RfaFamilySynchronizer_RemovesGoneFamiliesAndRereadsChangedOnes()
+        public void Synchronize_RemovesGoneFamiliesRereadsChangedOnesAndAddsNewOnes()
         {
             string door = WriteFamily(_families, "Door", "Doors", -2000023, "800");
             string chair = WriteFamily(_families, "Chair", "Furniture", -2000080, "Standard");
@@ -200,12 +201,16 @@ namespace DrataRo.Tests
             WriteFamily(_families, "Door", "Doors", -2000023, "800", "900", "1000");
             File.SetLastWriteTime(door, DateTime.Now.AddHours(1));
             File.WriteAllText(Path.Combine(_families, "Door.0001.rfa"), "backup");
+            WriteFamily(_families, "Gate", "Doors", -2000023, "3000");
 
             var sync = new RfaFamilySynchronizer(_doc, _messages, new ProgressDialogService(), new FamiliesXmlLibraryRepositoryFactory());
-            Assert.Equal(ReadStatus.Success, sync.Provide(Args()).State);
+            var args = Args();
+            var result = new LibraryReader(_doc, null, Reader(), sync, null, _messages).Provide(
+                new LibraryReaderArgs(ReaderMode.Sync, _lib, _families, _extra, args.Config, LibraryStatus.Missing, args.XmlInfo));
 
+            Assert.Equal("1/3Elements were added successfully.", result.Message);
             var library = LoadLibrary();
-            Assert.Equal(new[] { "Door", "Table" }, library.Family.Select(f => f.FamilyName).OrderBy(n => n));
+            Assert.Equal(new[] { "Door", "Gate", "Table" }, library.Family.Select(f => f.FamilyName).OrderBy(n => n));
             Assert.Equal(3, library.Family.Single(f => f.FamilyName == "Door").Types.Count);
             Assert.False(File.Exists(chairPng));
             Assert.False(File.Exists(Path.Combine(_families, "Door.0001.rfa")));

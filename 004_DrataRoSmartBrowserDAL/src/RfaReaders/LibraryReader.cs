@@ -11,9 +11,9 @@ using DrataRo.SmartBrowser.Models.FamilyLibrary;
 namespace DrataRo.SmartBrowser.DAL.RfaReaders
 {
     /// <summary>
-    /// Picks the reader for the mode: the synchronizer for Sync, the cloud connector for Cloud, and
-    /// the family reader for New, AddFolders and AddInformation. Each reader shows its own progress
-    /// and dialogs.
+    /// Picks the reader for the mode: the synchronizer for Sync (followed by the family reader when
+    /// the library has new files), the cloud connector for Cloud, and the family reader for New,
+    /// AddFolders and AddInformation. Each reader shows its own progress and dialogs.
     /// </summary>
     public class LibraryReader : ILibraryReader
     {
@@ -63,7 +63,7 @@ namespace DrataRo.SmartBrowser.DAL.RfaReaders
                 switch (args.Mode)
                 {
                     case ReaderMode.Sync:
-                        return _synchronizer.Provide(readerArgs);
+                        return Synchronize(readerArgs);
                     case ReaderMode.Cloud:
                         return _cloudConnector.Provide(readerArgs);
                     default:
@@ -75,6 +75,27 @@ namespace DrataRo.SmartBrowser.DAL.RfaReaders
                 LoggingUtilities.WriteToLogFile(exc.ToString());
             }
             return new RfaReaderResult(ReadStatus.Failed);
+        }
+
+        /// <summary>
+        /// The synchronizer drops the entries whose files are gone and refreshes the others. When
+        /// the status found new files, or missing ones (which hide the other findings), the family
+        /// reader then adds the files of the library's folders that the index lacks; its result,
+        /// with the count of added files, is the result of the run.
+        /// </summary>
+        private RfaReaderResult Synchronize(RfaReaderArgs readerArgs)
+        {
+            RfaReaderResult result = _synchronizer.Provide(readerArgs);
+            if (result.State != ReadStatus.Canceled
+                && (readerArgs.LibrarySynchronizationStatus.HasFlag(LibraryStatus.New) || readerArgs.LibrarySynchronizationStatus.HasFlag(LibraryStatus.Missing)))
+            {
+                RfaReaderResult added = _reader.Provide(readerArgs);
+                if (added.State == ReadStatus.Success)
+                {
+                    result = added;
+                }
+            }
+            return result;
         }
     }
 }
