@@ -1,13 +1,15 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Windows.Threading;
 
 namespace DrataRo.Wpf.UI.Base
 {
     /// <summary>
     /// Runs an action only after calls have stopped for the given time: each Debounce call cancels
     /// the pending one and starts the wait again. The actions run on the thread that created the
-    /// debouncer (the UI thread of a view model) when it has a synchronization context, otherwise
-    /// on the timer's thread.
+    /// debouncer (the UI thread of a view model): through its synchronization context, or its WPF
+    /// dispatcher when it has none.
     /// </summary>
     public class Debouncer
     {
@@ -23,7 +25,18 @@ namespace DrataRo.Wpf.UI.Base
         public Debouncer(int milliseconds)
         {
             _milliseconds = milliseconds;
-            _context = SynchronizationContext.Current;
+            _context = SynchronizationContext.Current ?? DispatcherContext();
+        }
+
+        /// <summary>
+        /// The context of the creating thread's WPF dispatcher, for a UI thread that has no
+        /// synchronization context installed yet. Kept apart so that code running without WPF never
+        /// loads the dispatcher types.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static SynchronizationContext DispatcherContext()
+        {
+            return new DispatcherSynchronizationContext(Dispatcher.CurrentDispatcher);
         }
 
         /// <summary>
@@ -56,14 +69,7 @@ namespace DrataRo.Wpf.UI.Base
                 action?.Invoke();
                 afterAction?.Invoke();
             };
-            if (_context != null)
-            {
-                _context.Post(run, null);
-            }
-            else
-            {
-                run(null);
-            }
+            _context.Post(run, null);
         }
     }
 }

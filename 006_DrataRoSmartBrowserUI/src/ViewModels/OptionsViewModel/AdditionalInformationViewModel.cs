@@ -60,7 +60,9 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 // For cloud libraries the information view shows no picture while the stored
                 // information keeps the cloud default.
                 _optionsMainVm.LibraryInformationVm.Image = string.Empty;
-                _optionsMainVm.LibInformation.PersonCreated = _optionsMainVm.SBApi.CurrentUser.email;
+                // Nobody may be signed in yet (the cloud choice is offered regardless): the creator
+                // then stays empty instead of the panel failing to open.
+                _optionsMainVm.LibInformation.PersonCreated = _optionsMainVm.SBApi?.CurrentUser?.email;
                 this.PersonCreatedEnabled = false;
             }
                 
