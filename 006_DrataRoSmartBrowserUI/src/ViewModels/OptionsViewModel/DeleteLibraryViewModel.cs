@@ -170,14 +170,19 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         /// <param name="obj">Parameter</param>
         private void ExecuteDeleteCommand(object obj)
         {
-            // The library XML path is the storage folder plus the library name plus ".xml".
-            string xmlPath = Path.Combine(OptionsMainVm.StorageLibraryLocationText, OptionsMainVm.StorageLibraryNameText + ".xml");
+            // The library XML path is the storage folder plus the library name plus ".xml"; a local
+            // library in the list keeps its own file, whose name no longer follows the library
+            // name once the library was renamed. Saved jobs are kept by that file name.
+            string xmlPath = !OptionsMainVm.IsCloud && OptionsMainVm.ActiveLibraryLocation != null
+                ? OptionsMainVm.ActiveLibraryLocation.StorageLocation
+                : Path.Combine(OptionsMainVm.StorageLibraryLocationText, OptionsMainVm.StorageLibraryNameText + ".xml");
+            string libraryFileName = Path.GetFileNameWithoutExtension(xmlPath);
             // Each selected option is confirmed in its own dialog with No as the default, in this
             // order: XML, modifications, PNG, DWF. Declining one does not skip the later ones.
             if (DeleteMainXML)
             {
                 if (_messageService.ShowYesNoDialog(ConfigAppDomain.GetComponentDisplayName(),
-                    string.Format(SmartBrowserMui.GetString("messageAreYouSureWantToDeleteXmlFilePermanently"), OptionsMainVm.StorageLibraryNameText + ".xml"), MessageDialogResult.No) == MessageDialogResult.Yes)
+                    string.Format(SmartBrowserMui.GetString("messageAreYouSureWantToDeleteXmlFilePermanently"), libraryFileName + ".xml"), MessageDialogResult.No) == MessageDialogResult.Yes)
                 {
                     System.IO.File.Delete(xmlPath);
                     _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
@@ -197,7 +202,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 {
                     // DeleteAllElements decides between all elements and a subset, as interpreted
                     // by the delete controller.
-                    _libraryDeleteController.DeleteModificationFiles(OptionsMainVm.StorageLibraryNameText, DeleteAllElements);
+                    _libraryDeleteController.DeleteModificationFiles(libraryFileName, DeleteAllElements);
                 }
                 DeleteModification = false;
             }

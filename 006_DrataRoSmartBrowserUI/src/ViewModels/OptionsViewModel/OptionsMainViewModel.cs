@@ -780,7 +780,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         {
             SelectExistingCommand = new RelayCommand(ExecuteSelectExistingCommand);
             LoadExistingCommand = new RelayCommand(ExecuteLoadExistingCommand);
-            MakeBackupCommand = new RelayCommand(ExecuteMakeBackupCommand, StorageFileExists);
+            MakeBackupCommand = new RelayCommand(ExecuteMakeBackupCommand, CanExecuteMakeBackup);
             DeleteCommand = new RelayCommand(ExecuteDeleteCommand, StorageFileExists);
             ShowEditDescriptionCommand = new RelayCommand(ExecuteShowEditDescriptionCommand, StorageFileExists);
             BrowseStorageLocationCommand = new RelayCommand(ExecuteBrowseCommandStorageLocation);
@@ -1115,6 +1115,14 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             }
         }
 
+        /// <summary>
+        /// A backup copies the library file, so a cloud library, addressed by a URL, has none.
+        /// </summary>
+        private bool CanExecuteMakeBackup(object obj)
+        {
+            return !IsCloudStorage() && StorageFileExists(obj);
+        }
+
         private bool CanExecuteReadFamilies(object obj)
         {
             return StorageFolderExist();
@@ -1165,9 +1173,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 else
                 {
                     // Local libraries are stored as "<folder>\<name>.xml". For example, folder
-                    // C:\Libs and name Doors give C:\Libs\Doors.xml. The same rule is used to find
-                    // the entry when it is removed from the list.
-                    path = System.IO.Path.Combine(StorageLibraryLocationText, StorageLibraryNameText + ".xml");
+                    // C:\Libs and name Doors give C:\Libs\Doors.xml. A library already in the list
+                    // (synchronized or given folders) keeps its own file, whose name no longer
+                    // follows the library name once the library was renamed.
+                    path = (mode == ReaderMode.Sync || mode == ReaderMode.AddFolders) && ActiveLibraryLocation != null
+                        ? ActiveLibraryLocation.StorageLocation
+                        : System.IO.Path.Combine(StorageLibraryLocationText, StorageLibraryNameText + ".xml");
                     storageType = LibraryStorageType.Local;
                 }
 
@@ -1569,8 +1580,9 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             if (!IsCloudStorage() && MessageService.ShowYesNoDialog(ConfigAppDomain.GetComponentDisplayName(),
                 string.Format(SmartBrowserMui.GetString("messageDoYouWantToRemoveFromListLocal"), ActiveLibraryLocation.StorageName), MessageDialogResult.No) == MessageDialogResult.Yes)
             {
-                var path = Path.Combine(StorageLibraryLocationText, StorageLibraryNameText + ".xml");
-                var library = _settings.AvailableLibraries.Find(x => x.StorageLocation == path);
+                // The entry named in the question is removed; its file name may differ from its
+                // library name once renamed.
+                var library = _settings.AvailableLibraries.Find(x => x.ID == ActiveLibraryLocation.ID);
                 _settings.AvailableLibraries.Remove(library);
                 if (_settings.AvailableLibraries.Count() == 0)
                 {
@@ -1635,7 +1647,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             if (activeLibrary != null)
             {
                 StorageLibraryNameText = activeLibrary.StorageName;
-                StorageLibraryLocationText = activeLibrary.FamiliesLocations.FirstOrDefault();
+                StorageLibraryLocationText = activeLibrary.StorageLocation;
                 ExtraFilesLocationText = activeLibrary.ExtraFilesLocations.FirstOrDefault();
                 FamiliesLocations = new ObservableCollection<string>();
                 foreach (var item in activeLibrary.FamiliesLocations)
