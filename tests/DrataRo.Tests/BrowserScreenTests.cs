@@ -255,7 +255,7 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void TypesTickedForLoad_AreLoadedIntoTheActiveProject()
+        public void TypesTickedForLoad_AreLoadedIntoTheActiveProject_AndTheFirstIsPlaced()
         {
             var screen = OpenedLibrary();
             var doorA = screen.FamilyListVm.FilteredFamilies.First();
@@ -263,12 +263,13 @@ namespace DrataRo.Tests
             dialog.FamilyTypes[0].FamilyTypes.Single(t => t.Name == "900 x 2100").IsSelected = true;
             Assert.True(dialog.LoadCommand.CanExecute(null));
 
-            screen.SelectedFamilyVm.LoadSelectedTypes(dialog);
+            screen.SelectedFamilyVm.LoadSelectedTypes(dialog, true);
 
             var symbol = new FilteredElementCollector(_project).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().Single();
             Assert.Equal("Door A", symbol.FamilyName);
             Assert.Equal("900 x 2100", symbol.Name);
             Assert.Equal("Doors", symbol.Category.Name);
+            Assert.Same(symbol, _ui.ActiveUIDocument.PostedPlacementType);
             Assert.Empty(_messages.Messages);
         }
 

@@ -96,14 +96,14 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
 
         /// <summary>
         /// Runs after the dragged family was dropped: the first selected family, the dragged one,
-        /// is loaded.
+        /// is loaded and its first chosen type is handed to Revit for placing.
         /// </summary>
         public void OnDragDrop(MouseEventArgs e)
         {
             var family = Selected?.FirstOrDefault();
             if (family != null)
             {
-                _selectedFamilyVm.LoadFamilies(new List<oFamily> { family });
+                _selectedFamilyVm.LoadFamilies(new List<oFamily> { family }, true);
             }
         }
 

@@ -53,10 +53,11 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
         #region Public methods
 
         /// <summary>
-        /// Asks which types of the families to load, then loads the ticked ones. Nothing happens
-        /// for no families or on Cancel.
+        /// Asks which types of the families to load, then loads the ticked ones; with place, Revit
+        /// then lets the user place the first of them. Nothing happens for no families or on
+        /// Cancel.
         /// </summary>
-        public void LoadFamilies(IList<oFamily> families)
+        public void LoadFamilies(IList<oFamily> families, bool place = false)
         {
             if (families == null || families.Count == 0)
             {
@@ -66,15 +67,15 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
             var selectTypesVm = new SelectTypesForLoadViewModel(families);
             if (ShowSelectTypesView(selectTypesVm))
             {
-                LoadSelectedTypes(selectTypesVm);
+                LoadSelectedTypes(selectTypesVm, place);
             }
         }
 
         /// <summary>
         /// Loads the types ticked in the dialog's view model into the active document, through the
-        /// executor.
+        /// executor; with place, the first loaded type is handed to Revit for placing.
         /// </summary>
-        public void LoadSelectedTypes(SelectTypesForLoadViewModel selectTypesVm)
+        public void LoadSelectedTypes(SelectTypesForLoadViewModel selectTypesVm, bool place = false)
         {
             List<oType> types = selectTypesVm.FamilyTypes?
                 .SelectMany(f => f.FamilyTypes?.Where(t => t.IsSelected).Select(t => t.Type) ?? Enumerable.Empty<oType>())
@@ -84,7 +85,14 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
                 return;
             }
 
-            _taskExecutor.Execute(() => _familyModelManager.LoadTypes(types));
+            _taskExecutor.Execute(() =>
+            {
+                var symbols = _familyModelManager.LoadTypes(types);
+                if (place && symbols.Count > 0)
+                {
+                    _document.UiApp.ActiveUIDocument.PostRequestForElementTypePlacement(symbols[0]);
+                }
+            });
         }
 
         #endregion
