@@ -132,6 +132,7 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                 {
                                     availableWriteParametersProvider.AvailableItems.RemoveAll(x => x.Value.Equals(byConfigParam));
                                 }
+                            }
                                 List<DisplayModel<NumberingPart<ParameterData>>> availableFirstEntries = new List<DisplayModel<NumberingPart<ParameterData>>>(libraryParameters.Select(x => new DisplayModel<NumberingPart<ParameterData>>(x.ParameterGUID, x.NameSource, new NumberingPart<ParameterData>(x))));
                                 ParameterData sortMarkNubmerParameter = AdditionalCalculatedParameterDataUtils.ConstructSortMarkNumberParameterData();
                                 // The calculated sort-mark number goes first among the numbering
@@ -175,7 +176,6 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
                                         }
                                     }
                                 }
-                            }
                         }
                     }
                 }
@@ -386,7 +386,7 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
                     {
                         // An exception for one family is recorded as that family's message, and
                         // the loop moves on to the next family.
-                        SetMarkValue(markParameter, family.ToList());
+                        renumberFamilyResult.RenumberedTypes = SetMarkValue(markParameter, family.ToList());
                     }
                     catch (Exception ex)
                     {
@@ -409,18 +409,20 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
                 foreach (var typeWithResult in typesWithResult)
                 {
                     string typeName = typeWithResult.Element.Name;
-                    TypeNumberingResult numberingResult = new TypeNumberingResult();
+                    TypeNumberingResult numberingResult = new TypeNumberingResult() { Type = typeWithResult.Element };
+                    result.Add(numberingResult);
                     try
                     {
-                        // The grid row is matched by type name only, and the first row with that
-                        // name receives the mark.
-                        DataGridViewRow rowForType = _dataGridView.Rows.Cast<DataGridViewRow>().Where(w => ((oType)w.Cells[SBGlobalConstants.ColumnName_AGAoType].Value).Name.Equals(typeName)).
+                        // The grid row is the one holding this very type object, so a type name
+                        // shared by two families marks each family's own row.
+                        DataGridViewRow rowForType = _dataGridView.Rows.Cast<DataGridViewRow>().Where(w => w.Cells[SBGlobalConstants.ColumnName_AGAoType].Value == typeWithResult.Element).
                                    FirstOrDefault();
                         if (rowForType != null)
                         {
                             // The target column is looked up by the mark parameter's name, so the
                             // grid needs a column with exactly that name.
                             rowForType.Cells[markParameter.ParameterName].Value = typeWithResult.CalculatedMark;
+                            numberingResult.Success = true;
                         }
                     }
                     catch (Exception ex)
