@@ -36,6 +36,7 @@ using DrataRo.SmartBrowser.UI.ViewModels.Browser;
 using DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer;
 using DrataRo.SmartBrowser.UI.ViewModels.Browser.HelperViewModels;
 using DrataRo.SmartBrowser.UI.ViewModels.LibraryInformation;
+using DrataRo.SmartBrowser.UI.Wrappers;
 using DrataRo.Utilities.AppDomainUtils;
 using Newtonsoft.Json.Linq;
 using Prism.Events;
@@ -308,6 +309,8 @@ namespace DrataRo.Tests
             Assert.Equal("Door B added", repository.Item.ModificationDescription);
             Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), repository.Item.DateModified.Substring(0, 10));
             Assert.False(vm.FileInformation.IsChanged);
+            // Opened to view only, the same record shows no missing-data errors.
+            Assert.False(new XmlInformationWrapper(new XmlInformation(), FormState.ViewMode).HasErrors);
         }
 
         [Fact]

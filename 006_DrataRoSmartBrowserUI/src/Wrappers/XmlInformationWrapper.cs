@@ -193,13 +193,13 @@ namespace DrataRo.SmartBrowser.UI.Wrappers
 
         #region methods
         /// <summary>
-        /// Review mode yields no errors at all. Short and modification descriptions are required in
-        /// every other mode. The modifying person is required only for new items. Blank means null,
-        /// empty or whitespace only.
+        /// Review and view modes yield no errors at all. Short and modification descriptions are
+        /// required in every other mode. The modifying person is required only for new items. Blank
+        /// means null, empty or whitespace only.
         /// </summary>
         public override IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            if (_mode != FormState.Review)
+            if (_mode != FormState.Review && _mode != FormState.ViewMode)
             {
                 // One localized message is shared by every missing-field result. Each result names
                 // its property, so the error attaches to that field alone.
