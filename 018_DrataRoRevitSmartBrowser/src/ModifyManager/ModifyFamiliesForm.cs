@@ -222,9 +222,16 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
         /// </summary>
         private void FormatGrid()
         {
-            foreach (string name in HiddenColumns)
+            // Binding completes once more when the grid gets its columns, on first showing.
+            if (_grid.Columns.Count == 0)
             {
-                _grid.Columns[name].Visible = false;
+                return;
+            }
+            // The grid makes no column of a list (the family parameters), so that one stays in
+            // the table only.
+            foreach (DataGridViewColumn column in _grid.Columns.Cast<DataGridViewColumn>().Where(c => HiddenColumns.Contains(c.Name)))
+            {
+                column.Visible = false;
             }
             foreach (string name in new[] { SBGlobalConstants.ColumnName_FamilyName, SBGlobalConstants.ColumnName_Category })
             {
@@ -234,7 +241,7 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
             foreach (DataGridViewRow row in _grid.Rows)
             {
                 var type = row.Cells[SBGlobalConstants.ColumnName_AGAoType].Value as oType;
-                var familyParameters = row.Cells[SBGlobalConstants.ColumnName_AGAFamilyParameters].Value as List<ParameterData>;
+                var familyParameters = (row.DataBoundItem as DataRowView)?.Row[SBGlobalConstants.ColumnName_AGAFamilyParameters] as List<ParameterData>;
                 foreach (DataGridViewColumn column in _grid.Columns)
                 {
                     if (!column.Visible || column.ReadOnly)
