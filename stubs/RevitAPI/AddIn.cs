@@ -222,14 +222,6 @@ namespace Autodesk.Revit.UI
         }
 
         /// <summary>
-        /// True while the pane is on screen.
-        /// </summary>
-        public bool IsShown()
-        {
-            return _window?.IsVisible == true;
-        }
-
-        /// <summary>
         /// Shows the pane (stand-in: floating in a window of the provider's size, as a dialog until
         /// the user closes it; the pane's element loads when the window shows).
         /// </summary>
@@ -252,11 +244,6 @@ namespace Autodesk.Revit.UI
                 };
             }
             _window.ShowDialog();
-        }
-
-        public void Hide()
-        {
-            _window?.Hide();
         }
     }
 

@@ -85,7 +85,7 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
         /// <summary>
         /// The marks of the families' types by the configuration; each type knows its family.
         /// </summary>
-        public ElementRenumbererResult<ElementAndCalculatedNumber<oType>> RenumberCategory(SBSortMarkConfiguration config, List<oFamily> families, List<IFilterBy<oType, ParameterData, object>> filters)
+        private ElementRenumbererResult<ElementAndCalculatedNumber<oType>> RenumberCategory(SBSortMarkConfiguration config, List<oFamily> families, List<IFilterBy<oType, ParameterData, object>> filters)
         {
             var types = new List<oType>();
             foreach (oFamily family in families)
@@ -104,7 +104,7 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
         /// Writes each mark into the type's own value of markParameter; a type without that
         /// parameter fails with a message. One result per family.
         /// </summary>
-        public NumberingResult WriteMarks(ParameterData markParameter, ElementRenumbererResult<ElementAndCalculatedNumber<oType>> marks)
+        private NumberingResult WriteMarks(ParameterData markParameter, ElementRenumbererResult<ElementAndCalculatedNumber<oType>> marks)
         {
             var result = new NumberingResult();
             foreach (var family in marks.MarkedItems.GroupBy(m => m.Element.Family))

@@ -87,7 +87,7 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
         /// type's value, else the family's, empty when neither has it), then the paths, the row's
         /// FamilyTypeInfo, the oType and the family's parameters.
         /// </summary>
-        public static DataTable CreateTable(IEnumerable<oFamily> families)
+        private static DataTable CreateTable(IEnumerable<oFamily> families)
         {
             var table = new DataTable("Types");
             table.Columns.Add(SBGlobalConstants.ColumnName_GUID, typeof(string));
@@ -153,7 +153,7 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
         /// writable text type parameter without a formula, the marks go there; otherwise the user
         /// chooses the target.
         /// </summary>
-        public Task SortAndMark()
+        private Task SortAndMark()
         {
             if (LibraryElements == null || _grid.CurrentRow == null)
             {
@@ -173,7 +173,7 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
         /// Writes the table DataConverter makes of the grid as an HTML table, which spreadsheet
         /// programs open, each cell with its background colour; hidden columns are left out.
         /// </summary>
-        public static void WriteHtmlTable(DataTable table, string path)
+        private static void WriteHtmlTable(DataTable table, string path)
         {
             List<DataColumn> visible = table.Columns.Cast<DataColumn>().Where(c => !(c.ExtendedProperties["Visible"] is bool shown && !shown)).ToList();
             var html = new StringBuilder("<html><body><table border=\"1\">\n<tr>");
