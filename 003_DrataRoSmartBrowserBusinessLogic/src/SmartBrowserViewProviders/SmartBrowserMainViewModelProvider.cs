@@ -7,6 +7,7 @@ using DrataRo.CommonControls.UI.ReportService;
 using DrataRo.ElementExtentions;
 using DrataRo.Repository.Repositories.Interfaces;
 using DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering;
+using DrataRo.SmartBrowser.BusinessLogic.FamilyLoadManagers;
 using DrataRo.SmartBrowser.BusinessLogic.ModifyFamiliesInvokers;
 using DrataRo.SmartBrowser.BusinessLogic.SmartBrowserViewModelsProviders;
 using DrataRo.SmartBrowser.BusinessLogic.XmlInformationProviders;
