@@ -174,6 +174,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
 
         public RelayCommand BackToBucketsCommand { get; private set; }
         public RelayCommand SettingsCommand { get; private set; }
+        public RelayCommand ManageLibrariesCommand { get; private set; }
         public RelayCommand LoginCommand { get; private set; }
         public RelayCommand LogoutCommand { get; private set; }
         public RelayCommand SearchCommand { get; private set; }
@@ -232,6 +233,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
 
             BackToBucketsCommand = new RelayCommand(o => ExecuteBackToBucketsCommand());
             SettingsCommand = new RelayCommand(o => ExecuteSettingsCommand());
+            ManageLibrariesCommand = new RelayCommand(o => ExecuteManageLibrariesCommand());
             LoginCommand = new RelayCommand(o => ExecuteLoginCommand());
             LogoutCommand = new RelayCommand(o => ExecuteLogoutCommand());
             SearchCommand = new RelayCommand(o => ExecuteSearchCommand());
@@ -428,6 +430,17 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
         {
             new FullOptionsMainView(new FullOptionsMainViewModel(_optionsVm, _companyVm)).ShowDialog();
             // Libraries may have been added, changed or removed.
+            ShowBucketsListView();
+            RefreshBucketList(true);
+        }
+
+        /// <summary>
+        /// The window of the create / connect / manage steps; Settings keeps the single-page and
+        /// company options.
+        /// </summary>
+        private void ExecuteManageLibrariesCommand()
+        {
+            new BrowserOptionsMainViewNew(_optionsVm).ShowDialog();
             ShowBucketsListView();
             RefreshBucketList(true);
         }

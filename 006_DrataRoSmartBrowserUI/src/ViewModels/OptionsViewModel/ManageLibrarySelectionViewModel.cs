@@ -25,6 +25,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         public RelayCommand LibAccessView { get; private set; }
         public RelayCommand DeleteBackupsView { get; private set; }
         public RelayCommand DeleteView { get; private set; }
+        public RelayCommand DownloadView { get; private set; }
         private string _backgroundAddRemove = "#F6F6F6";
         private string _backgroundEdit = "#F6F6F6";
         private string _backgroundUpdate = "#F6F6F6";
@@ -91,6 +92,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             LibAccessView = new RelayCommand(ExecuteLibAccessView);
             DeleteBackupsView = new RelayCommand(ExecuteDeleteBackupsView);
             DeleteView = new RelayCommand(ExecuteDeleteView);
+            DownloadView = new RelayCommand(ExecuteDownloadView);
         }
     
         private void ExecuteAddRemoveView(object obj)
@@ -149,10 +151,13 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             var selectItemVM = new SelectItemVM(referenceHolder);
             _optionsMainVm.SideOptionsVm = new DeleteLibraryViewModel(_optionsMainVm, _optionsMainVm.EventAggregator, _optionsMainVm.MessageService, selectItemVM,referenceHolder);
         }
+        private void ExecuteDownloadView(object obj)
+        {
+            ResetAllButtonsBackground();
+            BackgroundDownload = "#A0C3D1";
+            _optionsMainVm.SideOptionsVm = new DownloadLibraryViewModel(_optionsMainVm, _optionsMainVm.EventAggregator);
+        }
 
-        /// <summary>
-        /// BackgroundDownload is reset here too, although no command in this class sets it.
-        /// </summary>
         private void ResetAllButtonsBackground()
         {
             BackgroundAddRemove = "#F6F6F6";
