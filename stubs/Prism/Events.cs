@@ -3,7 +3,6 @@
 // publisher's thread, in subscription order.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Prism.Events
 {
@@ -43,35 +42,26 @@ namespace Prism.Events
     }
 
     /// <summary>
-    /// Identifies one subscription, for Unsubscribe.
-    /// </summary>
-    public class SubscriptionToken
-    {
-    }
-
-    /// <summary>
     /// Base of events: keeps the subscribers and calls them on publish.
     /// </summary>
     public abstract class EventBase
     {
-        private readonly List<KeyValuePair<SubscriptionToken, Delegate>> _subscriptions = new List<KeyValuePair<SubscriptionToken, Delegate>>();
+        private readonly List<Delegate> _subscriptions = new List<Delegate>();
 
         /// <summary>
-        /// Adds a subscriber and returns its token.
+        /// Adds a subscriber.
         /// </summary>
-        protected SubscriptionToken InternalSubscribe(Delegate action)
+        protected void InternalSubscribe(Delegate action)
         {
             if (action == null)
             {
                 throw new ArgumentNullException(nameof(action));
             }
 
-            var token = new SubscriptionToken();
             lock (_subscriptions)
             {
-                _subscriptions.Add(new KeyValuePair<SubscriptionToken, Delegate>(token, action));
+                _subscriptions.Add(action);
             }
-            return token;
         }
 
         /// <summary>
@@ -82,33 +72,7 @@ namespace Prism.Events
         {
             lock (_subscriptions)
             {
-                return _subscriptions.Select(s => s.Value).ToArray();
-            }
-        }
-
-        /// <summary>
-        /// Removes the first subscription of this action.
-        /// </summary>
-        protected void InternalUnsubscribe(Delegate action)
-        {
-            lock (_subscriptions)
-            {
-                int index = _subscriptions.FindIndex(s => Equals(s.Value, action));
-                if (index >= 0)
-                {
-                    _subscriptions.RemoveAt(index);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Removes the subscription of the token.
-        /// </summary>
-        public virtual void Unsubscribe(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-            {
-                _subscriptions.RemoveAll(s => s.Key == token);
+                return _subscriptions.ToArray();
             }
         }
     }
@@ -121,9 +85,9 @@ namespace Prism.Events
         /// <summary>
         /// Calls the action on each publish.
         /// </summary>
-        public SubscriptionToken Subscribe(Action action)
+        public void Subscribe(Action action)
         {
-            return InternalSubscribe(action);
+            InternalSubscribe(action);
         }
 
         /// <summary>
@@ -136,14 +100,6 @@ namespace Prism.Events
                 subscriber();
             }
         }
-
-        /// <summary>
-        /// Removes the action's subscription.
-        /// </summary>
-        public void Unsubscribe(Action action)
-        {
-            InternalUnsubscribe(action);
-        }
     }
 
     /// <summary>
@@ -154,9 +110,9 @@ namespace Prism.Events
         /// <summary>
         /// Calls the action with the payload on each publish.
         /// </summary>
-        public SubscriptionToken Subscribe(Action<TPayload> action)
+        public void Subscribe(Action<TPayload> action)
         {
-            return InternalSubscribe(action);
+            InternalSubscribe(action);
         }
 
         /// <summary>
@@ -168,14 +124,6 @@ namespace Prism.Events
             {
                 subscriber(payload);
             }
-        }
-
-        /// <summary>
-        /// Removes the action's subscription.
-        /// </summary>
-        public void Unsubscribe(Action<TPayload> action)
-        {
-            InternalUnsubscribe(action);
         }
     }
 }

@@ -1,32 +1,11 @@
-// Stand-in for Prism.Core's Prism.Mvvm: the bindable base class. Files import the namespace.
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
-
+// Stand-in for Prism.Core's Prism.Mvvm namespace: a file imports the namespace and uses nothing in
+// it; a namespace exists only through a type in it.
 namespace Prism.Mvvm
 {
     /// <summary>
-    /// Raises PropertyChanged when SetProperty changes a value.
+    /// Holds the namespace in the assembly.
     /// </summary>
-    public abstract class BindableBase : INotifyPropertyChanged
+    internal static class NamespaceMarker
     {
-        /// <summary>
-        /// Raised after a property value changed.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// Stores the value and raises PropertyChanged when it differs; true when it changed.
-        /// </summary>
-        protected virtual bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(storage, value))
-            {
-                return false;
-            }
-            storage = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-            return true;
-        }
     }
 }

@@ -28,22 +28,14 @@ namespace Autodesk.Revit.UI
     }
 
     /// <summary>
-    /// The position a pane first takes, and its window while it floats.
+    /// The position a pane first takes; the stand-in keeps no floating window size.
     /// </summary>
     public partial class DockablePaneState
     {
-        private DB.Rectangle _floatingRectangle;
-
         public DockPosition DockPosition { get; set; } = DockPosition.Floating;
 
         public void SetFloatingRectangle(DB.Rectangle rect)
         {
-            _floatingRectangle = rect;
-        }
-
-        public DB.Rectangle GetFloatingRectangle()
-        {
-            return _floatingRectangle;
         }
     }
 
@@ -72,18 +64,6 @@ namespace Autodesk.Revit.DB
     {
         public Rectangle(int left, int top, int right, int bottom)
         {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
         }
-
-        public int Left { get; set; }
-
-        public int Top { get; set; }
-
-        public int Right { get; set; }
-
-        public int Bottom { get; set; }
     }
 }

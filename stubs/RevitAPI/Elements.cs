@@ -25,8 +25,6 @@ namespace Autodesk.Revit.DB
 
         public int IntegerValue { get; }
 
-        public static ElementId InvalidElementId { get; } = new ElementId(-1);
-
         public bool Equals(ElementId other)
         {
             return !(other is null) && other.IntegerValue == IntegerValue;
@@ -212,15 +210,6 @@ namespace Autodesk.Revit.DB
         {
             get => FamilyCategory;
             set => FamilyCategory = value;
-        }
-
-        /// <summary>
-        /// The ids of the family's types in the document, in the order they were made.
-        /// </summary>
-        public ISet<ElementId> GetFamilySymbolIds()
-        {
-            return new HashSet<ElementId>(Document.GetElements().OfType<FamilySymbol>()
-                .Where(s => s.Family == this).Select(s => s.Id));
         }
     }
 

@@ -97,14 +97,11 @@ namespace Autodesk.Revit.DB
         {
             Id = id;
             Severity = severity;
-            MessageString = messageString;
         }
 
         internal FailureDefinitionId Id { get; }
 
         internal FailureSeverity Severity { get; }
-
-        internal string MessageString { get; }
 
         public static FailureDefinition CreateFailureDefinition(FailureDefinitionId id, FailureSeverity severity, string messageString)
         {
@@ -190,11 +187,6 @@ namespace Autodesk.Revit.DB
         {
             return _definition.Severity;
         }
-
-        public string GetDescriptionText()
-        {
-            return _definition.MessageString;
-        }
     }
 
     /// <summary>
@@ -202,18 +194,11 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public partial class FailuresAccessor
     {
-        private readonly Document _document;
         private readonly List<FailureMessageAccessor> _failures;
 
-        internal FailuresAccessor(Document document, List<FailureMessageAccessor> failures)
+        internal FailuresAccessor(List<FailureMessageAccessor> failures)
         {
-            _document = document;
             _failures = failures;
-        }
-
-        public Document GetDocument()
-        {
-            return _document;
         }
 
         public IList<FailureMessageAccessor> GetFailureMessages()
@@ -285,21 +270,6 @@ namespace Autodesk.Revit.DB
             return _name;
         }
 
-        public TransactionStatus GetStatus()
-        {
-            return _status;
-        }
-
-        public bool HasStarted()
-        {
-            return _status != TransactionStatus.Uninitialized;
-        }
-
-        public bool HasEnded()
-        {
-            return _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
-        }
-
         public FailureHandlingOptions GetFailureHandlingOptions()
         {
             return _failureHandlingOptions;
@@ -344,7 +314,7 @@ namespace Autodesk.Revit.DB
             for (int round = 0; _failures.Count > 0; round++)
             {
                 var preprocessor = _failureHandlingOptions.GetFailuresPreprocessor();
-                var result = preprocessor?.PreprocessFailures(new FailuresAccessor(_document, _failures))
+                var result = preprocessor?.PreprocessFailures(new FailuresAccessor(_failures))
                     ?? FailureProcessingResult.Continue;
                 if (result == FailureProcessingResult.ProceedWithRollBack || round + 1 >= MaxFailureRounds)
                 {

@@ -73,7 +73,7 @@ namespace Autodesk.Revit.ApplicationServices
             var document = FamilyFile.Read(root, filePath);
             foreach (var warning in root.Elements("Warning"))
             {
-                var args = new TaskDialogShowingEventArgs("TaskDialog_Family_Warning", warning.Value);
+                var args = new TaskDialogShowingEventArgs();
                 UIApplication?.RaiseDialogBoxShowing(args);
                 if (!args.IsOverridden)
                 {
@@ -125,16 +125,6 @@ namespace Autodesk.Revit.UI.Events
     /// </summary>
     public class DialogBoxShowingEventArgs : EventArgs
     {
-        public DialogBoxShowingEventArgs(string dialogId)
-        {
-            DialogId = dialogId;
-        }
-
-        /// <summary>
-        /// Which dialog it is.
-        /// </summary>
-        public string DialogId { get; }
-
         /// <summary>
         /// Stand-in: the result a handler answered with, -1 while none did.
         /// </summary>
@@ -157,15 +147,6 @@ namespace Autodesk.Revit.UI.Events
     /// </summary>
     public class TaskDialogShowingEventArgs : DialogBoxShowingEventArgs
     {
-        public TaskDialogShowingEventArgs(string dialogId, string message) : base(dialogId)
-        {
-            Message = message;
-        }
-
-        /// <summary>
-        /// The dialog's text.
-        /// </summary>
-        public string Message { get; }
     }
 }
 
@@ -177,23 +158,7 @@ namespace Autodesk.Revit.DB
     public enum BuiltInCategory
     {
         INVALID = -1,
-        OST_Walls = -2000011,
-        OST_Windows = -2000014,
-        OST_Doors = -2000023,
-        OST_Furniture = -2000080,
-        OST_Columns = -2000100,
-        OST_GenericModel = -2000151,
-        OST_Casework = -2001000,
-        OST_ElectricalEquipment = -2001040,
-        OST_ElectricalFixtures = -2001060,
-        OST_LightingFixtures = -2001120,
-        OST_MechanicalEquipment = -2001140,
-        OST_PlumbingFixtures = -2001160,
-        OST_StructuralFraming = -2001320,
-        OST_StructuralColumns = -2001330,
-        OST_SpecialityEquipment = -2001350,
-        OST_Planting = -2001360,
-        OST_Entourage = -2001370
+        OST_Doors = -2000023
     }
 
     /// <summary>
@@ -262,19 +227,6 @@ namespace Autodesk.Revit.DB
         {
             if (parameter?.StorageType == StorageType.Double && HasValue(parameter)
                 && double.TryParse(Values[parameter.Definition.Name], NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
-            {
-                return value;
-            }
-            return null;
-        }
-
-        /// <summary>
-        /// The whole-number value; null when the parameter stores none or has no value.
-        /// </summary>
-        public int? AsInteger(FamilyParameter parameter)
-        {
-            if ((parameter?.StorageType == StorageType.Integer || parameter?.StorageType == StorageType.ElementId) && HasValue(parameter)
-                && int.TryParse(Values[parameter.Definition.Name], NumberStyles.Integer, CultureInfo.InvariantCulture, out int value))
             {
                 return value;
             }

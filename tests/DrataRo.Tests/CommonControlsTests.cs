@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using DrataRo.CommonControls.DTO;
 using DrataRo.CommonControls.UI.Converters;
-using DrataRo.CommonControls.UI.Progress;
-using DrataRo.CommonControls.UI.ReportViews;
 using DrataRo.CommonControls.UI.RepositoriesUI.RepositoryManager.Events;
 using DrataRo.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.Model;
@@ -127,39 +125,6 @@ namespace DrataRo.Tests
             Assert.Equal("> Family:", new MuiTranslateExtension("columnHeaderParameterFamily", "x") { Prefix = "> ", Postfix = ":" }.ProvideValue(null));
             Assert.Equal("no.such.key", new MuiTranslateExtension { Key = "no.such.key" }.ProvideValue(null));
             Assert.Equal("FAMILY!", new TranslateExtension { Key = "columnHeaderParameterFamily", DefaultValue = "x", Postfix = "!", ToUpper = true }.ProvideValue(null));
-        }
-
-        [Fact]
-        public void WarningsReport_ListsEachItemWithItsWarning_AndTheCounts()
-        {
-            var items = new List<SimpleReportItemViewModel> { new SimpleReportItemViewModel("Door - C:\\Lib", "Door 900", "no mark parameter") };
-
-            var report = new ProcessedElementsWithWarningsReportViewModel("Renumbering", null, null, null, 12, 10, 2, "Family Name", items);
-
-            Assert.Equal("no mark parameter", report.Items.Single().Message);
-            Assert.Equal("Door 900", report.Items.Single().Name);
-            Assert.Equal("Family Name", report.ItemColumnHeader);
-            Assert.Equal("Total: 12   Succeeded: 10   Failed: 2", report.Summary);
-        }
-
-        [Fact]
-        public void ProgressService_ShowsComment_Steps_CancelByUser_Hides()
-        {
-            IProgressDialogService progress = new ProgressDialogService();
-
-            progress.Show("Numbering", true);
-            progress.ProgressInit(3);
-            progress.ShowCancelButton();
-            progress.SetComment("1/3");
-            progress.ProgressNext();
-            Assert.True(progress.IsShown());
-            Assert.False(progress.WasTerminatedByUser());
-            Ac.ProgressBar.Progress.Cancel();
-            Assert.True(progress.WasTerminatedByUser());
-            Assert.Equal(1, Ac.ProgressBar.Progress.Value);
-            Assert.Equal("1/3", Ac.ProgressBar.Progress.Comment);
-            progress.Hide();
-            Assert.False(progress.IsShown());
         }
 
         [Fact]

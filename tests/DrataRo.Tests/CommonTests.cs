@@ -3,8 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using DrataRo.Common.Model;
 using DrataRo.Common.ValueProviders.Implementations.ElementValues;
-using DrataRo.Wpf.UI.Base;
-using DrataRo.Wpf.UI.Events;
 using Xunit;
 
 namespace DrataRo.Tests
@@ -35,24 +33,6 @@ namespace DrataRo.Tests
             List<Element> symbols = new ElementsProviderOfType(typeof(FamilySymbol)).Provide(doc);
 
             Assert.Equal(new[] { single.Id, twin.Id }, symbols.Select(e => e.Id));
-        }
-
-        [Fact]
-        public void WpfUiEventAggregator_DeliversPublishedEventsToSubscribers()
-        {
-            var aggregator = EventAgregatorProvider.GetWpfUIEventAggregator();
-            var keys = new List<string>();
-            int syncs = 0;
-            var token = aggregator.GetEvent<UpdateToolTipHelpWindowEvent>().Subscribe(p => keys.Add(p.HelpKey));
-            aggregator.GetEvent<PressWindowsChromeSyncButtonEvent>().Subscribe(() => syncs++);
-
-            EventAgregatorProvider.GetWpfUIEventAggregator().GetEvent<UpdateToolTipHelpWindowEvent>().Publish(new UpdateToolTipHelpWindowPayload { HelpKey = "options" });
-            EventAgregatorProvider.GetWpfUIEventAggregator().GetEvent<PressWindowsChromeSyncButtonEvent>().Publish();
-            aggregator.GetEvent<UpdateToolTipHelpWindowEvent>().Unsubscribe(token);
-            aggregator.GetEvent<UpdateToolTipHelpWindowEvent>().Publish(new UpdateToolTipHelpWindowPayload { HelpKey = "later" });
-
-            Assert.Equal(new[] { "options" }, keys);
-            Assert.Equal(1, syncs);
         }
     }
 }

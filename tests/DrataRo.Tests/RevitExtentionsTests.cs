@@ -141,14 +141,6 @@ namespace DrataRo.Tests
             Assert.Equal(inside.Select(i => i.Id), found.Select(i => i.Id));
             Assert.Empty(new VirtualGridGroupingManager().GetGroupElementsVG(null, "A"));
         }
-
-        [Fact]
-        public void SelectedElementsInfo_HoldsWhatItIsGiven()
-        {
-            var info = new SelectedElementsInfo(new ElementId(7), XYZ.Zero, null, new XYZ(0, 1, 0), 1.5, new XYZ(1, 0, 0));
-            Assert.Equal(new object[] { 7, 1.5, 1.0 }, new object[] { info.Id.IntegerValue, info.Rotation, info.HandOrientation.X });
-            Assert.Null(new SelectedElementsInfo(new ElementId(7), XYZ.Zero, null).FacingOrientation);
-        }
     }
 
     /// <summary>

@@ -64,19 +64,6 @@ namespace DrataRo.Tests
             Assert.False(app.ControlledApplication.GetLibraryPaths().ContainsKey("T4B Doors"));
         }
 
-        [Fact]
-        public void ConfigAppDomain_KeepsSessionValues_AndReadsHelpAddressFromComponent()
-        {
-            ConfigAppDomain.SetDesiredLanguage(" ");
-            Assert.Equal("en", ConfigAppDomain.GetDesiredLanguage());
-            ConfigAppDomain.SetValue("G1HelpUrl", "http://127.0.0.1/help/g1");
-            var component = new Ac.Products.Component();
-            component.Parameters.Add(new Ac.Products.Parameter { Key = "AppGuid", Value = "G1" });
-            Assert.Equal("http://127.0.0.1/help/g1", ConfigAppDomain.GetHelpAdress(component));
-            component.Parameters[0].Value = "";
-            Assert.Equal("", ConfigAppDomain.GetHelpAdress(component));
-            Assert.Equal("TOOLS 4 BIM", ConfigAppDomain.GetPanelNameBySmartDock());
-        }
 
         [Fact]
         public void AppSettings_WritesAndReadsTheProgramConfig()

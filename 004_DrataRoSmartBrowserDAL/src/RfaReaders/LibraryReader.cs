@@ -17,22 +17,18 @@ namespace DrataRo.SmartBrowser.DAL.RfaReaders
     /// </summary>
     public class LibraryReader : ILibraryReader
     {
-        private DocumentContainer _docH;
         private IXmlInformationProvider _xmlInformationProvider;
         private IRfaReader _reader;
         private IRfaReader _synchronizer;
         private IRfaReader _cloudConnector;
-        private IMessageDialogService _messageService;
 
         public LibraryReader(DocumentContainer docH, IXmlInformationProvider xmlInformationProvider, IRfaReader reader,
             IRfaReader synchronizer, IRfaReader cloudConnector, IMessageDialogService messageService)
         {
-            _docH = docH;
             _xmlInformationProvider = xmlInformationProvider;
             _reader = reader;
             _synchronizer = synchronizer;
             _cloudConnector = cloudConnector;
-            _messageService = messageService;
         }
 
         /// <summary>

@@ -25,12 +25,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     {
         #region Fields
 
-        private SmartBrowserType _browserType;
-        private DocumentContainer _document;
-        private IEventAggregator _eventAggregator;
-        private IExecutor<Action> _taskExecutor;
-        private IMessageDialogService _messageDialogService;
-        private IProgressDialogService _progressDialogService;
         private FilterTreeSearcherFactory<oFamily> _treeSearcherFactory;
 
         private List<oFamily> _families = new List<oFamily>();
@@ -74,12 +68,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
             IExecutor<Action> taskExecutor, IMessageDialogService messageDialogService, IProgressDialogService progressDialogService,
             BrowserTreeOrganizerViewModel organizerVm, FilterTreeSearcherFactory<oFamily> treeSearcherFactory)
         {
-            _browserType = browserType;
-            _document = document;
-            _eventAggregator = eventAggregator;
-            _taskExecutor = taskExecutor;
-            _messageDialogService = messageDialogService;
-            _progressDialogService = progressDialogService;
             OrganizerVm = organizerVm;
             _treeSearcherFactory = treeSearcherFactory;
 

@@ -23,12 +23,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     {
         #region Fields
 
-        private SmartBrowserType _browserType;
-        private DocumentContainer _document;
         private IEventAggregator _eventAggregator;
-        private IExecutor<Action> _taskExecutor;
-        private IMessageDialogService _messageDialogService;
-        private IProgressDialogService _progressDialogService;
         private SelectedFamilyViewModel _selectedFamilyVm;
 
         private List<oFamily> _families = new List<oFamily>();
@@ -67,12 +62,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
             IExecutor<Action> taskExecutor, IMessageDialogService messageDialogService, IProgressDialogService progressDialogService,
             SelectedFamilyViewModel selectedFamilyVm)
         {
-            _browserType = browserType;
-            _document = document;
             _eventAggregator = eventAggregator;
-            _taskExecutor = taskExecutor;
-            _messageDialogService = messageDialogService;
-            _progressDialogService = progressDialogService;
             _selectedFamilyVm = selectedFamilyVm;
 
             LoadCommand = new RelayCommand(o => _selectedFamilyVm.LoadFamilies(Selected?.ToList()));

@@ -26,17 +26,10 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     {
         #region Fields
 
-        private SmartBrowserType _browserType;
-        private DocumentContainer _document;
         private IEventAggregator _eventAggregator;
-        private IExecutor<Action> _taskExecutor;
-        private IMessageDialogService _messageDialogService;
-        private IProgressDialogService _progressDialogService;
         private FamilyValueGetterModelRepository _familyValueGetterModelRepository;
         private SearchModelRepository _searchModelRepository;
         private FamilyModelSearcherFactory _familySearcherFactory;
-        private FamilyTypeModelSearcherFactory _typeSearcherFactory;
-        private SearchSettings _searchSettings;
 
         private List<oFamily> _families = new List<oFamily>();
         private FamilySearchWrapper _familySearch;
@@ -93,17 +86,10 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
             FamilyValueGetterModelRepository familyValueGetterModelRepository, SearchModelRepository searchModelRepository,
             FamilyModelSearcherFactory familySearcherFactory, FamilyTypeModelSearcherFactory typeSearcherFactory, SearchSettings searchSettings)
         {
-            _browserType = browserType;
-            _document = document;
             _eventAggregator = eventAggregator;
-            _taskExecutor = taskExecutor;
-            _messageDialogService = messageDialogService;
-            _progressDialogService = progressDialogService;
             _familyValueGetterModelRepository = familyValueGetterModelRepository;
             _searchModelRepository = searchModelRepository;
             _familySearcherFactory = familySearcherFactory;
-            _typeSearcherFactory = typeSearcherFactory;
-            _searchSettings = searchSettings;
 
             SearchCommand = new RelayCommand(o => ExecuteSearchCommand(new List<SearchModel> { FamilySearch.Model }));
             ClearCommand = new RelayCommand(o => ShowAll());

@@ -11,9 +11,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     /// </summary>
     public class FavoritesViewModel : ViewModelBase
     {
-        private IEventAggregator _eventAggregator;
-        private BucketSelector _bucketSelector;
-        private IMessageDialogService _messageDialogService;
         private string _bucketId;
         private bool _selectedItemTypeCloud;
         private bool _favoriteButtonVisible;
@@ -47,9 +44,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
 
         public FavoritesViewModel(IEventAggregator eventAggregator, BucketSelector bucketSelector, IMessageDialogService messageDialogService)
         {
-            _eventAggregator = eventAggregator;
-            _bucketSelector = bucketSelector;
-            _messageDialogService = messageDialogService;
         }
 
         /// <summary>

@@ -13,7 +13,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     /// </summary>
     public class LoginViewModel : ViewModelBase
     {
-        private IEventAggregator _eventAggregator;
         private string _email;
         private string _password;
         private string _errorMessage;
@@ -56,7 +55,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
 
         public LoginViewModel(IEventAggregator eventAggregator)
         {
-            _eventAggregator = eventAggregator;
             LoginCommand = new RelayCommandWithRS(ExecuteLoginCommand, o => !string.IsNullOrWhiteSpace(Email));
             CancelCommand = new RelayCommand(o => CloseView(false));
         }

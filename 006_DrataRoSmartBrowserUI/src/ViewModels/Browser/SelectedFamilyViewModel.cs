@@ -23,12 +23,8 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     {
         #region Fields
 
-        private SmartBrowserType _browserType;
         private DocumentContainer _document;
-        private IEventAggregator _eventAggregator;
         private IExecutor<Action> _taskExecutor;
-        private IMessageDialogService _messageDialogService;
-        private IProgressDialogService _progressDialogService;
         private FamilyModelManager _familyModelManager;
 
         #endregion
@@ -39,12 +35,8 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
             IExecutor<Action> taskExecutor, IMessageDialogService messageDialogService, IProgressDialogService progressDialogService,
             FamilyModelManager familyModelManager)
         {
-            _browserType = browserType;
             _document = document;
-            _eventAggregator = eventAggregator;
             _taskExecutor = taskExecutor;
-            _messageDialogService = messageDialogService;
-            _progressDialogService = progressDialogService;
             _familyModelManager = familyModelManager;
         }
 

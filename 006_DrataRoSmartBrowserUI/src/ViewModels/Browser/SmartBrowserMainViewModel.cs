@@ -42,17 +42,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
     {
         #region Fields
 
-        private SmartBrowserType _browserType;
         private IEventAggregator _eventAggregator;
-        private IExecutor<Action> _taskExecutor;
-        private DocumentContainer _document;
         private IMessageDialogService _messageDialogService;
-        private IProgressDialogService _progressDialogService;
         private OptionsMainViewModel _optionsVm;
         private CompanyLibraryRepositoryViewModel _companyVm;
         private ISmartBrowserLibraresConfigurationProvider _configurationProvider;
         private IFamiliesXmlLibraryRepositoryFactory _familiesRepositoryFactory;
-        private IXmlLibrarySynchronizationStatusProvider _librarySyncStatusProvider;
         private IModifyFamiliesInvoker _modifyFamiliesInvoker;
         private ISortMarkFamiliesNumberer _familiesNumberer;
         private LoginViewModel _loginVm;
@@ -207,17 +202,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser
             BucketSelector bucketSelector,
             ApiClient apiClient)
         {
-            _browserType = browserType;
             _eventAggregator = eventAggregator;
-            _taskExecutor = taskExecutor;
-            _document = document;
             _messageDialogService = messageDialogService;
-            _progressDialogService = progressDialogService;
             _optionsVm = optionsVm;
             _companyVm = companyVm;
             _configurationProvider = configurationProvider;
             _familiesRepositoryFactory = familiesRepositoryFactory;
-            _librarySyncStatusProvider = librarySyncStatusProvider;
             FamiliesTreeVm = familiesTreeVm;
             FamilyListVm = familyListVm;
             SelectedFamilyVm = selectedFamilyVm;

@@ -80,7 +80,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
             data.FrameworkElement = this;
 
             data.FrameworkElement.Height = 420;
-            data.FrameworkElement.Width = 600;
+            data.FrameworkElement.Width = 650;
             data.InitialState.DockPosition = DockPosition.Bottom;
             // Left, top, right, bottom in screen pixels: 100,100 to 700,520 gives a 600 by 420
             // floating window.
@@ -179,13 +179,6 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
                 };
                 entrySearchFilterFactory.SearchCriteria = ((TextBox)sender).Text;
                 model.Add(entrySearchFilterFactory);
-
-                // The search as built here stays readable on the view.
-                FamilySearch = new FamilySearchWrapper(model[0]);
-                FamilyValueGetterModels = model.ConvertAll(m => new FamilyValuesGetterFactoryWrapper(m.FamilyValueGetterFactory));
-                SearchFilters = new List<SearchFilterFactory> { containsSearchFilterFactory };
-                InnerSearchFilters = new List<SearchFilterFactory> { containsSearchFilterFactory };
-                InnerFamilyValueGetterModels = new List<FamilyValuesGetterFactoryWrapper> { new FamilyValuesGetterFactoryWrapper(parValGetter) };
 
                 famSearchViewModel.ExecuteSearchCommand(model);
             }

@@ -12,14 +12,11 @@ namespace DrataRo.SmartBrowser.Models.FamiliesRepresentation.TreeFiltering.Repos
         /// </summary>
         public static readonly string CategoryFilterFactoryGUID = "3f0a6c52-8d1e-4b7a-9c2e-5b1d7e4a0c91";
 
-        private readonly DocumentContainer _documentContainer;
-
         /// <summary>
         /// Repository for the browser of the given Revit session.
         /// </summary>
         public FilterFactoryDisplayModelRepository(DocumentContainer documentContainer)
         {
-            _documentContainer = documentContainer;
         }
     }
 }

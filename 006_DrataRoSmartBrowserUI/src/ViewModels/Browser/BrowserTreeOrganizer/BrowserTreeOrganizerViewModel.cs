@@ -29,12 +29,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
     {
         #region Fields
 
-        private SmartBrowserType _browserType;
-        private DocumentContainer _document;
-        private IEventAggregator _eventAggregator;
-        private IExecutor<Action> _taskExecutor;
-        private IMessageDialogService _messageDialogService;
-        private IProgressDialogService _progressDialogService;
         private FilterFactoryDisplayModelRepository _filterRepository;
         private IRepository<TreeFiltersConfiguration> _configurationRepository;
 
@@ -101,12 +95,6 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer
             IExecutor<Action> taskExecutor, IMessageDialogService messageDialogService, IProgressDialogService progressDialogService,
             FilterFactoryDisplayModelRepository filterRepository)
         {
-            _browserType = browserType;
-            _document = document;
-            _eventAggregator = eventAggregator;
-            _taskExecutor = taskExecutor;
-            _messageDialogService = messageDialogService;
-            _progressDialogService = progressDialogService;
             _filterRepository = filterRepository;
 
             AddCommand = new RelayCommand(o => Move(SelectedAvailableFilter, AvailableFilters, SelectedFilters));
