@@ -288,11 +288,11 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Keeps the elements of exactly this class, as Revit's class filter does.
+        /// Keeps the elements of this class and of classes derived from it, as Revit's class filter does.
         /// </summary>
         public FilteredElementCollector OfClass(Type type)
         {
-            _filters.Add(e => e.GetType() == type);
+            _filters.Add(type.IsInstanceOfType);
             return this;
         }
 

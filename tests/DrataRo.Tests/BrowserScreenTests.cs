@@ -56,7 +56,7 @@ namespace DrataRo.Tests
         private readonly string _root = Path.Combine(Path.GetTempPath(), "DrataRoBrowser" + Guid.NewGuid().ToString("N"));
         private readonly EventAggregator _events = new EventAggregator();
         private readonly RecordingMessageService _messages = new RecordingMessageService();
-        private readonly UIApplication _ui = new UIApplication();
+        private UIApplication _ui;
         private readonly Document _project = new Document();
         private readonly Libraries _libraries = new Libraries();
         private readonly LibraryLocation _lib;
@@ -114,7 +114,10 @@ namespace DrataRo.Tests
         public BrowserScreenTests()
         {
             ConfigAppDomain.InitAppDomain("en", _product, "Browser", "http://127.0.0.1/help");
-            _ui.ActivateDocument(_project);
+            // The add-in's UI application, made as 019 makes it; the host opens the project.
+            var host = new UIControlledApplication();
+            host.ControlledApplication.ApplicationInitialized += (sender, e) => _ui = new UIApplication(sender as Autodesk.Revit.ApplicationServices.Application);
+            host.RaiseApplicationInitialized().ActivateDocument(_project);
             _lib = new LibraryLocation(Path.Combine(_root, "Library.xml")) { StorageName = "Library", StorageType = LibraryStorageType.Local };
             _libraries.Configuration.AvailableLibraries.Add(_lib);
 

@@ -24,7 +24,7 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void ElementsProviderOfType_ReturnsTheElementsOfExactlyThatClass()
+        public void ElementsProviderOfType_ReturnsTheElementsOfTheClassAndItsSubclasses()
         {
             var doc = new Document();
             var family = new Family(doc, "Door", new Category(1, "Doors"));
@@ -35,6 +35,7 @@ namespace DrataRo.Tests
             List<Element> symbols = new ElementsProviderOfType(typeof(FamilySymbol)).Provide(doc);
 
             Assert.Equal(new[] { single.Id, twin.Id }, symbols.Select(e => e.Id));
+            Assert.Equal(new[] { single.Id, twin.Id }, new ElementsProviderOfType(typeof(ElementType)).Provide(doc).Select(e => e.Id));
         }
 
         [Fact]
