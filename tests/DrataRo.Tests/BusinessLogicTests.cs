@@ -22,6 +22,7 @@ using DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering.SortMarkConfigurati
 using DrataRo.SmartBrowser.BusinessLogic.ModifyFamiliesInvokers;
 using DrataRo.SmartBrowser.BusinessLogic.SmartBrowserViewModelsProviders;
 using DrataRo.SmartBrowser.BusinessLogic.SmartBrowserViewProviders;
+using DrataRo.SmartBrowser.BusinessLogic.XmlInformationProviders;
 using DrataRo.SmartBrowser.DAL.BrowserSettingsRepository;
 using DrataRo.SmartBrowser.DAL.LibraryReaders.LibraryControllers;
 using DrataRo.SmartBrowser.DAL.XmlLibraryReaders;
@@ -183,7 +184,9 @@ namespace DrataRo.Tests
                 Parameters = new List<ParameterData>
                 {
                     new ParameterData { ParameterName = "Mark", BuiltInStorageType = StorageType.String, Value = "" },
-                    new ParameterData { ParameterName = "Width", BuiltInStorageType = StorageType.Double, isReadOnly = true, Value = width }
+                    new ParameterData { ParameterName = "Width", BuiltInStorageType = StorageType.Double, isReadOnly = true, Value = width },
+                    new ParameterData { ParameterName = "Type Code", BuiltInStorageType = StorageType.String, Value = "" },
+                    new ParameterData { ParameterName = "Leaf", BuiltInStorageType = StorageType.String, Formula = "Width / 2", Value = "" }
                 }
             };
         }
@@ -230,13 +233,25 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void SortMark_NumbersTheTypesByTheDialogsConfiguration_AndWritesEachMarkIntoItsOwnRow()
+        public void SortMarkAndEdits_NumberTheTypesByTheDialogsConfiguration_AndReachTheLibraryOnOK()
         {
             string product = "DrataRoTests" + Guid.NewGuid().ToString("N");
             ConfigAppDomain.InitAppDomain("en", product, "SmartBrowser", "");
-            try
+            var library = new LibraryLocation(Path.Combine(Path.GetTempPath(), product, "Library.xml")) { StorageName = "Library", StorageType = LibraryStorageType.Local };
+            var factory = new FamiliesXmlLibraryRepositoryFactory();
+            factory.Construct(library).Save(new Families { XmlInformation = new XmlInformation(), Family = Families() });
+            var invoker = new ModifyFamiliesInvoker(SmartBrowserType.SbBrowser, new DocumentContainer(new UIApplication()), new EventAggregator(), null, new RecordingMessageService(), new ProgressDialogService(), new XmlInformationProvider(), factory);
+            NumberingResult result = null;
+            bool formulaEdited = true;
+            Exception failure = null;
+            EventHandler user = null;
+            // The user, once the grid is up: Sort & Mark, a Type Code typed in, a formula cell
+            // tried, OK.
+            user = (s, e) =>
             {
-                using (ModifyFamiliesForm form = OpenGrid())
+                Application.Idle -= user;
+                var form = Application.OpenForms.OfType<ModifyFamiliesForm>().Single();
+                try
                 {
                     DataGridView grid = form.Grid;
                     var parameters = new HashSet<ParameterData> { Mark, Width, AdditionalCalculatedParameterDataUtils.ConstructCalculatedFamilyNameParameterData(), AdditionalCalculatedParameterDataUtils.ConstructCalculatedTypeNameParameterData() };
@@ -263,16 +278,40 @@ namespace DrataRo.Tests
                     }).ToList();
                     var elements = new LibraryElements { DocH = new DocumentContainer(new UIApplication()), MessageDialogService = new RecordingMessageService(), ProgressDialogService = new ProgressDialogService() };
                     var marks = elements.ElementRenumberer.RenumberElements(dialog.CurrentConfig, types, filters);
-                    NumberingResult result = new MarkSetter { DataGridView = grid }.WriteCalculatedMarks(dialog.CurrentConfig.MarkParameter, marks);
+                    result = new MarkSetter { DataGridView = grid }.WriteCalculatedMarks(dialog.CurrentConfig.MarkParameter, marks);
 
-                    // Door A's "Type 1" and Door B's "Type 1" each get their own mark.
-                    Assert.Equal(new object[] { "D-2", "D-1", "D-3" }, Column(grid, "Mark"));
-                    Assert.Equal(3, result.RenumberedFamilies.SelectMany(f => f.RenumberedTypes).Count(t => t.Success));
+                    grid.CurrentCell = grid.Rows[2].Cells["Type Code"];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = "D-EDIT";
+                    grid.EndEdit();
+                    grid.CurrentCell = grid.Rows[0].Cells["Leaf"];
+                    formulaEdited = grid.BeginEdit(true);
+                    form.AcceptButton.PerformClick();
                 }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                    form.Close();
+                }
+            };
+            try
+            {
+                Application.Idle += user;
+                // The browser hands in its own copies of the chosen families.
+                invoker.Invoke(library, factory.Construct(library).Load().Family);
+                Assert.Null(failure);
+                Assert.False(formulaEdited);
+                Assert.Equal(3, result.RenumberedFamilies.SelectMany(f => f.RenumberedTypes).Count(t => t.Success));
+
+                // Door A's "Type 1" and Door B's "Type 1" each get their own mark.
+                List<oType> saved = factory.Construct(library).Load().Family.SelectMany(f => f.Types).ToList();
+                Assert.Equal(new[] { "D-2", "D-1", "D-3" }, saved.Select(t => t.Parameters.Find(p => p.ParameterName == "Mark").Value));
+                Assert.Equal(new[] { "", "", "D-EDIT" }, saved.Select(t => t.Parameters.Find(p => p.ParameterName == "Type Code").Value));
             }
             finally
             {
                 ConfigAppDomain.InitAppDomain("en", "", "", "");
+                try { Directory.Delete(Path.GetDirectoryName(library.StorageLocation), true); } catch { }
                 try { Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), product), true); } catch { }
             }
         }

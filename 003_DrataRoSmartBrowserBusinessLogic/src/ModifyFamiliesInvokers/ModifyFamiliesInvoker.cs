@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using DrataRo.Common.Excecutors.Interfaces;
 using DrataRo.CommonControls.UI.DialogService;
 using DrataRo.CommonControls.UI.Progress;
 using DrataRo.ElementExtentions;
+using DrataRo.Repository.Repositories.Interfaces;
 using DrataRo.Revit.SmartBrowser.ModifyManager;
 using DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering;
 using DrataRo.SmartBrowser.BusinessLogic.ModifyFamilies;
@@ -50,28 +52,35 @@ namespace DrataRo.SmartBrowser.BusinessLogic.ModifyFamiliesInvokers
         }
 
         /// <summary>
-        /// Shows the grid of the families' types until the user closes it.
+        /// Shows the grid of the chosen families' types, or of all the library's families when
+        /// none is chosen, until the user closes it. On OK the changed values are written into
+        /// the types and the chosen families replace theirs (same path) in the saved library.
         /// </summary>
         public void Invoke(LibraryLocation library, IList<oFamily> families)
         {
-            using (ModifyFamiliesForm form = CreateForm(library, families))
+            IRepository<Families> repository = _repositoryFactory?.Construct(library);
+            Families index = repository?.Load();
+            List<oFamily> chosen = families?.Count > 0 ? families.ToList() : index?.Family;
+            using (ModifyFamiliesForm form = CreateForm(library, chosen))
             {
-                form?.ShowDialog();
+                if (form?.ShowDialog() == DialogResult.OK && form.WriteChangedValues() && index != null)
+                {
+                    index.Family = index.Family.Select(f => chosen.Find(c => c.Path == f.Path) ?? f).ToList();
+                    repository.Save(index);
+                }
             }
         }
 
         /// <summary>
-        /// The grid of the chosen families' types, or of all the library's families when none is
-        /// chosen; null when the library cannot be read.
+        /// The grid of the families' types; null when there are none (the library cannot be read).
         /// </summary>
-        public ModifyFamiliesForm CreateForm(LibraryLocation library, IList<oFamily> families)
+        public ModifyFamiliesForm CreateForm(LibraryLocation library, List<oFamily> families)
         {
-            List<oFamily> chosen = families?.Count > 0 ? families.ToList() : _repositoryFactory?.Construct(library)?.Load()?.Family;
-            if (chosen == null)
+            if (families == null)
             {
                 return null;
             }
-            var form = new ModifyFamiliesForm(chosen)
+            var form = new ModifyFamiliesForm(families)
             {
                 LibraryElements = new LibraryElements
                 {

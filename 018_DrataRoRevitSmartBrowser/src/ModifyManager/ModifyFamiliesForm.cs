@@ -20,7 +20,7 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
     /// column per parameter and the hidden columns SBGlobalConstants names (the row's
     /// FamilyTypeInfo, oType and family parameters, paths and GUID). Cells are coloured by what
     /// the parameter is (GlobalColorValues). Sort &amp; Mark and the export are done by the
-    /// ILibraryElements and IDataConverter the opener hands in.
+    /// ILibraryElements and IDataConverter the opener hands in; OK closes it with DialogResult.OK.
     /// </summary>
     public class ModifyFamiliesForm : Form
     {
@@ -58,9 +58,12 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
             sortMarkButton.Click += async (s, e) => await SortAndMark();
             var exportButton = new Button { Text = Ac.Mui.Localization.GetString("labelExport", "Export"), AutoSize = true };
             exportButton.Click += (s, e) => Export();
+            var okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            AcceptButton = okButton;
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             buttons.Controls.Add(sortMarkButton);
             buttons.Controls.Add(exportButton);
+            buttons.Controls.Add(okButton);
 
             Controls.Add(_grid);
             Controls.Add(buttons);
@@ -81,6 +84,29 @@ namespace DrataRo.Revit.SmartBrowser.ModifyManager
         /// Turns the grid into the exported table (Export button).
         /// </summary>
         public IDataConverter DataConverter { get; set; }
+
+        /// <summary>
+        /// Writes each editable cell whose value differs from its parameter's into that
+        /// parameter, the row's oType's own, else its family's; true when any was written.
+        /// </summary>
+        public bool WriteChangedValues()
+        {
+            bool written = false;
+            foreach (DataRow row in ((DataTable)_grid.DataSource).Rows)
+            {
+                var familyParameters = (List<ParameterData>)row[SBGlobalConstants.ColumnName_AGAFamilyParameters];
+                foreach (DataGridViewColumn column in _grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible && !c.ReadOnly))
+                {
+                    ParameterData parameter = FindParameter((oType)row[SBGlobalConstants.ColumnName_AGAoType], familyParameters, column.Name);
+                    if (parameter != null && parameter.Value != row[column.Name] as string)
+                    {
+                        parameter.Value = row[column.Name] as string;
+                        written = true;
+                    }
+                }
+            }
+            return written;
+        }
 
         /// <summary>
         /// One row per type: GUID, family name, category, one text column per parameter (the
