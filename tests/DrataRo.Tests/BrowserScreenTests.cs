@@ -261,7 +261,11 @@ namespace DrataRo.Tests
             var screen = OpenedLibrary();
             var doorA = screen.FamilyListVm.FilteredFamilies.First();
             var dialog = new SelectTypesForLoadViewModel(new List<oFamily> { doorA });
-            dialog.FamilyTypes[0].FamilyTypes.Single(t => t.Name == "900 x 2100").IsSelected = true;
+            // The header follows the family row's tick and its types' ticks.
+            dialog.FamilyTypes[0].AllSelected = true;
+            Assert.True(dialog.AllSelected);
+            dialog.FamilyTypes[0].FamilyTypes.Single(t => t.Name == "800 x 2100").IsSelected = false;
+            Assert.False(dialog.AllSelected);
             Assert.True(dialog.LoadCommand.CanExecute(null));
 
             screen.SelectedFamilyVm.LoadSelectedTypes(dialog, true);

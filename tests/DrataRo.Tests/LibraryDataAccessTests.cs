@@ -180,7 +180,7 @@ namespace DrataRo.Tests
             var result = Reader().Provide(Args());
 
             Assert.Equal(ReadStatus.Success, result.State);
-            Assert.Equal("2/3Elements were added successfully.\nFailed to open: 1", result.Message);
+            Assert.Equal("2/3 Elements were added successfully.\nFailed to open: 1", result.Message);
             var door = LoadLibrary().Family.Single(f => f.FamilyName == "Door");
             Assert.Equal(new object[] { "Doors", -2000023, 2, "ACME", "1000" },
                 new object[] { door.Category, door.CategoryID, door.Types.Count, door.FamilyParameters.Single().Value, door.Types[0].Parameters.Single().Value });
@@ -208,7 +208,7 @@ namespace DrataRo.Tests
             var result = new LibraryReader(_doc, null, Reader(), sync, null, _messages).Provide(
                 new LibraryReaderArgs(ReaderMode.Sync, _lib, _families, _extra, args.Config, LibraryStatus.Missing, args.XmlInfo));
 
-            Assert.Equal("1/3Elements were added successfully.", result.Message);
+            Assert.Equal("1/3 Elements were added successfully.", result.Message);
             var library = LoadLibrary();
             Assert.Equal(new[] { "Door", "Gate", "Table" }, library.Family.Select(f => f.FamilyName).OrderBy(n => n));
             Assert.Equal(3, library.Family.Single(f => f.FamilyName == "Door").Types.Count);
@@ -226,6 +226,13 @@ namespace DrataRo.Tests
             var entries = LoadLibrary().Family;
             var status = new XmlLibrarySynchronizationStatusProvider(new XmlFamilyDatePathAndExternalPathReader());
             Assert.Equal(LibraryStatus.None, status.Provide(new LibraryStatusProviderArgs(_lib)));
+            // A folder added later: a file put into it afterwards is new too.
+            string more = Path.Combine(_root, "More");
+            WriteFamily(more, "Gate", "Doors", -2000023, "3000");
+            _lib.FamiliesLocations.Add(more);
+            Reader().Provide(Args());
+            WriteFamily(more, "Bench", "Furniture", -2000080, "Standard");
+            Assert.Equal(LibraryStatus.New, status.Provide(new LibraryStatusProviderArgs(_lib, true)));
 
             File.SetLastWriteTime(door, DateTime.Now.AddHours(1));
             WriteFamily(_families, "Window", "Windows", -2000014, "600");

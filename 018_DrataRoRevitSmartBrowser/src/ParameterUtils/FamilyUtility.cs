@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DrataRo.BimCore.Enums;
@@ -43,10 +45,15 @@ namespace DrataRo.Revit.SmartBrowser.ParameterUtils
         public string RootFolder { get; set; }
 
         /// <summary>
-        /// The families folder of the batch; each new entry keeps it as its RootFolder, the folder the
-        /// library's status check scans for new files.
+        /// The families folder of the batch.
         /// </summary>
         public string RootPath { get; set; }
+
+        /// <summary>
+        /// The library's families folders; each new entry keeps the one that holds its file as its
+        /// RootFolder, the folder the library's status check scans for new files.
+        /// </summary>
+        public List<string> RootPaths { get; set; }
 
         /// <summary>
         /// The folder previews and 3-D files are written to.
@@ -71,7 +78,8 @@ namespace DrataRo.Revit.SmartBrowser.ParameterUtils
                     return null;
                 }
                 oFamily family = ReadFamily(document, path, path);
-                family.RootFolder = RootPath ?? string.Empty;
+                family.RootFolder = RootPaths?.FirstOrDefault(r => path.StartsWith(r.TrimEnd('\\', '/') + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                    ?? RootPath ?? string.Empty;
                 family.PNGPath = WritePreview(document, family.FamilyName);
                 family.DWFXPath = create3DDwf ? Write3DView(document, family.FamilyName) : string.Empty;
                 return family;

@@ -97,6 +97,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                         Count = count,
                         RootFolder = Path.GetDirectoryName(args.FamiliesDir),
                         RootPath = args.FamiliesDir,
+                        RootPaths = args.LibLocation.FamiliesLocations,
                         PngDwfxLocation = args.ExtraFilesDirectory
                     };
 

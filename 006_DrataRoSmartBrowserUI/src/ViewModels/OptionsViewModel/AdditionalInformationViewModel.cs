@@ -60,8 +60,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 // For cloud libraries the information view shows no picture while the stored
                 // information keeps the cloud default.
                 _optionsMainVm.LibraryInformationVm.Image = string.Empty;
-                // Nobody may be signed in yet (the cloud choice is offered regardless): the creator
-                // then stays empty instead of the panel failing to open.
+                // Without a signed-in user the creator stays empty.
                 _optionsMainVm.LibInformation.PersonCreated = _optionsMainVm.SBApi?.CurrentUser?.email;
                 this.PersonCreatedEnabled = false;
             }

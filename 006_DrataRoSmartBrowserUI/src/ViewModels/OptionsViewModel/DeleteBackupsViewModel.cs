@@ -74,10 +74,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             {
                 try
                 {
-                    // Only the first families location of the active library is cleaned, with the
-                    // pattern "*rfa". Any exception is swallowed and the counts are then not
-                    // refreshed.
-                    _backupsController.DeleteBacupFiles(OptionsMainVm.ActiveLibraryLocation.FamiliesLocations.FirstOrDefault(), "*rfa", "");
+                    // Every families location counted below is cleaned, with the pattern "*rfa".
+                    // Any exception is swallowed and the counts are then not refreshed.
+                    foreach (var folder in OptionsMainVm.FamiliesLocations)
+                    {
+                        _backupsController.DeleteBacupFiles(folder, "*rfa", "");
+                    }
                     GetBackupsNumberAndSize();
                 }
                 catch (Exception)
@@ -88,7 +90,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         private void GetBackupsNumberAndSize()
         {
-            // Counts and size cover all families locations, not just the one that is cleaned.
+            // Counts and size cover all families locations.
             BackupsCount = _backupsController.GetBackupsNumber(OptionsMainVm.FamiliesLocations);
             BackupsSizeMB = _backupsController.GetBackupsInMB(OptionsMainVm.FamiliesLocations);
         }

@@ -390,9 +390,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                     StorageCloudLocationText = cloudLocation;
                 }
                 ExtraFilesLocations = _activeLibraryLocation?.ExtraFilesLocations;
-                // No null guard here, unlike ActiveLibraryLocation. If the active entry or its
-                // families list is null, constructing the ObservableCollection throws.
-                FamiliesLocations = new ObservableCollection<string>(_activeLibraryLocation?.FamiliesLocations);
+                FamiliesLocations = new ObservableCollection<string>(_activeLibraryLocation?.FamiliesLocations ?? new List<string>());
                 LibrarySynchronizationStatus = _librarySyncStatusProvider?.Provide(new LibraryStatusProviderArgs(_activeLibraryLocation)) ?? LibraryStatus.None;
             }
         }
@@ -845,8 +843,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             ResetViewsOnLoad();
             _librarySyncStatusProvider?.ResetCache();
             LoadSettings();
-            // The option buttons follow the libraries just loaded: tested before the load, the list
-            // was always empty and the buttons stayed disabled for good.
+            // The option buttons follow the libraries just loaded.
             SetOptionButtonsEnabled();
             LoadBrowserLibraryLocationConfig();
             SideOptionsVm = new OptionSelectionViewModel(this);
@@ -1384,8 +1381,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
 
                 var libraryLocation = _settings.AvailableLibraries.Find(x => x.StorageLocation == args.Path);
-                // Compared before the name fallback below, which would otherwise make the names
-                // always match.
+                // Compared with the name the file holds, before the fallback below fills it in.
                 bool isActiveLibrary = ActiveLibraryLocation?.StorageName == libInformation.StorageName;
 
                 // Missing image and name values fall back to the default resource and the active
@@ -1420,6 +1416,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                     {
                         FamiliesLocations.Add(item);
                     }
+                    FamiliesLocationText = libraryLocation.FamiliesLocations.FirstOrDefault();
                 }
             }
             OnPropertyChanged(nameof(StorageLibraryNameText));
@@ -1616,8 +1613,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         /// <summary>
         /// After the active library was removed from the list, the first remaining library (or
-        /// none) becomes active and the list is saved; the removed entry no longer stays active,
-        /// which made the next close save its ID.
+        /// none) becomes active and the list is saved.
         /// </summary>
         private void ActivateFirstRemainingLibrary()
         {

@@ -35,6 +35,8 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.HelperViewModels {
             get => _allSelected;
             set {
                 SetProperty(ref _allSelected, value);
+                // The family row's tick, which the dialog's header follows.
+                IsSelected = value;
                 // The flag is false only while the handler below recomputes this value, so syncing
                 // from the types never writes back to them.
                 if (_executeSelection) {
