@@ -13,8 +13,9 @@
 //   POST /auth/login {email, password} -> { token, user }          POST /auth/logout
 //   GET  /workspaces                     -> the signed-in user's workspaces
 //   GET  /buckets?workspace=<id>&favorites=true&public=true&name=<name>&phrase=<text> -> buckets
-//   POST /buckets {name, workspace, public, image, description, company, notes} -> the new bucket
+//   POST /buckets {name, workspace, public, description, company, notes} -> the new bucket
 //   GET|PUT|DELETE /buckets/<id>     GET|PUT /buckets/<id>/xml     GET|PUT /buckets/<id>/cover
+//   (a bucket's image is the address of its cover: only PUT /buckets/<id>/cover sets it)
 //   GET  /buckets/<id>/files -> file names      GET|PUT /buckets/<id>/files/<name>
 //   HEAD on any GET address answers as GET without the body (an existence check).
 // Without a sign-in only public buckets are listed or read; other keys (local, withPublic) do not
@@ -331,7 +332,7 @@ namespace WebService
             {
                 throw new Refusal(409, "a bucket with this name already exists in the workspace");
             }
-            foreach (string key in new[] { "name", "company", "description", "notes", "image", "public" })
+            foreach (string key in new[] { "name", "company", "description", "notes", "public" })
             {
                 if (body[key] != null)
                 {

@@ -3,19 +3,28 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Xml.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using DrataRo.Common.Services.Caching;
-using DrataRo.Repository.Repositories.Implementations;
+using DrataRo.CommonControls.UI.Progress;
+using DrataRo.ElementExtentions;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
 using DrataRo.SmartBrowser.Common.Cloud.Events;
 using DrataRo.SmartBrowser.Common.Cloud.Models;
 using DrataRo.SmartBrowser.Common.Cloud.Utilities;
 using DrataRo.SmartBrowser.Common.Constants;
 using DrataRo.SmartBrowser.DAL.BucketGroupSelector;
+using DrataRo.SmartBrowser.DAL.FamilyManagers;
 using DrataRo.SmartBrowser.DAL.LibraryReaders.Cloud;
+using DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader;
+using DrataRo.SmartBrowser.DAL.RfaReaders;
+using DrataRo.SmartBrowser.DAL.XmlInformationReaders;
 using DrataRo.SmartBrowser.DAL.XmlLibraryReaders;
 using DrataRo.SmartBrowser.Models;
 using DrataRo.SmartBrowser.Models.BrowserSettings;
 using DrataRo.SmartBrowser.Models.FamilyLibrary;
+using DrataRo.SmartBrowser.UI.ViewModels.Browser.BrowserTreeOrganizer;
 using DrataRo.Utilities.AppDomainUtils;
 using Prism.Events;
 using WebService;
@@ -30,6 +39,7 @@ namespace DrataRo.Tests
     public class CloudTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "cloud" + Guid.NewGuid().ToString("N"));
+        private readonly string _product = "DrataRoTests" + Guid.NewGuid().ToString("N");
         private readonly StandInServer _server;
         private readonly EventAggregator _events = new EventAggregator();
 
@@ -46,6 +56,8 @@ namespace DrataRo.Tests
             ApiClient.GetInstance().Logout();
             _server.Dispose();
             Directory.Delete(_folder, true);
+            ConfigAppDomain.InitAppDomain("en", "", "", "");
+            try { Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product), true); } catch { }
         }
 
         [Fact]
@@ -111,30 +123,46 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void CloudLibraryIndex_IsCreatedInItsBucketOnFirstSave_LoadedBack_AndDownloaded()
+        public void CloudLibrary_CreatedFromAFolderOfFamilies_IsLoadedByAnotherUserOnACleanMachine_AndDownloaded()
         {
+            ConfigAppDomain.InitAppDomain("en", _product, "A", "");
             ApiClient api = ApiClient.GetInstance();
             api.Login("cid@example.com", "any");
-            string family = Path.Combine(_folder, "Door.rfa");
-            File.WriteAllText(family, "family");
-            var library = new LibraryLocation(GlobalConstants.SBApiUrl + "/buckets/Windows")
+            string families = Path.Combine(_folder, "Doors");
+            Directory.CreateDirectory(families);
+            new XElement("Family", new XAttribute("Category", "Doors"), new XElement("Type", new XAttribute("Name", "800 x 2100")),
+                new XElement("Preview", "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC")).Save(Path.Combine(families, "Door Single.rfa"));
+            var library = new LibraryLocation(GlobalConstants.SBApiUrl + "/buckets/Doors")
             {
                 StorageType = LibraryStorageType.Cloud,
-                WorkspaceId = api.Workspaces().Get().data[0]._id
+                WorkspaceId = api.Workspaces().Get().data[0]._id,
+                FamiliesLocations = new List<string> { families }
             };
             string firstId = library.ID;
-            var repository = new FamiliesXmlLibraryRepositoryFactory().Construct(library);
-            Assert.Empty(repository.Load().Family);
-
-            ((XmlCloudRepository<Families>)repository).DataReader.AddFilePath(family);
-            Assert.True(repository.Save(new Families { Family = { new oFamily { Path = family, FamilyName = "Door" } } }));
+            var messages = new RecordingMessageService();
+            var doc = new DocumentContainer(new UIApplication());
+            var connector = new RfaCloudConnector(doc, messages, new ProgressDialogService(), new FamiliesXmlLibraryRepositoryFactory());
+            Assert.Equal(ReadStatus.Success, new LibraryReader(doc, null, null, null, connector, messages).Provide(new LibraryReaderArgs(ReaderMode.Cloud,
+                library, families, Path.Combine(_folder, "Extra"), new BrowserLibrariesConfiguration(), LibraryStatus.None, new XmlInformationDefaultFactory().Construct())).State);
             Assert.NotEqual(firstId, library.ID);
-            Assert.Equal(family, new FamiliesXmlLibraryRepositoryFactory().Construct(library).Load().Family.Single().Path);
-
             string target = Path.Combine(_folder, "download");
             Assert.True(api.Buckets().Download(library.ID, target));
-            Assert.Equal("family", File.ReadAllText(Path.Combine(target, "Door.rfa")));
-            Assert.True(File.Exists(Path.Combine(target, "Windows.xml")));
+            Assert.True(File.Exists(Path.Combine(target, "Door Single.rfa")));
+            Assert.True(File.Exists(Path.Combine(target, "Doors.xml")));
+            api.Logout();
+            Directory.Delete(families, true);
+
+            // Another user, on a clean data folder, reads the index from the bucket and loads a type.
+            ConfigAppDomain.InitAppDomain("en", _product, "B", "");
+            var cloud = new LibraryLocation(library.StorageLocation) { StorageType = LibraryStorageType.Cloud, ID = library.ID };
+            oFamily door = new FamiliesXmlLibraryRepositoryFactory().Construct(cloud).Load().Family.Single();
+            string files = GlobalConstants.SBApiUrl + "/buckets/" + library.ID + "/files/";
+            Assert.Equal(new[] { files + "Door%20Single.rfa", files + "Door%20Single.png" }, new[] { door.Path, door.PNGPath });
+            doc.UiApp.ActivateDocument(new Document());
+            var dialog = new SelectTypesForLoadViewModel(new List<oFamily> { door });
+            FamilySymbol symbol = new FamilyModelManager(doc, messages).LoadTypes(dialog.FamilyTypes[0].FamilyTypes.Select(t => t.Type).ToList()).Single();
+            Assert.Equal(new[] { "Door Single", "800 x 2100" }, new[] { symbol.FamilyName, symbol.Name });
+            Assert.Empty(messages.Messages);
         }
     }
 }

@@ -1,11 +1,13 @@
 using DrataRo.Revit.WPFStyles.Base;
+using DrataRo.SmartBrowser.DAL.LibraryDownloader.DownloadController;
 using Prism.Events;
 using System.Windows;
 
 namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 {
     /// <summary>
-    /// Lets the user choose a default folder for library downloads.
+    /// Lets the user choose a default folder for library downloads, and download the cloud library
+    /// chosen in the options screen.
     /// </summary>
     public class DownloadLibraryViewModel: ISideOptionsViewModel
     {
@@ -38,12 +40,18 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         public RelayCommand CloseCommand { get; private set; }
         public RelayCommand BrowseDefaultDownloadPathCommand { get; private set; }
 
+        /// <summary>
+        /// Asks for a folder and downloads the chosen cloud library's index and files into it.
+        /// </summary>
+        public RelayCommand DownloadCommand { get; private set; }
+
         public DownloadLibraryViewModel(OptionsMainViewModel optionsMainVM, IEventAggregator eventAggregator)
         {
             _optionsMainVm = optionsMainVM;
             _eventAggregator = eventAggregator;
             CloseCommand = new RelayCommand(ExecuteCloseCommand);
             BrowseDefaultDownloadPathCommand = new RelayCommand(ExecuteBrowseDefaultDownloadPathCommand);
+            DownloadCommand = new RelayCommand(o => new DownloadLibrary(_optionsMainVm.ActiveCloudLocation.ID).ExecuteDownload(), o => _optionsMainVm.ActiveCloudLocation != null);
         }
 
         private void ExecuteCloseCommand(object obj)

@@ -1438,8 +1438,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         public void SaveLibraryInformation(XmlInformationProviderArgs args)
         {
-            // The image is copied before either save so that both the cloud and the local records
-            // store the same path.
+            // The image is copied before either save; the local record stores the copied path.
             _imageToUpdate = CopyImageToPngLocation();
             if (IsCloudStorage())
             {
@@ -1689,8 +1688,8 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 bucket.description = LibraryInformationVm.ShortDescription;
                 bucket.notes = LibraryInformationVm.ModificationDescription;
                 bucket.image = _imageToUpdate;
-                // The cover is set from the editor's original image path, while the bucket record
-                // stores the copied path.
+                // The cover is uploaded from the editor's original image path; the service keeps
+                // the cover's address as the bucket's image, whatever image the update sends.
                 bucketClient.SetCover(activeLibrary.ID, LibraryInformationVm.Image);
                 response = bucketClient.Update(bucket);
             }

@@ -69,7 +69,8 @@ namespace DrataRo.SmartBrowser.Common.Cloud.Clients
         }
 
         /// <summary>
-        /// Stores the bucket's name, company, description, notes and image; returns it as stored.
+        /// Stores the bucket's name, company, description and notes (SetCover sets the image);
+        /// returns it as stored.
         /// </summary>
         public ApiResponse<Bucket> Update(Bucket bucket)
         {

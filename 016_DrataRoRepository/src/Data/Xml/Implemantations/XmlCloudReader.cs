@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Xml;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using DrataRo.Repository.Data.Xml.Interfaces;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
@@ -13,11 +15,13 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
     /// <summary>
     /// Reads and writes a library index kept in a cloud bucket at Url + BucketId + "/xml". Writing
     /// creates the bucket when it has none yet (reporting the new id through OnIdChanged),
-    /// uploads the files registered with AddFilePath and keeps a local copy at OriginalXMLPath.
+    /// uploads the files registered with AddFilePath, naming each in the index by its address in
+    /// the bucket, and keeps a local copy at OriginalXMLPath.
     /// </summary>
     public class XmlCloudReader<T> : IXmlReader<T>
     {
         private readonly List<string> _filePaths = new List<string>();
+        private readonly Dictionary<string, string> _addresses = new Dictionary<string, string>();
         private Dictionary<string, object> _properties = new Dictionary<string, object>();
 
         /// <summary>
@@ -47,7 +51,7 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
         public string OriginalXMLPath { get; set; }
 
         /// <summary>
-        /// Cover image of a new bucket.
+        /// Picture uploaded as the cover of a new bucket (BucketClient.SetCover).
         /// </summary>
         public string Image { get; set; }
 
@@ -174,8 +178,8 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
         }
 
         /// <summary>
-        /// Uploads the index (creating the bucket when the service does not know BucketId) and the
-        /// registered files, and writes the local copy. Failures throw, so callers can retry.
+        /// Uploads the registered files and the index (creating the bucket when the service does
+        /// not know BucketId), and writes the local copy. Failures throw, so callers can retry.
         /// </summary>
         public bool Write(T value)
         {
@@ -183,11 +187,10 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
             {
                 value = SaveProcessingFunc(value);
             }
-            byte[] xml;
-            using (var memory = new MemoryStream())
+            var index = new XDocument();
+            using (XmlWriter writer = index.CreateWriter())
             {
-                new XmlSerializer(typeof(T)).Serialize(memory, value);
-                xml = memory.ToArray();
+                new XmlSerializer(typeof(T)).Serialize(writer, value);
             }
 
             if (string.IsNullOrEmpty(BucketId) || !Client.Buckets().Get(BucketId).success)
@@ -197,7 +200,6 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
                     ["name"] = BucketName,
                     ["workspace"] = Workspace,
                     ["public"] = PublicBucket,
-                    ["image"] = Image,
                     ["description"] = Description,
                     ["company"] = CompanyName,
                     ["notes"] = Notes
@@ -208,15 +210,29 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
                     throw new WebException("The bucket " + BucketName + " could not be created.");
                 }
                 BucketId = created.data._id;
+                Client.Buckets().SetCover(BucketId, Image);
                 OnIdChanged?.Invoke(BucketId);
             }
 
-            Client.Transfer("PUT", BucketAddress(BucketId) + "/xml", xml);
             foreach (string path in _filePaths.Where(File.Exists).ToList())
             {
-                Client.Transfer("PUT", BucketAddress(BucketId) + "/files/" + Uri.EscapeDataString(Path.GetFileName(path)), File.ReadAllBytes(path));
+                _addresses[path] = BucketAddress(BucketId) + "/files/" + Uri.EscapeDataString(Path.GetFileName(path));
+                Client.Transfer("PUT", _addresses[path], File.ReadAllBytes(path));
                 _filePaths.Remove(path);
             }
+            // Another machine reads the files from the bucket: the index names each uploaded file
+            // (a family, its preview) by its address there instead of the uploader's path.
+            foreach (XElement element in index.Descendants().Where(e => !e.HasElements && _addresses.ContainsKey(e.Value)))
+            {
+                element.Value = _addresses[element.Value];
+            }
+            byte[] xml;
+            using (var memory = new MemoryStream())
+            {
+                index.Save(memory);
+                xml = memory.ToArray();
+            }
+            Client.Transfer("PUT", BucketAddress(BucketId) + "/xml", xml);
 
             if (!string.IsNullOrEmpty(OriginalXMLPath))
             {
