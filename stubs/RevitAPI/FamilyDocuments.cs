@@ -42,9 +42,10 @@ namespace Autodesk.Revit.ApplicationServices
     public partial class Application
     {
         /// <summary>
-        /// Stand-in: the user interface whose dialog events this application raises.
+        /// Stand-in: the DialogBoxShowing handlers of every UIApplication of the session, as Revit
+        /// raises the event for the whole session.
         /// </summary>
-        internal UIApplication UIApplication { get; set; }
+        internal event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
 
         /// <summary>
         /// Opens a family file (.rfa, in the stand-in's file form). A missing file throws
@@ -74,7 +75,7 @@ namespace Autodesk.Revit.ApplicationServices
             foreach (var warning in root.Elements("Warning"))
             {
                 var args = new TaskDialogShowingEventArgs();
-                UIApplication?.RaiseDialogBoxShowing(args);
+                DialogBoxShowing?.Invoke(this, args);
                 if (!args.IsOverridden)
                 {
                     Console.WriteLine("[TaskDialog] " + Path.GetFileName(filePath) + ": " + warning.Value);
@@ -100,7 +101,7 @@ namespace Autodesk.Revit.UI
             {
                 if (_application == null)
                 {
-                    _application = new ApplicationServices.Application { UIApplication = this };
+                    _application = new ApplicationServices.Application();
                 }
                 return _application;
             }
@@ -109,11 +110,10 @@ namespace Autodesk.Revit.UI
         /// <summary>
         /// Raised before Revit shows a dialog; a handler may answer it with OverrideResult.
         /// </summary>
-        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
-
-        internal void RaiseDialogBoxShowing(DialogBoxShowingEventArgs args)
+        public event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing
         {
-            DialogBoxShowing?.Invoke(this, args);
+            add => Application.DialogBoxShowing += value;
+            remove => Application.DialogBoxShowing -= value;
         }
     }
 }

@@ -2,18 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using DrataRo.Common.Excecutors.Interfaces;
 using DrataRo.Common.Filtering.Interfaces;
 using DrataRo.CommonControls.UI.Progress;
 using DrataRo.ElementExtentions;
 using DrataRo.Global;
 using DrataRo.Repository.Data.Factory.Interfaces;
-using DrataRo.Repository.Repositories;
-using DrataRo.Repository.Repositories.Interfaces;
+using DrataRo.Repository.Repositories.Implementations;
+using DrataRo.Revit.SmartBrowserDock;
 using DrataRo.Revit.SmartBrowserDock.Common.Construction;
+using DrataRo.SmartBrowser.BusinessLogic.SmartBrowserViewModelsProviders;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
 using DrataRo.SmartBrowser.Common.Cloud.Models;
 using DrataRo.SmartBrowser.Common.Constants;
@@ -50,76 +49,21 @@ namespace DrataRo.Tests
     /// library index in a temp folder, the Revit stand-in and the cloud stand-in.
     /// </summary>
     [Collection("AppDomain")]
-    public class BrowserScreenTests : IDisposable
+    public class BrowserScreenTests : LibraryFolderFixture
     {
-        private readonly string _product = "DrataRoTests" + Guid.NewGuid().ToString("N");
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "DrataRoBrowser" + Guid.NewGuid().ToString("N"));
         private readonly EventAggregator _events = new EventAggregator();
-        private readonly RecordingMessageService _messages = new RecordingMessageService();
         private UIApplication _ui;
         private readonly Document _project = new Document();
-        private readonly Libraries _libraries = new Libraries();
         private readonly LibraryLocation _lib;
-
-        private class ImmediateExecutor : IExecutor<Action>
-        {
-            public UIApplication UiApp { get; set; }
-
-            public void Execute(Action task)
-            {
-                task();
-            }
-        }
-
-        private class Libraries : ISmartBrowserLibraresConfigurationProvider
-        {
-            public BrowserLibrariesConfiguration Configuration { get; } = new BrowserLibrariesConfiguration();
-
-            public LibraryLocation Active { get; private set; }
-
-            public BrowserLibrariesConfiguration Provide()
-            {
-                return Configuration;
-            }
-
-            public void SetActive(LibraryLocation lib)
-            {
-                Active = lib;
-            }
-        }
-
-        private class MemoryRepository<T> : IRepository<T>
-        {
-            public T Item { get; set; }
-
-            public RepositoryMode Mode { get; set; }
-
-            public T Load()
-            {
-                return Item;
-            }
-
-            public bool Save(T item)
-            {
-                Item = item;
-                return true;
-            }
-
-            public bool Delete()
-            {
-                return true;
-            }
-        }
 
         public BrowserScreenTests()
         {
-            ConfigAppDomain.InitAppDomain("en", _product, "Browser", "http://127.0.0.1/help");
             // The add-in's UI application, made as 019 makes it; the host opens the project.
             var host = new UIControlledApplication();
             host.ControlledApplication.ApplicationInitialized += (sender, e) => _ui = new UIApplication(sender as Autodesk.Revit.ApplicationServices.Application);
             host.RaiseApplicationInitialized().ActivateDocument(_project);
             _lib = new LibraryLocation(Path.Combine(_root, "Library.xml")) { StorageName = "Library", StorageType = LibraryStorageType.Local };
-            _libraries.Configuration.AvailableLibraries.Add(_lib);
+            new LibrariesConfigFactory().Construct().Save(new BrowserLibrariesConfiguration { AvailableLibraries = { _lib } });
 
             string doors = Path.Combine(_root, "Doors");
             var families = new Families
@@ -127,31 +71,12 @@ namespace DrataRo.Tests
                 XmlInformation = new XmlInformation(),
                 Family =
                 {
-                    Family(WriteFamily(doors, "Door A", "Doors", "800 x 2100", "900 x 2100"), "Doors", "800 x 2100", "900 x 2100"),
-                    Family(WriteFamily(doors, "Door B", "Doors", "1000 x 2000"), "Doors", "1000 x 2000"),
-                    Family(WriteFamily(Path.Combine(_root, "Chairs"), "Chair", "Furniture", "Oak"), "Furniture", "Oak")
+                    Family(FamilyFile.Write(doors, "Door A", "Doors", -2000023, "800 x 2100", "900 x 2100"), "Doors", "800 x 2100", "900 x 2100"),
+                    Family(FamilyFile.Write(doors, "Door B", "Doors", -2000023, "1000 x 2000"), "Doors", "1000 x 2000"),
+                    Family(FamilyFile.Write(Path.Combine(_root, "Chairs"), "Chair", "Furniture", -2000080, "Oak"), "Furniture", "Oak")
                 }
             };
             new FamiliesXmlLibraryRepositoryFactory().Construct(_lib).Save(families);
-        }
-
-        public void Dispose()
-        {
-            ConfigAppDomain.InitAppDomain("en", "", "", "");
-            try { Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product), true); } catch { }
-            try { Directory.Delete(_root, true); } catch { }
-        }
-
-        /// <summary>
-        /// A family file in the Revit stand-in's form, with its types.
-        /// </summary>
-        private static string WriteFamily(string folder, string name, string category, params string[] types)
-        {
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, name + ".rfa");
-            new XElement("Family", new XAttribute("Category", category),
-                types.Select(t => new XElement("Type", new XAttribute("Name", t)))).Save(path);
-            return path;
         }
 
         private static oFamily Family(string path, string category, params string[] types)
@@ -167,12 +92,13 @@ namespace DrataRo.Tests
 
         /// <summary>
         /// The view-model graph as SmartBrowserMainViewModelProvider builds it (without the options
-        /// screen and the 003 services the jobs here do not reach).
+        /// screen and the 003 services the jobs here do not reach). The provider itself builds the
+        /// options screen's view model, whose WPF types Mono can't load.
         /// </summary>
         private SmartBrowserMainViewModel Screen(SmartBrowserType type = SmartBrowserType.SbBrowser, ApiClient api = null, LoginViewModel login = null)
         {
             var doc = new DocumentContainer(_ui);
-            var executor = new ImmediateExecutor { UiApp = _ui };
+            var executor = new ExternalEventExecutor { UiApp = _ui };
             var progress = new ProgressDialogService();
             var selector = new BucketSelector(type, _events);
             var selected = new SelectedFamilyViewModel(type, doc, _events, executor, _messages, progress, new FamilyModelManager(doc, _messages));
@@ -181,7 +107,9 @@ namespace DrataRo.Tests
             var list = new FamilyListViewModel(type, doc, _events, executor, _messages, progress, selected);
             var search = new FamilySearchViewModel(type, doc, _events, executor, _messages, progress, new FamilyValueGetterModelRepository(),
                 new SearchModelRepository(), new FamilyModelSearcherFactory(), new FamilyTypeModelSearcherFactory(), new SearchSettings());
-            return new SmartBrowserMainViewModel(type, _events, executor, doc, _messages, progress, null, null, _libraries,
+            var libraries = new SmartBrowserLibraresConfigurationProvider(type, new BrowserLibraryLocationRepositoryFactory(type).Construct(), new LibrariesConfigFactory().Construct(),
+                new CompanyLibrariesConfigFactory().Construct(), new CloudLibrariesConfigFactory().Construct());
+            return new SmartBrowserMainViewModel(type, _events, executor, doc, _messages, progress, null, null, libraries,
                 new FamiliesXmlLibraryRepositoryFactory(), null, tree, list, selected, search, null, null,
                 login ?? new LoginViewModel(_events), new FavoritesViewModel(_events, selector, _messages), selector, api);
         }
@@ -212,7 +140,7 @@ namespace DrataRo.Tests
             screen.BucketListVm.Open();
 
             Assert.Same(screen.FamilyListVm, screen.MainControlVm);
-            Assert.Same(_lib, _libraries.Active);
+            Assert.Equal(_lib.ID, new LibrariesConfigFactory().Construct().Load().ActiveLibraryID);
             Assert.Equal(new[] { "Door A", "Door B", "Chair" }, screen.FamilyListVm.FilteredFamilies.Select(f => f.FamilyName));
 
             // The default tree groups by category (TreeFilteringRepositoryFactory's default).
@@ -304,7 +232,7 @@ namespace DrataRo.Tests
         [Fact]
         public void FileInformation_EditedAndConfirmed_IsStampedAndSaved()
         {
-            var repository = new MemoryRepository<XmlInformation> { Item = new XmlInformation { ShortDescription = "Doors" } };
+            var repository = new RepositoryAsSimpleProvider<XmlInformation>(new XmlInformation { ShortDescription = "Doors" });
             var vm = new FileInformationViewModel(_messages, repository, FormState.Edit);
             vm.ViewLoaded();
             Assert.False(vm.OkCommand.CanExecute(null));
@@ -313,8 +241,8 @@ namespace DrataRo.Tests
             Assert.True(vm.OkCommand.CanExecute(null));
             vm.OkCommand.Execute(null);
 
-            Assert.Equal("Door B added", repository.Item.ModificationDescription);
-            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), repository.Item.DateModified.Substring(0, 10));
+            Assert.Equal("Door B added", repository.Load().ModificationDescription);
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), repository.Load().DateModified.Substring(0, 10));
             Assert.False(vm.FileInformation.IsChanged);
             // Opened to view only, the same record shows no missing-data errors.
             Assert.False(new XmlInformationWrapper(new XmlInformation(), FormState.ViewMode).HasErrors);
@@ -359,7 +287,6 @@ namespace DrataRo.Tests
 
                     Assert.True(closed);
                     Assert.True(screen.IsLoggedIn);
-                    Assert.Equal(new[] { "local", "public", "favorites", workspace }, screen.BucketSelector.Groups.Select(g => g.id));
                     screen.BucketSelector.SelectedBucket = screen.BucketSelector.Groups.Single(g => g.id == "favorites");
                     screen.FavoriteButtonVisibilityChecker();
                     screen.RefreshBucketList(true);

@@ -10,7 +10,7 @@ using DrataRo.Common.Excecutors.AppDomainBasedStatic;
 using DrataRo.Common.Model;
 using DrataRo.CommonControls.UI.Progress;
 using DrataRo.ElementExtentions;
-using DrataRo.Repository.Repositories;
+using DrataRo.Repository.Repositories.Implementations;
 using DrataRo.Repository.Repositories.Interfaces;
 using DrataRo.Revit.SmartBrowser;
 using DrataRo.Revit.SmartBrowser.ModifyManager;
@@ -41,34 +41,11 @@ namespace DrataRo.Tests
     /// </summary>
     public class LibraryConfigurationTests
     {
-        private class Repo<T> : IRepository<T>
-        {
-            public T Item { get; set; }
-
-            public RepositoryMode Mode { get; set; }
-
-            public T Load()
-            {
-                return Item;
-            }
-
-            public bool Save(T item)
-            {
-                Item = item;
-                return true;
-            }
-
-            public bool Delete()
-            {
-                return true;
-            }
-        }
-
-        private static Repo<BrowserLibrariesConfiguration> Settings(params LibraryLocation[] libraries)
+        private static RepositoryAsSimpleProvider<BrowserLibrariesConfiguration> Settings(params LibraryLocation[] libraries)
         {
             var config = new BrowserLibrariesConfiguration();
             config.AvailableLibraries.AddRange(libraries);
-            return new Repo<BrowserLibrariesConfiguration> { Item = config };
+            return new RepositoryAsSimpleProvider<BrowserLibrariesConfiguration>(config);
         }
 
         private static LibraryLocation Cloud(string id, string name, params string[] folders)
@@ -84,13 +61,13 @@ namespace DrataRo.Tests
         [Fact]
         public void Provide_ReadsCompanySettings_OnlyForLocalAndFamilyBrowsersSetToCompany()
         {
-            var location = new Repo<BrowserLibraryLocation> { Item = new BrowserLibraryLocation { BrowserLibraryType = BrowserLibraryType.Company } };
+            var location = new RepositoryAsSimpleProvider<BrowserLibraryLocation>(new BrowserLibraryLocation { BrowserLibraryType = BrowserLibraryType.Company });
             var user = Settings(new LibraryLocation("User.xml"));
             var company = Settings(new LibraryLocation("Company.xml"));
 
             Assert.Equal(new[] { "Company" }, Names(new SmartBrowserLibraresConfigurationProvider(SmartBrowserType.Local, location, user, company).Provide()));
             Assert.Equal(new[] { "User" }, Names(new SmartBrowserLibraresConfigurationProvider(SmartBrowserType.SbInserter, location, user, company).Provide()));
-            location.Item.BrowserLibraryType = BrowserLibraryType.Browser;
+            location.Load().BrowserLibraryType = BrowserLibraryType.Browser;
             Assert.Equal(new[] { "User" }, Names(new SmartBrowserLibraresConfigurationProvider(SmartBrowserType.Family, location, user, company).Provide()));
         }
 
@@ -99,7 +76,7 @@ namespace DrataRo.Tests
         {
             var user = Settings(new LibraryLocation("Local.xml"), Cloud("old", "Emptied"), Cloud("k", "Kept", "folder"));
             var cloud = Settings(Cloud("k", "Kept (cloud copy)", "folder"), Cloud("n", "New", "folder"));
-            var location = new Repo<BrowserLibraryLocation> { Item = new BrowserLibraryLocation() };
+            var location = new RepositoryAsSimpleProvider<BrowserLibraryLocation>(new BrowserLibraryLocation());
 
             var provider = new SmartBrowserLibraresConfigurationProvider(SmartBrowserType.SbBrowser, location, user, Settings(), cloud);
 
@@ -116,14 +93,14 @@ namespace DrataRo.Tests
                 var missing = new LibraryLocation(index + ".missing.xml");
                 var cloud = Cloud("c", "Cloud");
                 var user = Settings(file, missing, cloud);
-                var provider = new SmartBrowserLibraresConfigurationProvider(SmartBrowserType.SbBrowser, new Repo<BrowserLibraryLocation> { Item = new BrowserLibraryLocation() }, user, Settings());
+                var provider = new SmartBrowserLibraresConfigurationProvider(SmartBrowserType.SbBrowser, new RepositoryAsSimpleProvider<BrowserLibraryLocation>(new BrowserLibraryLocation()), user, Settings());
 
                 provider.SetActive(file);
-                Assert.Equal(file.ID, user.Item.ActiveLibraryID);
+                Assert.Equal(file.ID, user.Load().ActiveLibraryID);
                 provider.SetActive(cloud);
-                Assert.Equal("c", user.Item.ActiveLibraryID);
+                Assert.Equal("c", user.Load().ActiveLibraryID);
                 provider.SetActive(missing);
-                Assert.Equal("c", user.Item.ActiveLibraryID);
+                Assert.Equal("c", user.Load().ActiveLibraryID);
             }
             finally
             {

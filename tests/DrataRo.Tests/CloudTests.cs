@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Web;
-using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DrataRo.Common.Services.Caching;
@@ -129,9 +128,7 @@ namespace DrataRo.Tests
             ApiClient api = ApiClient.GetInstance();
             api.Login("cid@example.com", "any");
             string families = Path.Combine(_folder, "Doors");
-            Directory.CreateDirectory(families);
-            new XElement("Family", new XAttribute("Category", "Doors"), new XElement("Type", new XAttribute("Name", "800 x 2100")),
-                new XElement("Preview", "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC")).Save(Path.Combine(families, "Door Single.rfa"));
+            FamilyFile.Write(families, "Door Single", "Doors", -2000023, "800 x 2100");
             var library = new LibraryLocation(GlobalConstants.SBApiUrl + "/buckets/Doors")
             {
                 StorageType = LibraryStorageType.Cloud,

@@ -36,7 +36,7 @@ namespace DrataRo.Tests
     /// <summary>
     /// Answers every question with Yes and keeps the messages shown.
     /// </summary>
-    internal class RecordingMessageService : IMessageDialogService
+    public class RecordingMessageService : IMessageDialogService
     {
         public List<string> Messages { get; } = new List<string>();
 
@@ -59,39 +59,16 @@ namespace DrataRo.Tests
         }
     }
 
-    [Collection("AppDomain")]
-    public class LibraryDataAccessTests : IDisposable
+    /// <summary>
+    /// The test family files.
+    /// </summary>
+    internal static class FamilyFile
     {
-        private readonly string _product = "DrataRoTests" + Guid.NewGuid().ToString("N");
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "DrataRoDal" + Guid.NewGuid().ToString("N"));
-        private readonly string _families;
-        private readonly string _extra;
-        private readonly LibraryLocation _lib;
-        private readonly RecordingMessageService _messages = new RecordingMessageService();
-        private readonly DocumentContainer _doc = new DocumentContainer(new UIApplication());
-
-        public LibraryDataAccessTests()
-        {
-            ConfigAppDomain.InitAppDomain("en", _product, "Browser", "http://127.0.0.1/help");
-            _families = Path.Combine(_root, "Families");
-            _extra = Path.Combine(_root, "Extra");
-            _lib = new LibraryLocation(Path.Combine(_root, "Doors.xml")) { StorageType = LibraryStorageType.Local };
-            _lib.FamiliesLocations.Add(_families);
-            _lib.ExtraFilesLocations.Add(_extra);
-        }
-
-        public void Dispose()
-        {
-            ConfigAppDomain.InitAppDomain("en", "", "", "");
-            try { Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product), true); } catch { }
-            try { Directory.Delete(_root, true); } catch { }
-        }
-
         /// <summary>
         /// Writes a family in the Revit stand-in's file form: a type Width, an instance text
         /// parameter and a preview picture.
         /// </summary>
-        private static string WriteFamily(string folder, string name, string category, int categoryId, params string[] types)
+        public static string Write(string folder, string name, string category, int categoryId, params string[] types)
         {
             Directory.CreateDirectory(folder);
             string preview;
@@ -110,6 +87,47 @@ namespace DrataRo.Tests
                     new XElement("Value", new XAttribute("Parameter", "Maker"), "ACME"))),
                 new XElement("Preview", preview)).Save(path);
             return path;
+        }
+    }
+
+    /// <summary>
+    /// A session (ConfigAppDomain) of a product of its own and a temp folder for a library's
+    /// families and extra files; both go afterwards.
+    /// </summary>
+    public abstract class LibraryFolderFixture : IDisposable
+    {
+        protected readonly string _product = "DrataRoTests" + Guid.NewGuid().ToString("N");
+        protected readonly string _root = Path.Combine(Path.GetTempPath(), "DrataRo" + Guid.NewGuid().ToString("N"));
+        protected readonly string _families;
+        protected readonly string _extra;
+        protected readonly RecordingMessageService _messages = new RecordingMessageService();
+        protected readonly DocumentContainer _doc = new DocumentContainer(new UIApplication());
+
+        protected LibraryFolderFixture()
+        {
+            ConfigAppDomain.InitAppDomain("en", _product, "Browser", "http://127.0.0.1/help");
+            _families = Path.Combine(_root, "Families");
+            _extra = Path.Combine(_root, "Extra");
+        }
+
+        public void Dispose()
+        {
+            ConfigAppDomain.InitAppDomain("en", "", "", "");
+            try { Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product), true); } catch { }
+            try { Directory.Delete(_root, true); } catch { }
+        }
+    }
+
+    [Collection("AppDomain")]
+    public class LibraryDataAccessTests : LibraryFolderFixture
+    {
+        private readonly LibraryLocation _lib;
+
+        public LibraryDataAccessTests()
+        {
+            _lib = new LibraryLocation(Path.Combine(_root, "Doors.xml")) { StorageType = LibraryStorageType.Local };
+            _lib.FamiliesLocations.Add(_families);
+            _lib.ExtraFilesLocations.Add(_extra);
         }
 
         private RfaReaderArgs Args(bool create3D = false)
@@ -172,8 +190,8 @@ namespace DrataRo.Tests
         [Fact]
         public void RfaFamilyReader_AddsTheFamiliesOfTheFoldersToTheIndex()
         {
-            WriteFamily(_families, "Door", "Doors", -2000023, "800", "900");
-            WriteFamily(Path.Combine(_families, "Sub"), "Chair", "Furniture", -2000080, "Standard");
+            FamilyFile.Write(_families, "Door", "Doors", -2000023, "800", "900");
+            FamilyFile.Write(Path.Combine(_families, "Sub"), "Chair", "Furniture", -2000080, "Standard");
             File.WriteAllText(Path.Combine(_families, "Door.0001.rfa"), "a backup, not read");
             File.WriteAllText(Path.Combine(_families, "Broken.rfa"), "not a family");
 
@@ -192,16 +210,16 @@ namespace DrataRo.Tests
         [Fact]
         public void Synchronize_RemovesGoneFamiliesRereadsChangedOnesAndAddsNewOnes()
         {
-            string door = WriteFamily(_families, "Door", "Doors", -2000023, "800");
-            string chair = WriteFamily(_families, "Chair", "Furniture", -2000080, "Standard");
-            WriteFamily(_families, "Table", "Furniture", -2000080, "Standard");
+            string door = FamilyFile.Write(_families, "Door", "Doors", -2000023, "800");
+            string chair = FamilyFile.Write(_families, "Chair", "Furniture", -2000080, "Standard");
+            FamilyFile.Write(_families, "Table", "Furniture", -2000080, "Standard");
             Reader().Provide(Args());
             string chairPng = LoadLibrary().Family.Single(f => f.FamilyName == "Chair").PNGPath;
             File.Delete(chair);
-            WriteFamily(_families, "Door", "Doors", -2000023, "800", "900", "1000");
+            FamilyFile.Write(_families, "Door", "Doors", -2000023, "800", "900", "1000");
             File.SetLastWriteTime(door, DateTime.Now.AddHours(1));
             File.WriteAllText(Path.Combine(_families, "Door.0001.rfa"), "backup");
-            WriteFamily(_families, "Gate", "Doors", -2000023, "3000");
+            FamilyFile.Write(_families, "Gate", "Doors", -2000023, "3000");
 
             var sync = new RfaFamilySynchronizer(_doc, _messages, new ProgressDialogService(), new FamiliesXmlLibraryRepositoryFactory());
             var args = Args();
@@ -220,22 +238,22 @@ namespace DrataRo.Tests
         [Fact]
         public void SyncStatus_ReportsMissingModifiedNewPreviewAnd3DFromTheFiles()
         {
-            string door = WriteFamily(_families, "Door", "Doors", -2000023, "800");
-            string chair = WriteFamily(_families, "Chair", "Furniture", -2000080, "Standard");
+            string door = FamilyFile.Write(_families, "Door", "Doors", -2000023, "800");
+            string chair = FamilyFile.Write(_families, "Chair", "Furniture", -2000080, "Standard");
             Reader().Provide(Args(create3D: true));
             var entries = LoadLibrary().Family;
             var status = new XmlLibrarySynchronizationStatusProvider(new XmlFamilyDatePathAndExternalPathReader());
             Assert.Equal(LibraryStatus.None, status.Provide(new LibraryStatusProviderArgs(_lib)));
             // A folder added later: a file put into it afterwards is new too.
             string more = Path.Combine(_root, "More");
-            WriteFamily(more, "Gate", "Doors", -2000023, "3000");
+            FamilyFile.Write(more, "Gate", "Doors", -2000023, "3000");
             _lib.FamiliesLocations.Add(more);
             Reader().Provide(Args());
-            WriteFamily(more, "Bench", "Furniture", -2000080, "Standard");
+            FamilyFile.Write(more, "Bench", "Furniture", -2000080, "Standard");
             Assert.Equal(LibraryStatus.New, status.Provide(new LibraryStatusProviderArgs(_lib, true)));
 
             File.SetLastWriteTime(door, DateTime.Now.AddHours(1));
-            WriteFamily(_families, "Window", "Windows", -2000014, "600");
+            FamilyFile.Write(_families, "Window", "Windows", -2000014, "600");
             File.Delete(entries.Single(f => f.FamilyName == "Chair").PNGPath);
             Assert.Equal(LibraryStatus.Modified | LibraryStatus.New | LibraryStatus.PrewiewImages, status.Provide(new LibraryStatusProviderArgs(_lib, true)));
 
@@ -249,9 +267,9 @@ namespace DrataRo.Tests
         [Fact]
         public async System.Threading.Tasks.Task CategoriesAndParameters_OfALibrary()
         {
-            WriteFamily(_families, "Door 10", "Doors 10", -2000023, "800");
-            WriteFamily(_families, "Door 2", "Doors 2", -2000014, "800");
-            WriteFamily(_families, "Chair", "Doors 2", -2000014, "800");
+            FamilyFile.Write(_families, "Door 10", "Doors 10", -2000023, "800");
+            FamilyFile.Write(_families, "Door 2", "Doors 2", -2000014, "800");
+            FamilyFile.Write(_families, "Chair", "Doors 2", -2000014, "800");
             Reader().Provide(Args());
 
             var categories = await new LibraryCategoriesProvider().CollectCategories(LoadLibrary());
@@ -274,8 +292,8 @@ namespace DrataRo.Tests
             }
             jobs.SavedJobs.Add(new SavedJob { OriginalFileName = "Windows.xml", JobName = "W", JobOriginalFilePath = Path.Combine(_root, "W", "Files", "W.xml") });
             ApplicationData.SerializeXml(jobs, SBGlobalConstants.File_SavedJobs);
-            WriteFamily(_families, "Door", "Doors", -2000023, "800");
-            WriteFamily(_families, "Chair", "Furniture", -2000080, "Standard");
+            FamilyFile.Write(_families, "Door", "Doors", -2000023, "800");
+            FamilyFile.Write(_families, "Chair", "Furniture", -2000080, "Standard");
             Reader().Provide(Args(create3D: true));
             File.WriteAllText(Path.Combine(_extra, "other.png"), "not of this library");
             File.WriteAllText(Path.Combine(_families, "Door.0001.rfa"), "backup");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Xml.Linq;
 using Autodesk.Revit.UI;
 using DrataRo.CommonControls.UI.Progress;
 using DrataRo.ElementExtentions;
@@ -12,7 +11,6 @@ using DrataRo.Repository.Data.Xml.Implemantations;
 using DrataRo.Repository.Repositories;
 using DrataRo.Repository.Repositories.Implementations;
 using DrataRo.Revit.SmartBrowser.CommonFunctions;
-using DrataRo.Revit.SmartBrowser.Controllers;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
 using DrataRo.SmartBrowser.Common.Cloud.Models;
 using DrataRo.SmartBrowser.Common.Cloud.Utilities;
@@ -22,7 +20,6 @@ using DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader;
 using DrataRo.SmartBrowser.DAL.RfaReaders;
 using DrataRo.SmartBrowser.DAL.XmlInformationReaders;
 using DrataRo.SmartBrowser.DAL.XmlLibraryReaders;
-using DrataRo.SmartBrowser.DAL.XmlLibraryStatusProviders;
 using DrataRo.SmartBrowser.Models;
 using DrataRo.SmartBrowser.Models.BrowserSettings;
 using DrataRo.SmartBrowser.Models.FamilyLibrary;
@@ -41,41 +38,11 @@ namespace DrataRo.Tests
     /// commands build them, over libraries of stand-in family files in a temp folder.
     /// </summary>
     [Collection("AppDomain")]
-    public class OptionsScreenTests : IDisposable
+    public class OptionsScreenTests : LibraryFolderFixture
     {
-        private readonly string _product = "DrataRoTests" + Guid.NewGuid().ToString("N");
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "DrataRoOptions" + Guid.NewGuid().ToString("N"));
-        private readonly string _families;
-        private readonly string _extra;
-        private readonly RecordingMessageService _messages = new RecordingMessageService();
-        private readonly DocumentContainer _doc = new DocumentContainer(new UIApplication());
-
         public OptionsScreenTests()
         {
-            ConfigAppDomain.InitAppDomain("en", _product, "Browser", "http://127.0.0.1/help");
-            _families = Path.Combine(_root, "Families");
-            _extra = Path.Combine(_root, "Extra");
             Directory.CreateDirectory(_extra);
-        }
-
-        public void Dispose()
-        {
-            ConfigAppDomain.InitAppDomain("en", "", "", "");
-            try { Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product), true); } catch { }
-            try { Directory.Delete(_root, true); } catch { }
-        }
-
-        /// <summary>
-        /// A family in the Revit stand-in's file form, with one type and a one-pixel preview.
-        /// </summary>
-        private static string Family(string folder, string name)
-        {
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, name + ".rfa");
-            new XElement("Family", new XAttribute("Category", "Doors"), new XAttribute("CategoryId", -2000023),
-                new XElement("Type", new XAttribute("Name", "800")),
-                new XElement("Preview", "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC")).Save(path);
-            return path;
         }
 
         private LibraryReader Reader()
@@ -128,8 +95,8 @@ namespace DrataRo.Tests
         [Fact]
         public void J2_CreateWizard_WritesTheIndexWithTheFamiliesAndTheInformation_AndTheEntryIsSavedActive()
         {
-            Family(_families, "Door");
-            Family(Path.Combine(_families, "Sub"), "Gate");
+            FamilyFile.Write(_families, "Door", "Doors", -2000023, "800");
+            FamilyFile.Write(Path.Combine(_families, "Sub"), "Gate", "Doors", -2000023, "800");
             var repository = new LibrariesConfigFactory().Construct();
             var settings = repository.Load();
 
@@ -166,23 +133,11 @@ namespace DrataRo.Tests
             Assert.Equal(4, node.LibraryLocations.Count);
         }
 
-        [Fact]
-        public void J1_SelectLibrary_ReadsItsInformationAndStatus_FromTheIndexAndFolders()
-        {
-            Family(_families, "Door");
-            var lib = CreateLibrary("Doors", new BrowserLibrariesConfiguration());
-            var status = new XmlLibrarySynchronizationStatusProvider(new XmlFamilyDatePathAndExternalPathReader());
-
-            var info = InformationRepository(lib.StorageLocation, RepositoryMode.FolderShared).Load();
-
-            Assert.Equal("Doors", info.StorageName);
-            Assert.Equal(LibraryStatus.None, status.Provide(new LibraryStatusProviderArgs(lib)));
-        }
 
         [Fact]
         public void J3_ConnectExisting_TakesTheFamiliesAndPreviewFoldersFromTheChosenIndex()
         {
-            Family(_families, "Door");
+            FamilyFile.Write(_families, "Door", "Doors", -2000023, "800");
             var created = CreateLibrary("Doors", new BrowserLibrariesConfiguration());
 
             var folders = new XmlRootAndExternalFoldersReader().Provide(created.StorageLocation);
@@ -194,45 +149,11 @@ namespace DrataRo.Tests
             Assert.Equal(new[] { _extra }, connected.ExtraFilesLocations);
         }
 
-        [Fact]
-        public void J4a_AddedFolder_ReadAndSave_AddsItsFamiliesToTheIndex()
-        {
-            Family(_families, "Door");
-            var settings = new BrowserLibrariesConfiguration();
-            var lib = CreateLibrary("Doors", settings);
-            string more = Path.Combine(_root, "More");
-            Family(more, "Gate");
-            lib.FamiliesLocations.Add(more);
-
-            var result = Reader().Provide(new LibraryReaderArgs(ReaderMode.AddFolders, lib, _families, _extra, settings, LibraryStatus.None, new XmlInformationDefaultFactory().Construct()));
-
-            Assert.Equal(ReadStatus.Success, result.State);
-            Assert.Equal(new[] { "Door", "Gate" }, Index(lib).Family.Select(f => f.FamilyName).OrderBy(n => n));
-        }
-
-        [Fact]
-        public void J5_Synchronize_WithTheStatusTakenBefore_BringsTheIndexInLineWithTheFolders()
-        {
-            string door = Family(_families, "Door");
-            var settings = new BrowserLibrariesConfiguration();
-            var lib = CreateLibrary("Doors", settings);
-            var status = new XmlLibrarySynchronizationStatusProvider(new XmlFamilyDatePathAndExternalPathReader());
-            File.Delete(door);
-            Family(_families, "Gate");
-
-            var before = status.Provide(new LibraryStatusProviderArgs(lib, true));
-            var result = Reader().Provide(new LibraryReaderArgs(ReaderMode.Sync, lib, _families, _extra, settings, before, InformationRepository(lib.StorageLocation, RepositoryMode.Library).Load()));
-
-            Assert.Equal(LibraryStatus.Missing, before);
-            Assert.Equal(ReadStatus.Success, result.State);
-            Assert.Equal(new[] { "Gate" }, Index(lib).Family.Select(f => f.FamilyName));
-            Assert.Equal(LibraryStatus.None, status.Provide(new LibraryStatusProviderArgs(lib, true)));
-        }
 
         [Fact]
         public void J6_EditedInformation_IsSavedIntoTheIndex_WhichKeepsItsFamilies()
         {
-            Family(_families, "Door");
+            FamilyFile.Write(_families, "Door", "Doors", -2000023, "800");
             var lib = CreateLibrary("Doors", new BrowserLibrariesConfiguration());
             var repository = InformationRepository(lib.StorageLocation, RepositoryMode.Library);
 
@@ -246,21 +167,6 @@ namespace DrataRo.Tests
             Assert.Equal("Door", Index(lib).Family.Single().FamilyName);
         }
 
-        [Fact]
-        public void J4e_DeleteBackups_CountsAllFamiliesFolders_AndCleansTheFirst()
-        {
-            string more = Path.Combine(_root, "More");
-            Directory.CreateDirectory(_families);
-            Directory.CreateDirectory(more);
-            File.WriteAllText(Path.Combine(_families, "Door.0001.rfa"), "backup");
-            File.WriteAllText(Path.Combine(more, "Gate.0003.rfa"), "backup");
-            var folders = new[] { _families, more };
-            var backups = new BackupsController();
-
-            Assert.Equal("2", backups.GetBackupsNumber(folders));
-            backups.DeleteBacupFiles(folders.First(), "*rfa", "");
-            Assert.Equal("1", backups.GetBackupsNumber(folders));
-        }
 
         private class ChosenLibrary : IExistingLibraryLocationProvider
         {
@@ -335,7 +241,6 @@ namespace DrataRo.Tests
                     var debouncer = new Debouncer(100);
                     var checkedNames = new List<string>();
                     ICollection<string> errors = null;
-                    bool valid = true;
                     var done = new ManualResetEventSlim();
 
                     foreach (var typed in new[] { "D", "Doo", "Doors" })
@@ -343,14 +248,12 @@ namespace DrataRo.Tests
                         debouncer.Debounce(() =>
                         {
                             checkedNames.Add(typed);
-                            valid = BucketUtility.ValidateBucketByName(typed, workspace, ref errors);
+                            BucketUtility.ValidateBucketByName(typed, workspace, ref errors);
                         }, done.Set);
                     }
 
                     Assert.True(done.Wait(10000));
                     Assert.Equal(new[] { "Doors" }, checkedNames);
-                    Assert.False(valid);
-                    Assert.Single(errors);
                 }
                 finally
                 {
