@@ -20,6 +20,7 @@ using DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader;
 using DrataRo.SmartBrowser.DAL.RfaReaders;
 using DrataRo.SmartBrowser.DAL.XmlInformationReaders;
 using DrataRo.SmartBrowser.DAL.XmlLibraryReaders;
+using DrataRo.SmartBrowser.DAL.XmlLibraryStatusProviders;
 using DrataRo.SmartBrowser.Models;
 using DrataRo.SmartBrowser.Models.BrowserSettings;
 using DrataRo.SmartBrowser.Models.FamilyLibrary;
@@ -122,43 +123,83 @@ namespace DrataRo.Tests
         }
 
         [Fact]
-        public void CloudLibrary_CreatedFromAFolderOfFamilies_IsLoadedByAnotherUserOnACleanMachine_AndDownloaded()
+        public void CloudLibrary_CreatedFromAFolderOfFamilies_KeepsItsStatusThroughSynchronize_IsLoadedByAnotherUserOnACleanMachine_AndDownloaded()
         {
             ConfigAppDomain.InitAppDomain("en", _product, "A", "");
             ApiClient api = ApiClient.GetInstance();
             api.Login("cid@example.com", "any");
             string families = Path.Combine(_folder, "Doors");
-            FamilyFile.Write(families, "Door Single", "Doors", -2000023, "800 x 2100");
+            string doorA = FamilyFile.Write(families, "Door A", "Doors", -2000023, "800 x 2100");
+            FamilyFile.Write(families, "Door B", "Doors", -2000023, "900 x 2100");
+            FamilyFile.Write(families, "DoorC", "Doors", -2000023, "1000 x 2100");
+            File.WriteAllText(Path.Combine(families, "DoorC.0001.rfa"), "backup");
             var library = new LibraryLocation(GlobalConstants.SBApiUrl + "/buckets/Doors")
             {
                 StorageType = LibraryStorageType.Cloud,
                 WorkspaceId = api.Workspaces().Get().data[0]._id,
-                FamiliesLocations = new List<string> { families }
+                FamiliesLocations = new List<string> { families },
+                ExtraFilesLocations = new List<string> { Path.Combine(_folder, "Extra") }
             };
             string firstId = library.ID;
             var messages = new RecordingMessageService();
             var doc = new DocumentContainer(new UIApplication());
-            var connector = new RfaCloudConnector(doc, messages, new ProgressDialogService(), new FamiliesXmlLibraryRepositoryFactory());
-            Assert.Equal(ReadStatus.Success, new LibraryReader(doc, null, null, null, connector, messages).Provide(new LibraryReaderArgs(ReaderMode.Cloud,
-                library, families, Path.Combine(_folder, "Extra"), new BrowserLibrariesConfiguration(), LibraryStatus.None, new XmlInformationDefaultFactory().Construct())).State);
+            var factory = new FamiliesXmlLibraryRepositoryFactory();
+            var progress = new ProgressDialogService();
+            var reader = new LibraryReader(doc, null, new RfaFamilyReader(doc, messages, progress, factory), new RfaFamilySynchronizer(doc, messages, progress, factory),
+                new RfaCloudConnector(doc, messages, progress, factory), messages);
+            Func<ReaderMode, LibraryStatus, RfaReaderResult> read = (mode, found) => reader.Provide(new LibraryReaderArgs(mode,
+                library, families, library.ExtraFilesLocations[0], new BrowserLibrariesConfiguration(), found, new XmlInformationDefaultFactory().Construct()));
+            var status = new XmlLibrarySynchronizationStatusProvider(new XmlFamilyDatePathAndExternalPathReader());
+            Func<LibraryStatus> statusNow = () => status.Provide(new LibraryStatusProviderArgs(library, true));
+
+            Assert.Equal(ReadStatus.Success, read(ReaderMode.Cloud, LibraryStatus.None).State);
             Assert.NotEqual(firstId, library.ID);
+            Assert.Equal(LibraryStatus.None, statusNow());
+
+            // A new family: Synchronize keeps the three entries and uploads only the new family and its preview.
+            FamilyFile.Write(families, "Door D", "Doors", -2000023, "700 x 2100");
+            Assert.Equal(LibraryStatus.New, statusNow());
+            string stored = Path.Combine(_folder, "service", "buckets", library.ID, "files");
+            DateTime before = DateTime.Now.AddDays(-1);
+            foreach (string file in Directory.GetFiles(stored))
+            {
+                File.SetLastWriteTime(file, before);
+            }
+            var created = factory.Construct(library).Load().Family.ToDictionary(f => f.FamilyName, f => f.DateCreated);
+            Assert.Equal("1/4 Elements were added successfully.", read(ReaderMode.Sync, statusNow()).Message);
+            Assert.StartsWith("0/3 Elements were updated successfully.", messages.Messages.Last());
+            var index = factory.Construct(library).Load().Family;
+            Assert.All(created, c => Assert.Equal(c.Value, index.Single(f => f.FamilyName == c.Key).DateCreated));
+            Assert.Equal(new[] { "Door D.png", "Door D.rfa" }, Directory.GetFiles(stored).Where(f => File.GetLastWriteTime(f) > before).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(LibraryStatus.None, statusNow());
+            read(ReaderMode.Sync, statusNow());
+            Assert.Equal(4, factory.Construct(library).Load().Family.Count);
+
+            // A changed family: after Synchronize the bucket holds the new file.
+            FamilyFile.Write(families, "Door A", "Doors", -2000023, "800 x 2100", "850 x 2100");
+            File.SetLastWriteTime(doorA, DateTime.Now.AddHours(1));
+            Assert.Equal(LibraryStatus.Modified, statusNow());
+            read(ReaderMode.Sync, statusNow());
+            Assert.Equal(File.ReadAllBytes(doorA), File.ReadAllBytes(Path.Combine(stored, "Door A.rfa")));
+
             string target = Path.Combine(_folder, "download");
             Assert.True(api.Buckets().Download(library.ID, target));
-            Assert.True(File.Exists(Path.Combine(target, "Door Single.rfa")));
-            Assert.True(File.Exists(Path.Combine(target, "Doors.xml")));
+            Assert.Equal(new[] { "Door A.rfa", "Door B.rfa", "Door D.rfa", "DoorC.rfa", "Doors.xml" },
+                Directory.GetFiles(target).Select(Path.GetFileName).Where(n => !n.EndsWith(".png")).OrderBy(n => n, StringComparer.Ordinal));
             api.Logout();
             Directory.Delete(families, true);
 
-            // Another user, on a clean data folder, reads the index from the bucket and loads a type.
+            // Another user, on a clean data folder, reads the index from the bucket and loads the types.
             ConfigAppDomain.InitAppDomain("en", _product, "B", "");
             var cloud = new LibraryLocation(library.StorageLocation) { StorageType = LibraryStorageType.Cloud, ID = library.ID };
-            oFamily door = new FamiliesXmlLibraryRepositoryFactory().Construct(cloud).Load().Family.Single();
+            oFamily door = new FamiliesXmlLibraryRepositoryFactory().Construct(cloud).Load().Family.Single(f => f.FamilyName == "Door A");
             string files = GlobalConstants.SBApiUrl + "/buckets/" + library.ID + "/files/";
-            Assert.Equal(new[] { files + "Door%20Single.rfa", files + "Door%20Single.png" }, new[] { door.Path, door.PNGPath });
+            Assert.Equal(new[] { files + "Door%20A.rfa", files + "Door%20A.png" }, new[] { door.Path, door.PNGPath });
+            messages.Messages.Clear();
             doc.UiApp.ActivateDocument(new Document());
             var dialog = new SelectTypesForLoadViewModel(new List<oFamily> { door });
-            FamilySymbol symbol = new FamilyModelManager(doc, messages).LoadTypes(dialog.FamilyTypes[0].FamilyTypes.Select(t => t.Type).ToList()).Single();
-            Assert.Equal(new[] { "Door Single", "800 x 2100" }, new[] { symbol.FamilyName, symbol.Name });
+            var symbols = new FamilyModelManager(doc, messages).LoadTypes(dialog.FamilyTypes[0].FamilyTypes.Select(t => t.Type).ToList());
+            Assert.Equal(new[] { "800 x 2100", "850 x 2100" }, symbols.Select(s => s.Name).OrderBy(n => n));
             Assert.Empty(messages.Messages);
         }
     }

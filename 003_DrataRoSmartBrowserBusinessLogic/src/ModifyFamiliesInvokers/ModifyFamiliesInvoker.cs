@@ -72,7 +72,8 @@ namespace DrataRo.SmartBrowser.BusinessLogic.ModifyFamiliesInvokers
         }
 
         /// <summary>
-        /// The grid of the families' types; null when there are none (the library cannot be read).
+        /// The grid of the families' types; null when the list is null. An unreadable library gives
+        /// an empty grid.
         /// </summary>
         public ModifyFamiliesForm CreateForm(LibraryLocation library, List<oFamily> families)
         {

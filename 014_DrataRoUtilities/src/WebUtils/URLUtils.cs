@@ -23,7 +23,8 @@ namespace DrataRo.Utilities.WebUtils
         }
 
         /// <summary>
-        /// The text after the last '/' or '\', e.g. the file name of a path or address.
+        /// The text after the last '/' or '\', unescaped, e.g. the file name of a path or address:
+        /// ".../files/Door%20A.rfa" gives "Door A.rfa".
         /// </summary>
         public static string LastPart(this string path)
         {
@@ -31,7 +32,7 @@ namespace DrataRo.Utilities.WebUtils
             {
                 return null;
             }
-            return path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+            return Uri.UnescapeDataString(path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1));
         }
 
         /// <summary>

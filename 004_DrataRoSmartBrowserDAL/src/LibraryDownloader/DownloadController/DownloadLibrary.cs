@@ -23,6 +23,11 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDownloader.DownloadController
         private string _bucketId;
 
         /// <summary>
+        /// The folder the dialog opens at.
+        /// </summary>
+        public string SelectedPath { get; set; }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="DownloadLibrary"/> class.
         /// </summary>
         /// <param name="bucketId">The bucket identifier.</param>
@@ -37,7 +42,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDownloader.DownloadController
         /// </summary>
         public void ExecuteDownload()
         {
-            var fbd = new FolderBrowserDialog();
+            var fbd = new FolderBrowserDialog { SelectedPath = SelectedPath };
 
             // When the dialog is cancelled or closed, nothing is downloaded and no progress is
             // shown.

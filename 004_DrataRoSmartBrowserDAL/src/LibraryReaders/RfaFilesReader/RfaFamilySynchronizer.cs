@@ -18,6 +18,8 @@ using DrataRo.Revit.SmartBrowser.LoggerUtilities;
 using DrataRo.CommonControls.UI.ReportViews;
 using DrataRo.CommonControls.UI.ReportService;
 using DrataRo.ElementExtentions;
+using DrataRo.Repository.Data.Xml.Implemantations;
+using DrataRo.Repository.Repositories.Implementations;
 
 namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
     /// <summary>
@@ -89,9 +91,9 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                             reportModel.Add(new CommonControls.UI.ReportViews.SimpleReportItemViewModel(Mui.SmartBrowserMui.GetString("messageElementsinLibrary"), family.DisplayName, ""));
                             
                             string p = family.Path;
-                            // For shared libraries, URL paths map to the file named by the last
-                            // URL segment under FamiliesDir.
-                            if(args.LibLocation.StorageType == LibraryStorageType.NetShared && URLUtils.IsValidURL(p))
+                            // For shared and cloud libraries, URL paths map to the file named by
+                            // the last URL segment under FamiliesDir.
+                            if((args.LibLocation.StorageType == LibraryStorageType.NetShared || args.LibLocation.StorageType == LibraryStorageType.Cloud) && URLUtils.IsValidURL(p))
                                 p = InputOutputUtilities.GetFilePath(URLUtils.LastPart(p), args.FamiliesDir);
                             
                             if(!InputOutputUtilities.FileExists(p))
@@ -156,7 +158,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                             var family = lib.Family[f];
                             if((object)family != null) {
                                 string pathR = family.Path;
-                                if(args.LibLocation.StorageType == LibraryStorageType.NetShared && URLUtils.IsValidURL(pathR))
+                                if((args.LibLocation.StorageType == LibraryStorageType.NetShared || args.LibLocation.StorageType == LibraryStorageType.Cloud) && URLUtils.IsValidURL(pathR))
                                     pathR = InputOutputUtilities.GetFilePath(URLUtils.LastPart(pathR), args.FamiliesDir);
 
                                 string qPNGWueryPath = family.PNGPath;
@@ -218,6 +220,10 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                      updateThum: args.Config.UpdateThumbnailsOnSynchronization)
                                         && _r != null) {
                                         lib.Family[f] = _r;
+                                        // A cloud library uploads the re-read file and its preview
+                                        // with the next save.
+                                        (((lRepository as XmlCloudRepository<Families>)?.DataReader) as XmlCloudReader<Families>)?.AddFilePath(pathR);
+                                        (((lRepository as XmlCloudRepository<Families>)?.DataReader) as XmlCloudReader<Families>)?.AddFilePath(_r.PNGPath);
                                         updatedFamilies++;
                                         needSave = true;
                                         needUpdateJournal = true;

@@ -51,7 +51,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             _eventAggregator = eventAggregator;
             CloseCommand = new RelayCommand(ExecuteCloseCommand);
             BrowseDefaultDownloadPathCommand = new RelayCommand(ExecuteBrowseDefaultDownloadPathCommand);
-            DownloadCommand = new RelayCommand(o => new DownloadLibrary(_optionsMainVm.ActiveCloudLocation.ID).ExecuteDownload(), o => _optionsMainVm.ActiveCloudLocation != null);
+            DownloadCommand = new RelayCommand(o => new DownloadLibrary(_optionsMainVm.ActiveCloudLocation.ID) { SelectedPath = DefaultDownloadPath }.ExecuteDownload(), o => _optionsMainVm.ActiveCloudLocation != null);
         }
 
         private void ExecuteCloseCommand(object obj)

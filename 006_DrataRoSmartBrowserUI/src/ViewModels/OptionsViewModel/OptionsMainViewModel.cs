@@ -1388,7 +1388,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 // entry's name, so the information panel never shows them empty.
                 if (string.IsNullOrEmpty(libInformation.Image)) libInformation.Image = _defaultLocalImage;
                 if (string.IsNullOrEmpty(libInformation.StorageName))
-                    libInformation.StorageName = ActiveLibraryLocation.StorageName;
+                    libInformation.StorageName = ActiveLibraryLocation?.StorageName;
                 LibInformation = libInformation;
                 LibraryInformationVm.StorageName = libInformation.StorageName;
                 LibraryInformationVm.CompanyName = libInformation.CompanyName;
@@ -1649,6 +1649,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 {
                     FamiliesLocations.Add(item);
                 }
+                FamiliesLocationText = activeLibrary.FamiliesLocations.FirstOrDefault();
             }
             // The bucket is fetched even when there is no active library, in which case
             // activeLibrary is null and .ID throws.

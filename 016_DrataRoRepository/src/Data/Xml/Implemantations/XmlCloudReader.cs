@@ -9,6 +9,7 @@ using System.Xml.Serialization;
 using DrataRo.Repository.Data.Xml.Interfaces;
 using DrataRo.SmartBrowser.Common.Cloud.Clients;
 using DrataRo.SmartBrowser.Common.Cloud.Models;
+using DrataRo.Utilities.WebUtils;
 
 namespace DrataRo.Repository.Data.Xml.Implemantations
 {
@@ -16,7 +17,7 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
     /// Reads and writes a library index kept in a cloud bucket at Url + BucketId + "/xml". Writing
     /// creates the bucket when it has none yet (reporting the new id through OnIdChanged),
     /// uploads the files registered with AddFilePath, naming each in the index by its address in
-    /// the bucket, and keeps a local copy at OriginalXMLPath.
+    /// the bucket and keeping each in the download cache, and keeps a local copy at OriginalXMLPath.
     /// </summary>
     public class XmlCloudReader<T> : IXmlReader<T>
     {
@@ -217,8 +218,20 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
             foreach (string path in _filePaths.Where(File.Exists).ToList())
             {
                 _addresses[path] = BucketAddress(BucketId) + "/files/" + Uri.EscapeDataString(Path.GetFileName(path));
-                Client.Transfer("PUT", _addresses[path], File.ReadAllBytes(path));
+                byte[] bytes = File.ReadAllBytes(path);
+                Client.Transfer("PUT", _addresses[path], bytes);
                 _filePaths.Remove(path);
+                // The uploader keeps the copy a download would leave in the cache, where the
+                // library status looks for the files an index names by address.
+                try
+                {
+                    string cached = URLUtils.GetCachedFilePath(_addresses[path]);
+                    Directory.CreateDirectory(Path.GetDirectoryName(cached));
+                    File.WriteAllBytes(cached, bytes);
+                }
+                catch
+                {
+                }
             }
             // Another machine reads the files from the bucket: the index names each uploaded file
             // (a family, its preview) by its address there instead of the uploader's path.
