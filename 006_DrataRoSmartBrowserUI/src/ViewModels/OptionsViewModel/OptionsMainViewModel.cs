@@ -1382,7 +1382,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
                 var libraryLocation = _settings.AvailableLibraries.Find(x => x.StorageLocation == args.Path);
                 // Compared with the name the file holds, before the fallback below fills it in.
-                bool isActiveLibrary = ActiveLibraryLocation?.StorageName == libInformation.StorageName;
+                bool isActiveLibrary = ActiveLibraryLocation != null && ActiveLibraryLocation.StorageName == libInformation.StorageName;
 
                 // Missing image and name values fall back to the default resource and the active
                 // entry's name, so the information panel never shows them empty.
