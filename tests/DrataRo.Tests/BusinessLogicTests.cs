@@ -201,10 +201,13 @@ namespace DrataRo.Tests
                 Assert.Equal(-2000023, ((FamilyTypeInfo)grid.Rows[2].Cells[SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo].Value).CategoryId);
                 Assert.IsType<LibraryElements>(form.LibraryElements);
 
+                // A row coloured through its own style shows that colour over a column's.
+                grid.Rows[1].DefaultCellStyle.BackColor = GlobalColorValues.Color_readOnlyValue;
                 DataTable export = form.DataConverter.GetData(grid);
                 Assert.False(export.Columns.Contains(SBGlobalConstants.ColumnName_AGAoType));
                 Assert.Equal(GlobalColorValues.Color_readOnlyValueExcel, ((DataGridViewCell)export.Rows[0]["dgvc_Width"]).Style.BackColor);
                 Assert.Equal(GlobalColorValues.Color_typeParameterExcel, ((DataGridViewCell)export.Rows[0]["dgvc_Mark"]).Style.BackColor);
+                Assert.Equal(GlobalColorValues.Color_readOnlyValueExcel, ((DataGridViewCell)export.Rows[1]["dgvc_" + SBGlobalConstants.ColumnName_FamilyName]).Style.BackColor);
                 Assert.True((bool)export.ExtendedProperties["ColorsIncluded"]);
             }
         }

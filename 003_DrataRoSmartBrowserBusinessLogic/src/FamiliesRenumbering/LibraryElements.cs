@@ -181,7 +181,10 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
                 }
 
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                _messageDialogService?.ShowOkDialog(SmartBrowserMui.GetString("labelSortAndMarkElements", "Sort and Mark Elements"), string.Format(SmartBrowserMui.GetString("messageUnexpectedError", "An unexpected error occurred: {0}"), ex.Message), MessageDialogResult.Error);
+            }
             // This also runs after an exception caught above, so progress is hidden on both paths.
             _progressDialogService.Hide();
         }
@@ -231,25 +234,29 @@ namespace DrataRo.SmartBrowser.BusinessLogic.FamiliesRenumbering
             List<oType> types = new List<oType>();
             try
             {
-                // Each selected cell maps to its row and then to a type name. Distinct makes
+                // Each selected cell maps to its row and then to the row's type. Distinct makes
                 // several cells in one row count once.
-                List<string> selectedTypes = dataGridView.SelectedCells.
+                List<oType> selectedTypes = dataGridView.SelectedCells.
                                         Cast<DataGridViewCell>().
                                         Select(cell => cell.OwningRow).
-                                        Select(s => ((oType)s.Cells[SBGlobalConstants.ColumnName_AGAoType].Value).Name).
+                                        Select(s => (oType)s.Cells[SBGlobalConstants.ColumnName_AGAoType].Value).
                                         Distinct().
                                         ToList();
-                // With zero or one distinct selected name, every row of the category is taken.
-                // With two or more, only rows whose type name is among them are taken. For
-                // example, one selected cell numbers the whole category, while cells in rows "A"
-                // and "B" number just those two types.
+                // With zero or one distinct selected type, every row of the category is taken.
+                // With two or more, only the rows of those types are taken, so a type name shared
+                // by two families takes only the selected family's row. For example, one selected
+                // cell numbers the whole category, while cells in rows "A" and "B" number just
+                // those two types.
                 types =
                     (from DataRow r in dataTable.AsEnumerable().Where(w => w.Field<FamilyTypeInfo>(SBGlobalConstants.ColumnName_AGACurrentFamilyTypeInfo).CategoryId == categoryId &&
-                                                                        ((selectedTypes?.Count ?? 0) <= 1 || selectedTypes.Contains(((oType)w[SBGlobalConstants.ColumnName_AGAoType]).Name)))
+                                                                        ((selectedTypes?.Count ?? 0) <= 1 || selectedTypes.Contains((oType)w[SBGlobalConstants.ColumnName_AGAoType])))
                      select CreateRowTypeFromRow(r)).ToList();
 
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                _messageDialogService?.ShowOkDialog(SmartBrowserMui.GetString("labelSortAndMarkElements", "Sort and Mark Elements"), string.Format(SmartBrowserMui.GetString("messageUnexpectedError", "An unexpected error occurred: {0}"), ex.Message), MessageDialogResult.Error);
+            }
             return types;
         }
 

@@ -145,10 +145,11 @@ namespace DrataRo.SmartBrowser.BusinessLogic.ModifyFamilies
                         System.Windows.Forms.DataGridViewCell cell =
                             (System.Windows.Forms.DataGridViewCell)row.Cells[column.Name].Clone();
 
-                        // Colour precedence is cell style, then column default, then row default;
-                        // an empty colour at all three levels is passed on as empty.
+                        // Colour precedence is cell style, then row default, then column default,
+                        // as the grid shows it; an empty colour at all three levels is passed on
+                        // as empty.
                         Color backColor = !row.Cells[column.Name].Style.BackColor.IsEmpty ? row.Cells[column.Name].Style.BackColor :
-                            (!column.DefaultCellStyle.BackColor.IsEmpty ? column.DefaultCellStyle.BackColor : row.DefaultCellStyle.BackColor);
+                            (!row.DefaultCellStyle.BackColor.IsEmpty ? row.DefaultCellStyle.BackColor : column.DefaultCellStyle.BackColor);
                         // Screen colours are mapped to their spreadsheet counterparts, so
                         // read-only, type, grouping, formula and missing-parameter cells keep
                         // their meaning in the export.
