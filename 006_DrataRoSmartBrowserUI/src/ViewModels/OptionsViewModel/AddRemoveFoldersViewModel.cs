@@ -57,8 +57,8 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
 
         /// <summary>
         /// An empty folder text allows Apply. A path that does not exist, or one with no .rfa file
-        /// anywhere beneath it, disables Apply and shows the matching message while hiding the
-        /// other.
+        /// that the library scan finds beneath it (none where a subfolder can't be read), disables
+        /// Apply and shows the matching message while hiding the other.
         /// </summary>
         private bool CanExecuteApplyCommand(object obj)
         {
@@ -69,7 +69,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 _optionsMainVm.LocationExistValidationVisibility = Visibility.Visible;
                 return false;
             }
-            else if (Directory.GetFiles(_optionsMainVm.AdditionalFolderNameText, "*.rfa", SearchOption.AllDirectories).Length == 0)
+            else if (Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(_optionsMainVm.AdditionalFolderNameText, "*.rfa").Count == 0)
             {
                 _optionsMainVm.LocationExistValidationVisibility = Visibility.Collapsed;
                 _optionsMainVm.ElementsExistValidationVisibility = Visibility.Visible;

@@ -106,9 +106,10 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 _optionsMainVm.PngLocationExistValidationVisibility = Visibility.Visible;
                 return false;
             }
-            // The search includes subfolders, and one .rfa file anywhere under the families folder
-            // is enough to pass.
-            if (!Directory.EnumerateFiles(_optionsMainVm.FamiliesLocationText, "*.rfa", SearchOption.AllDirectories).Any())
+            // The search includes subfolders, as the library scan does, and one .rfa file it finds
+            // under the families folder is enough to pass (it finds none where a subfolder can't be
+            // read).
+            if (Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(_optionsMainVm.FamiliesLocationText, "*.rfa").Count == 0)
             {
                 _optionsMainVm.ElementsExistValidationVisibility = Visibility.Visible;
                 return false;

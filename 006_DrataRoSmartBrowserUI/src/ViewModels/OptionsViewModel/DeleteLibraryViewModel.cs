@@ -184,11 +184,30 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 if (_messageService.ShowYesNoDialog(ConfigAppDomain.GetComponentDisplayName(),
                     string.Format(SmartBrowserMui.GetString("messageAreYouSureWantToDeleteXmlFilePermanently"), libraryFileName + ".xml"), MessageDialogResult.No) == MessageDialogResult.Yes)
                 {
-                    System.IO.File.Delete(xmlPath);
-                    _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
-                    string.Format(SmartBrowserMui.GetString("messageSuccessfullyDeletedLibrary"), OptionsMainVm.StorageLibraryNameText), MessageDialogResult.OK);
-                    // The bucket list is refreshed only after the XML is actually deleted.
-                    _eventAggregator.GetEvent<BucketsListViewEvent>().Publish();
+                    try
+                    {
+                        // Success is judged by a file that was there and is gone; a missing or
+                        // locked file is reported as not deleted.
+                        bool existed = System.IO.File.Exists(xmlPath);
+                        System.IO.File.Delete(xmlPath);
+                        if (existed && !System.IO.File.Exists(xmlPath))
+                        {
+                            _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
+                            string.Format(SmartBrowserMui.GetString("messageSuccessfullyDeletedLibrary"), OptionsMainVm.StorageLibraryNameText), MessageDialogResult.OK);
+                            // The bucket list is refreshed only after the XML is actually deleted.
+                            _eventAggregator.GetEvent<BucketsListViewEvent>().Publish();
+                        }
+                        else
+                        {
+                            _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
+                                string.Format(SmartBrowserMui.GetString("messageFailedToDeleteFile"), xmlPath), MessageDialogResult.OK);
+                        }
+                    }
+                    catch (System.Exception ex)
+                    {
+                        _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
+                            string.Format(SmartBrowserMui.GetString("messageUnexpectedError"), ex.ToString()), MessageDialogResult.OK);
+                    }
                 }
                 // Each checkbox is cleared once handled, whatever the answer, so a repeat click
                 // does not ask again.

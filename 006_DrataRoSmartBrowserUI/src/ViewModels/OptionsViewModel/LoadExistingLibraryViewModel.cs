@@ -38,8 +38,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             _optionsMainVm = optionsMainVM;
             _eventAggregator = eventAggregator;
             CloseCommand = new RelayCommand(ExecuteCloseCommand);
-            // The handler is never removed, so this panel stays subscribed for as long as the main
-            // view model lives.
+            // The handler is removed when the panel is closed.
             _optionsMainVm.PropertyChanged += _optionsMainVm_PropertyChanged;
         }
 
@@ -63,6 +62,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         private void ExecuteCloseCommand(object obj)
         {
             _optionsMainVm.State = OptionsMainVMState.Edit;
+            _optionsMainVm.PropertyChanged -= _optionsMainVm_PropertyChanged;
             _optionsMainVm.LoadRemoveOnBack();
             _eventAggregator.GetEvent<BackToMainEvent>().Publish();
         }

@@ -1263,7 +1263,11 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
+                    string.Format(SmartBrowserMui.GetString("messageUnexpectedError"), ex.ToString()), MessageDialogResult.OK);
+            }
         }
 
         private void ExecuteCloseCommand(object obj)
@@ -1285,7 +1289,11 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                     _settingsRepository.Save(_settings);
                 }
             }
-            catch { };
+            catch (Exception ex)
+            {
+                _messageService.ShowOkDialog(ConfigAppDomain.GetComponentDisplayName(),
+                    string.Format(SmartBrowserMui.GetString("messageUnexpectedError"), ex.ToString()), MessageDialogResult.OK);
+            }
         }
 
         private bool StorageFileExists(object obj)
@@ -1471,7 +1479,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             }
             else
             {
-                familyFilesPaths = Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(ActiveLibraryLocation.FamiliesLocations, "*.rfa");
+                familyFilesPaths = Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(ActiveLibraryLocation?.FamiliesLocations, "*.rfa");
             }
             if (familyFilesPaths.Count > 0)
             {
@@ -1493,7 +1501,7 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             {
                 return Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(FamiliesLocationText, "*.rfa").Count;
             }
-            return Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(ActiveLibraryLocation.FamiliesLocations, "*.rfa").Count;
+            return Revit.SmartBrowser.CommonFunctions.CommonFunctions.CollectFilesByPattern(ActiveLibraryLocation?.FamiliesLocations, "*.rfa").Count;
         }
 
         private void ResetLibSelectionButtonsBackground()
@@ -1597,9 +1605,9 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             {
                 var name = StorageCloudNameText;
                 var library = _settings.AvailableLibraries.Find(x => x.StorageName == name);
-                // Only entries of cloud type are deleted remotely. It throws if no entry has that
-                // name.
-                if (library.StorageType == LibraryStorageType.Cloud)
+                // Only entries of cloud type are deleted remotely; with no entry of that name
+                // nothing is deleted.
+                if (library?.StorageType == LibraryStorageType.Cloud)
                 {
                     BucketClient.GetInstance().Delete(library.ID);
                     _settings.AvailableLibraries.Remove(library);
@@ -1651,10 +1659,9 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
                 }
                 FamiliesLocationText = activeLibrary.FamiliesLocations.FirstOrDefault();
             }
-            // The bucket is fetched even when there is no active library, in which case
-            // activeLibrary is null and .ID throws.
-            ApiResponse<Bucket> response = bucketClient.Get(activeLibrary.ID);
-            if (response.success)
+            // With no active library there is no bucket to fetch, and the panel stays empty.
+            ApiResponse<Bucket> response = activeLibrary == null ? null : bucketClient.Get(activeLibrary.ID);
+            if (response?.success == true)
             {
                 var bucket = response.data;
                 LibraryInformationVm.StorageName = bucket.name;

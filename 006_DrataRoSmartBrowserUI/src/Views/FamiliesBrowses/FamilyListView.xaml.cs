@@ -62,19 +62,24 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
                         if (this.lvFamilies.SelectedItems.Count != 0)
                         {
                             // On removal, rebuilds from what is still selected; with nothing left
-                            // and one item in the list, that item stays selected.
+                            // and one item in the list, that item stays selected, and with more
+                            // items nothing is.
                             vm.Selected = new ObservableCollection<oFamily>(this.lvFamilies.SelectedItems.Cast<oFamily>().ToList());
                         }
                         else if (this.lvFamilies.Items.Count == 1)
                         {
                             vm.Selected = new ObservableCollection<oFamily>(this.lvFamilies.Items.Cast<oFamily>().ToList());
                         }
+                        else
+                        {
+                            vm.Selected = new ObservableCollection<oFamily>();
+                        }
                     }
                     else if (!CollectionUtils.IsNullOrEmptyIList(e.RemovedItems) && !CollectionUtils.IsNullOrEmptyIList(e.AddedItems))
                     {
-                        // A swap, as on a plain click, replaces the selection with only the added
-                        // items.
-                        vm.Selected =new ObservableCollection<oFamily>( e.AddedItems.Cast<oFamily>().ToList());
+                        // A swap, as on a plain click or a changed Shift range, rebuilds from what
+                        // the list now has selected.
+                        vm.Selected =new ObservableCollection<oFamily>( this.lvFamilies.SelectedItems.Cast<oFamily>().ToList());
                     }
                     else if (CollectionUtils.IsNullOrEmptyIList(e.RemovedItems) && !CollectionUtils.IsNullOrEmptyIList(e.AddedItems))
                     {
@@ -153,7 +158,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
             #region Create New Drag & Drop handle
             DataObject data = new DataObject();
             char[] dragItemChars = dragItemName.ToCharArray();
-            char[] invalidChars = Path.GetInvalidPathChars();
+            char[] invalidChars = Path.GetInvalidFileNameChars();
             // Goes backwards so that removing a character does not shift the indexes still to be
             // checked; for example "a|b" becomes "ab".
             for (int i = dragItemChars.Count() - 1; i >= 0; i--)

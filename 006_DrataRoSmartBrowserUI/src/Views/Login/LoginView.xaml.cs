@@ -65,7 +65,10 @@ namespace DrataRo.SmartBrowser.UI.Views.Login
         }
         private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
         {
-            (DataContext as LoginViewModel).Password = (sender as PasswordBox).Password;
+            if (DataContext is LoginViewModel vm)
+            {
+                vm.Password = (sender as PasswordBox).Password;
+            }
 
         }
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)

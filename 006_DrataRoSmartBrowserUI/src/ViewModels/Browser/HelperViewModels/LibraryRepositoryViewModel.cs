@@ -75,8 +75,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.HelperViewModels {
             // Read always as ReadOnlyFile
             var prevMode = _repository.Mode;
             _repository.Mode = RepositoryMode.ReadOnlyFile;
-            Lib = _repository.Load();
-            _repository.Mode = prevMode;
+            try {
+                Lib = _repository.Load();
+            }
+            finally {
+                _repository.Mode = prevMode;
+            }
         }
 
         /// <summary>
