@@ -77,7 +77,7 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles
                 {
                     // Items were only removed. If some remain selected, the list's selection is
                     // copied; if none remain but the list holds exactly one item, that item is
-                    // kept as the selection.
+                    // kept as the selection; otherwise the selection is emptied.
                     if (!CollectionUtils.IsNullOrEmptyIList(e.RemovedItems) && CollectionUtils.IsNullOrEmptyIList(e.AddedItems))
                     {
                         if (lvFamilies.SelectedItems.Count > 0)
@@ -89,6 +89,10 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles
                         {
                             vm.SelectedTypes = new ObservableCollection<FamilyTypeVM>(
                             lvFamilies.Items.Cast<FamilyTypeVM>().ToList());
+                        }
+                        else
+                        {
+                            vm.SelectedTypes = new ObservableCollection<FamilyTypeVM>();
                         }
                     }
                     else if (!CollectionUtils.IsNullOrEmptyIList(e.RemovedItems) && !CollectionUtils.IsNullOrEmptyIList(e.AddedItems))

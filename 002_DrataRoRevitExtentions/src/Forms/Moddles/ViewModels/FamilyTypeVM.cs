@@ -60,8 +60,10 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles.ViewModels {
                     {
                         // The GDI handle from GetHbitmap is not freed by the garbage collector, so
                         // it is deleted even when conversion throws. The empty catch keeps a
-                        // failing delete from replacing the result or the original exception.
+                        // failing delete from replacing the result or the original exception. The
+                        // preview bitmap is disposed too, so its GDI+ resources are freed at once.
                         try { DeleteObject(hBitmap); } catch { }
+                        bmp.Dispose();
                     }
                 }
 
@@ -121,7 +123,10 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles.ViewModels {
 
         public FamilyTypeVM CloneFamily()
         {
-            return Serializer.CloneObjectByXmlSerialization<FamilyTypeVM>(this);
+            var clone = Serializer.CloneObjectByXmlSerialization<FamilyTypeVM>(this);
+            // The serializer carries only public properties, so the clone gets the same symbol here.
+            clone._familyType = _familyType;
+            return clone;
         }
 
         public FamilyTypeVM CloneByObject()
