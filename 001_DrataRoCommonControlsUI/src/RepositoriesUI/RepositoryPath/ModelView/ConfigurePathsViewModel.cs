@@ -331,11 +331,13 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
     {
         public string Browse(string previousPath)
         {
-            var folderDialog = new FolderBrowserDialog();
-            var res = folderDialog.ShowDialog();
-            if (res == DialogResult.OK)
+            using (var folderDialog = new FolderBrowserDialog())
             {
-                return folderDialog.SelectedPath;
+                var res = folderDialog.ShowDialog();
+                if (res == DialogResult.OK)
+                {
+                    return folderDialog.SelectedPath;
+                }
             }
             return null;
         }
@@ -350,27 +352,29 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var fileDialog = new OpenFileDialog() { Filter = "Revit files |*.rvt" };
-                // A malformed previous path only loses the preselection; the dialog is still
-                // shown.
-                try
+                using (var fileDialog = new OpenFileDialog() { Filter = "Revit files |*.rvt" })
                 {
-                    // Blank or whitespace paths skip preselection and the dialog opens at its
-                    // default location.
-                    if (!string.IsNullOrWhiteSpace(previousPath))
+                    // A malformed previous path only loses the preselection; the dialog is still
+                    // shown.
+                    try
                     {
-                        fileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(previousPath);
-                        fileDialog.FileName = System.IO.Path.GetFileName(previousPath);
+                        // Blank or whitespace paths skip preselection and the dialog opens at its
+                        // default location.
+                        if (!string.IsNullOrWhiteSpace(previousPath))
+                        {
+                            fileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(previousPath);
+                            fileDialog.FileName = System.IO.Path.GetFileName(previousPath);
+                        }
                     }
-                }
-                catch
-                {
-                    //ignore
-                }
-                var res = fileDialog.ShowDialog();
-                if (res == DialogResult.OK)
-                {
-                    return fileDialog.FileName;
+                    catch
+                    {
+                        //ignore
+                    }
+                    var res = fileDialog.ShowDialog();
+                    if (res == DialogResult.OK)
+                    {
+                        return fileDialog.FileName;
+                    }
                 }
             }
             catch 
