@@ -331,13 +331,11 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
     {
         public string Browse(string previousPath)
         {
-            using (var folderDialog = new FolderBrowserDialog())
+            using var folderDialog = new FolderBrowserDialog();
+            var res = folderDialog.ShowDialog();
+            if (res == DialogResult.OK)
             {
-                var res = folderDialog.ShowDialog();
-                if (res == DialogResult.OK)
-                {
-                    return folderDialog.SelectedPath;
-                }
+                return folderDialog.SelectedPath;
             }
             return null;
         }
@@ -352,29 +350,27 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                using (var fileDialog = new OpenFileDialog() { Filter = "Revit files |*.rvt" })
+                using var fileDialog = new OpenFileDialog() { Filter = "Revit files |*.rvt" };
+                // A malformed previous path only loses the preselection; the dialog is still
+                // shown.
+                try
                 {
-                    // A malformed previous path only loses the preselection; the dialog is still
-                    // shown.
-                    try
+                    // Blank or whitespace paths skip preselection and the dialog opens at its
+                    // default location.
+                    if (!string.IsNullOrWhiteSpace(previousPath))
                     {
-                        // Blank or whitespace paths skip preselection and the dialog opens at its
-                        // default location.
-                        if (!string.IsNullOrWhiteSpace(previousPath))
-                        {
-                            fileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(previousPath);
-                            fileDialog.FileName = System.IO.Path.GetFileName(previousPath);
-                        }
+                        fileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(previousPath);
+                        fileDialog.FileName = System.IO.Path.GetFileName(previousPath);
                     }
-                    catch
-                    {
-                        //ignore
-                    }
-                    var res = fileDialog.ShowDialog();
-                    if (res == DialogResult.OK)
-                    {
-                        return fileDialog.FileName;
-                    }
+                }
+                catch
+                {
+                    //ignore
+                }
+                var res = fileDialog.ShowDialog();
+                if (res == DialogResult.OK)
+                {
+                    return fileDialog.FileName;
                 }
             }
             catch 
