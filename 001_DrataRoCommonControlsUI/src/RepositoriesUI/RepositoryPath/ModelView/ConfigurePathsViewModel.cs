@@ -331,7 +331,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
     {
         public string Browse(string previousPath)
         {
-            var folderDialog = new FolderBrowserDialog();
+            using var folderDialog = new FolderBrowserDialog();
             var res = folderDialog.ShowDialog();
             if (res == DialogResult.OK)
             {
@@ -350,7 +350,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var fileDialog = new OpenFileDialog() { Filter = "Revit files |*.rvt" };
+                using var fileDialog = new OpenFileDialog() { Filter = "Revit files |*.rvt" };
                 // A malformed previous path only loses the preselection; the dialog is still
                 // shown.
                 try
