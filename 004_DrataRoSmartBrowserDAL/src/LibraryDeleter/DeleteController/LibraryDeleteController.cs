@@ -160,9 +160,9 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
             // exist.
             DirectoryInfo directoryInfo = new DirectoryInfo(extraFilesLoc);
 
-            // The total counts .png files in all subfolders, but directoryInfo.GetFiles() lists
-            // only top-level files. The message therefore shows deleted/total, e.g. "3/5".
-            _allCount = Directory.GetFiles(extraFilesLoc, "*.png", SearchOption.AllDirectories).Length;
+            // The total counts the top-level .png files, the same files directoryInfo.GetFiles()
+            // lists below. The message therefore shows deleted/total, e.g. "3/5".
+            _allCount = Directory.GetFiles(extraFilesLoc, "*.png", SearchOption.TopDirectoryOnly).Length;
             _successCount = 0;
 
             foreach (var item in directoryInfo.GetFiles())
@@ -217,7 +217,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryDeleter.DeleteController
 
             // Same counting as DeletePNGFiles, but only ".dwfx" files are counted and matched
             // against family.DWFXPath.
-            _allCount = Directory.GetFiles(extraFilesLoc, "*.dwfx", SearchOption.AllDirectories).Length;
+            _allCount = Directory.GetFiles(extraFilesLoc, "*.dwfx", SearchOption.TopDirectoryOnly).Length;
             _successCount = 0;
 
             foreach (var item in directoryInfo.GetFiles())

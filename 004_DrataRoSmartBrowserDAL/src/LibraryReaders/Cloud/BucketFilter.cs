@@ -82,13 +82,13 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.Cloud
         /// </summary>
         public List<LibraryLocation> GetResults()
         {
-            // noAuth is passed to Fetch as a separate argument and removed from the query before
-            // the query is sent. Because the key is removed, a later call on the same query
-            // fetches with noAuth false unless SetQuery is called again.
+            // noAuth is passed to Fetch as a separate argument and removed from a copy of the query
+            // that is sent, so a later call on the same query fetches with the same noAuth.
             bool noAuth = query.Get("noAuth") == "true";
-            query.Remove("noAuth");
+            NameValueCollection sentQuery = query.Copy();
+            sentQuery.Remove("noAuth");
 
-            ApiResponse<List<Common.Cloud.Models.Bucket>> response = client.Fetch(query.ToString(), noAuth);
+            ApiResponse<List<Common.Cloud.Models.Bucket>> response = client.Fetch(sentQuery.ToString(), noAuth);
             // On an unsuccessful response, results keep their previous value, so callers get the
             // last successful list (empty at first).
             if (response.success == true)

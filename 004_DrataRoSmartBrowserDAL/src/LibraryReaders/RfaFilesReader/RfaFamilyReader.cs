@@ -68,6 +68,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
             // Subscribed for the whole scan. Dispose removes the same handler before returning.
             AssignHandlers();
 
+            FamilyUtility parameterUtility = null;
             try
             {
                 var repository = _repositoryFactory.Construct(args.LibLocation);
@@ -92,7 +93,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                     _progressService.ProgressMargue();
                     _progressService.ShowCancelButton();
 
-                    var parameterUtility = new FamilyUtility(_docH.UiApp)
+                    parameterUtility = new FamilyUtility(_docH.UiApp)
                     {
                         Count = count,
                         RootFolder = Path.GetDirectoryName(args.FamiliesDir),
@@ -175,9 +176,10 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                             break;
                         }
 
-                        // Checkpoint save. For a cloud library the index is -1 and never matches,
-                        // so only the final save runs.
-                        if (i == _whenToSerialize)
+                        // Checkpoint save. A checkpoint passed over by a missing file is taken at
+                        // the next file. For a cloud library the index is -1 and never matches, so
+                        // only the final save runs.
+                        if (i >= _whenToSerialize && _whenToSerialize >= 0)
                         {
                             int saveAttemps = 0;
                             bool confirmSave = false;
@@ -287,6 +289,13 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
             catch (Exception exc)
             {
                 LoggingUtilities.WriteToLogFile(exc.ToString());
+
+                parameterUtility?.DisposeThumCreator();
+
+                if (_progressService.IsShown())
+                {
+                    _progressService.Hide(true);
+                }
             }
 
             Dispose();

@@ -43,6 +43,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
         public override RfaReaderResult Provide(RfaReaderArgs args) {
             // The result stays Failed if the library is empty or an exception is logged.
             RfaReaderResult result = new RfaReaderResult(ReadStatus.Failed);
+            FamilyUtility famUtils = null;
             try {
                 // The 3D setting is copied only when it is on. Otherwise the synchronization flag
                 // keeps its own value.
@@ -61,7 +62,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                     lib.XmlInformation = args.XmlInfo;
                     int nfamilies = lib.Family.Count;
                     int updatedFamilies = 0;
-                    FamilyUtility famUtils = new FamilyUtility(this._docH.UiApp) {
+                    famUtils = new FamilyUtility(this._docH.UiApp) {
                         Count = nfamilies,
                         RootFolder = Path.GetDirectoryName(args.FamiliesDir),
                         RootPath = args.FamiliesDir,
@@ -154,6 +155,8 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                     
                     if(serialize3) {
                         List<oFamily> toRemove = new List<oFamily>();
+                        // True while updates made since the last batch save are unsaved.
+                        bool needSave = false;
                         for(int f = 0; f < nfamilies; f++) {
                             var family = lib.Family[f];
                             if((object)family != null) {
@@ -207,7 +210,6 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                     this._progressService.SetComment($"{f + 1}/{nfamilies} {pathR}\nFile not found");
                                 else {
                                     this._progressService.SetComment($"{f + 1}/{nfamilies} {pathR}");
-                                    bool needSave = false;
 
                                     // UpdateFamily may replace the entry through ref. It is
                                     // written back only when the call returns true and the entry
@@ -239,7 +241,9 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                         break;
                                     }
                                     //serialize
-                                    if(f == _whenToSerialize) {
+                                    // A save index passed over by a null entry or a missing file is
+                                    // taken at the next entry. Cloud libraries (-1) have none.
+                                    if(f >= _whenToSerialize && _whenToSerialize >= 0) {
                                         int errorCounter = 0;
                                         bool saved = false;
                                         string exce = string.Empty;
@@ -275,8 +279,8 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                     }
                                     if(args.Config.DeleteBackupsOnSynchronization) {
                                         // Backups are deleted for every existing entry, whether or
-                                        // not it was updated.
-                                        FamilyUtility.DeleteBackupFiles(lib.Family[f].Path);
+                                        // not it was updated, beside its local file.
+                                        FamilyUtility.DeleteBackupFiles(pathR);
                                     }
                                 }
                             }
@@ -318,6 +322,8 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
             }
             catch(Exception e) {
                 e.ToString().WriteToLogFile();
+                famUtils?.DisposeThumCreator();
+                this._progressService.Hide(true);
             }
             // The instance disposes itself, so each synchronizer serves one Provide call.
             this.Dispose();
