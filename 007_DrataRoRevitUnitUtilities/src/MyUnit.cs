@@ -522,10 +522,10 @@ namespace DrataRo.Revit.UnitUtilities
         /// <returns>
         /// Converted value.
         /// </returns>
-        public static double ConvertToMillimetersFromApiWithRounding(double number, Document document, bool useDisplayUnitsForConversion = false, bool roundOf = true)
+        public static double ConvertToMillimetersFromApiWithRounding(double number, Document document, bool useDisplayUnitsForConversion = true, bool roundOf = true)
         {
-            // With the default flags the document's length display unit is used, not millimetres.
-            // Only useDisplayUnitsForConversion = true forces millimetres.
+            // With the default flags the value is converted to millimetres. Only
+            // useDisplayUnitsForConversion = false uses the document's length display unit instead.
             return ConvertFromApiWithRounding(number, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document, useDisplayUnitsForConversion, roundOf);
         }
 
@@ -539,10 +539,10 @@ namespace DrataRo.Revit.UnitUtilities
         /// <returns>
         /// Converted value.
         /// </returns>
-        public static double ConvertToDecimalDegreesFromApiWithRounding(double number, Document document, bool useDisplayUnitsForConversion = false, bool roundOf = true)
+        public static double ConvertToDecimalDegreesFromApiWithRounding(double number, Document document, bool useDisplayUnitsForConversion = true, bool roundOf = true)
         {
-            // With the default flags the document's angle display unit is used, not decimal
-            // degrees. Only useDisplayUnitsForConversion = true forces degrees.
+            // With the default flags the value is converted to decimal degrees. Only
+            // useDisplayUnitsForConversion = false uses the document's angle display unit instead.
             return ConvertFromApiWithRounding(number, DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, document, useDisplayUnitsForConversion, roundOf);
         }
 
@@ -571,10 +571,10 @@ namespace DrataRo.Revit.UnitUtilities
         /// <param name="useDisplayUnitsForConversion">If set to true the default display unit rounding for current document display unit system will be used or specified round of value.</param>
         /// <param name="roundOf">if set to <c>true</c> [round of].</param>
         /// <returns></returns>
-        public static double ConvertToLengthToMillimetersOrDecimalInchesFromApiWithRounding(double number, Document document, bool useDisplayUnitsForConversion = false, bool roundOf = true)
+        public static double ConvertToLengthToMillimetersOrDecimalInchesFromApiWithRounding(double number, Document document, bool useDisplayUnitsForConversion = true, bool roundOf = true)
         {
-            // Decimal inches for imperial documents and millimetres otherwise, but this takes
-            // effect only when useDisplayUnitsForConversion is true. The decimal count always
+            // Decimal inches for imperial documents and millimetres otherwise, unless
+            // useDisplayUnitsForConversion is false. The decimal count always
             // comes from the document's length accuracy.
             return ConvertFromApiWithRounding(number, MyUnit.GetLengthDisplayUnitTypeMillimetersOrDecmalInches(document), UnitType.UT_Length, document, useDisplayUnitsForConversion, roundOf);
         }
@@ -1449,9 +1449,9 @@ namespace DrataRo.Revit.UnitUtilities
                 case DisplayUnitType.DUT_KILONEWTON_METERS:
                     return 0.00009290304;
                 case DisplayUnitType.DUT_KILONEWTON_METERS_PER_DEGREE:
-                    return 0.00009290304;
+                    return 1.62146393311199E-06;
                 case DisplayUnitType.DUT_KILONEWTON_METERS_PER_DEGREE_PER_METER:
-                    return 0.0003048;
+                    return 5.31976356007872E-06;
                 case DisplayUnitType.DUT_KILONEWTON_METERS_PER_METER:
                     return 0.0003048;
                 case DisplayUnitType.DUT_KILOPASCALS:
@@ -1481,9 +1481,9 @@ namespace DrataRo.Revit.UnitUtilities
                 case DisplayUnitType.DUT_KIP_FEET:
                     return 6.85217658567918E-05;
                 case DisplayUnitType.DUT_KIP_FEET_PER_DEGREE:
-                    return 2.08854342331501E-05;
+                    return 1.19593042348165E-06;
                 case DisplayUnitType.DUT_KIP_FEET_PER_DEGREE_PER_FOOT:
-                    return 2.08854342331501E-05;
+                    return 1.19593042348165E-06;
                 case DisplayUnitType.DUT_KIP_FEET_PER_FOOT:
                     return 6.85217658567918E-05;
                 case DisplayUnitType.DUT_LITERS:

@@ -81,6 +81,7 @@ namespace DrataRo.Tests
             Assert.True(MyUnit.IsFractional(DisplayUnitType.DUT_RISE_OVER_INCHES) && MyUnit.IsFractional(DisplayUnitType.DUT_RISE_OVER_FOOT));
             Assert.Equal(1.0, MyUnit.CovertFromApiWithRounding(Param(Imperial(), UnitType.UT_Length, 1.0001), true), 9);
             Assert.Equal(12.5, MyUnit.ConvertToMillimetersFromApiWithRounding(12.46 / 304.8, Metric(), true, false));
+            Assert.Equal(304.8, MyUnit.ConvertToMillimetersFromApiWithRounding(1.0, WithUnit(Metric(), UnitType.UT_Length, DisplayUnitType.DUT_METERS, 0.001)));
             Assert.Equal(3.14, MyUnit.ConvertFromApiWithRounding(3.14159, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, null));
         }
 
@@ -140,7 +141,8 @@ namespace DrataRo.Tests
         [Fact]
         public void ForceRatios_AgreeWithRevitsConverter()
         {
-            foreach (var dut in new[] { DisplayUnitType.DUT_POUNDS_FORCE, DisplayUnitType.DUT_KIPS, DisplayUnitType.DUT_KILONEWTONS })
+            foreach (var dut in new[] { DisplayUnitType.DUT_POUNDS_FORCE, DisplayUnitType.DUT_KIPS, DisplayUnitType.DUT_KILONEWTONS,
+                DisplayUnitType.DUT_KILONEWTON_METERS_PER_DEGREE, DisplayUnitType.DUT_KILONEWTON_METERS_PER_DEGREE_PER_METER, DisplayUnitType.DUT_KIP_FEET_PER_DEGREE, DisplayUnitType.DUT_KIP_FEET_PER_DEGREE_PER_FOOT })
             {
                 Assert.Equal(MyUnit.ConvertFromInternalUnits(1, dut), MyUnit.CovertFromAPI(dut, 1), 12);
             }

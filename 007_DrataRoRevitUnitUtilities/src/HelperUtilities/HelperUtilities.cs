@@ -34,8 +34,8 @@ namespace DrataRo.Revit.UnitUtilities.HelperUtilities
                 if (result.Contains("/"))
                 {
                     // Needs a single space between whole and fraction. For example, "5' 3 1/2\""
-                    // splits into "3" and "1/2\"".
-                    string[] sInch = result.Split(' ');
+                    // splits into "3" and "1/2\"". A fraction alone is read as 0 and the fraction.
+                    string[] sInch = (result.Contains(" ") ? result : "0 " + result).Split(' ');
                     result = sInch[0].Trim() + "\"";
                     if(sInch.Length == 2)
                     {
