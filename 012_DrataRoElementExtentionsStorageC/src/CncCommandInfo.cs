@@ -41,6 +41,7 @@ namespace DrataRo.ElementExtentions.StorageClasses.CNC.DataClasses
             set
             {
                 this.command = value;
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Command)));
             }
         }
 
@@ -53,6 +54,7 @@ namespace DrataRo.ElementExtentions.StorageClasses.CNC.DataClasses
             set
             {
                 this.commandCode = value;
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CommandCode)));
             }
         }
 
@@ -65,6 +67,7 @@ namespace DrataRo.ElementExtentions.StorageClasses.CNC.DataClasses
             set
             {
                 this.dimensionFromStartEnd = value;
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(DimensionFromStartEnd)));
             }
         }
 
@@ -77,6 +80,7 @@ namespace DrataRo.ElementExtentions.StorageClasses.CNC.DataClasses
             set
             {
                 this.commandTolerance = value;
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CommandTolerance)));
             }
         }
 
@@ -89,6 +93,7 @@ namespace DrataRo.ElementExtentions.StorageClasses.CNC.DataClasses
             set
             {
                 this.commandLength = value;
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CommandLength)));
             }
         }
 
