@@ -39,6 +39,7 @@ namespace DrataRo.Tests
                 Assert.EndsWith("data1.xml", first);
                 Assert.EndsWith("data.xml", ApplicationData.GetFileName("data.xml", FileExistsAction.Delete));
                 Assert.Null(ApplicationData.DeserializeXml(typeof(SettingsData), "data.xml"));
+                File.WriteAllText(ApplicationData.GetFileNameInFolder(@"sub\data.xml", folder, FileExistsAction.None), "x");
                 Assert.True(ApplicationData.CheckWritePermissionsInApplicationDataFolder());
             }
             finally

@@ -298,7 +298,7 @@ namespace DrataRo.Utilities.AppDomainUtils
             //// Определение на специален фолдър.    
             string full2Path = Folder;
 
-            if (!Directory.Exists(full2Path))
+            if (!Directory.Exists(full2Path) || FileName.Contains(@"\"))
             {
                 string[] folders = FileName.Split('\\');
                 string TPathV = Folder;
@@ -336,7 +336,7 @@ namespace DrataRo.Utilities.AppDomainUtils
                             int counter = 1;
                             do
                             {
-                                string pathNew = Path.GetFileNameWithoutExtension(FileName) + counter.ToString() + Path.GetExtension(FileName);
+                                string pathNew = Path.ChangeExtension(FileName, null) + counter.ToString() + Path.GetExtension(FileName);
 
                                 TPath = Path.Combine(full2Path, pathNew);
 
@@ -350,7 +350,7 @@ namespace DrataRo.Utilities.AppDomainUtils
                         int counterA = 1;
                         do
                         {
-                            string pathNew = Path.GetFileNameWithoutExtension(FileName) + counterA.ToString() + Path.GetExtension(FileName);
+                            string pathNew = Path.ChangeExtension(FileName, null) + counterA.ToString() + Path.GetExtension(FileName);
 
                             TPath = Path.Combine(full2Path, pathNew);
 
@@ -458,7 +458,7 @@ namespace DrataRo.Utilities.AppDomainUtils
                             int counter = 1;
                             do
                             {
-                                string pathNew = Path.GetFileNameWithoutExtension(FileName) + counter.ToString() + Path.GetExtension(FileName);
+                                string pathNew = Path.ChangeExtension(FileName, null) + counter.ToString() + Path.GetExtension(FileName);
 
                                 fullPath = Path.Combine(folderPath, pathNew);
 
@@ -473,7 +473,7 @@ namespace DrataRo.Utilities.AppDomainUtils
                         int counterA = 1;
                         do
                         {
-                            string pathNew = Path.GetFileNameWithoutExtension(FileName) + counterA.ToString() + Path.GetExtension(FileName);
+                            string pathNew = Path.ChangeExtension(FileName, null) + counterA.ToString() + Path.GetExtension(FileName);
 
                             fullPath = Path.Combine(folderPath, pathNew);
 
@@ -617,7 +617,7 @@ namespace DrataRo.Utilities.AppDomainUtils
                             int counter = 1;
                             do
                             {
-                                string pathNew = Path.GetFileNameWithoutExtension(FileName) + counter.ToString() + Path.GetExtension(FileName);
+                                string pathNew = Path.ChangeExtension(FileName, null) + counter.ToString() + Path.GetExtension(FileName);
 
                                 TPath = Path.Combine(folder, pathNew);
 
@@ -631,7 +631,7 @@ namespace DrataRo.Utilities.AppDomainUtils
                         int counterA = 1;
                         do
                         {
-                            string pathNew = Path.GetFileNameWithoutExtension(FileName) + counterA.ToString() + Path.GetExtension(FileName);
+                            string pathNew = Path.ChangeExtension(FileName, null) + counterA.ToString() + Path.GetExtension(FileName);
 
                             TPath = Path.Combine(folder, pathNew);
 

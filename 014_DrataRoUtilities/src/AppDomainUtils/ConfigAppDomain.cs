@@ -197,7 +197,7 @@ namespace DrataRo.Utilities.AppDomainUtils
             {
                 string helpUrl = GetHelpUrl();
                 
-                if (helpUrl != null)
+                if (!string.IsNullOrEmpty(helpUrl))
                 {
                     HttpLinkLauncher.OpenLink(helpUrl);
                 }
