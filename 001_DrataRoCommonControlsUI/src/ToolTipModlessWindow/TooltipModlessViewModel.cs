@@ -83,7 +83,7 @@ namespace DrataRo.CommonControls.UI.ToolTipModlessWindow
             IsOfflineModeEnabled = OfflineItemsList.LastSyncDate != null;
 
             // A null key asks the provider for the page shown when no help topic is selected yet.
-            _pageSource = IheplPageContent(null);
+            _pageSource = HelpPageContent(null);
 
             OnPropertyChanged("PageSource");
 
@@ -156,7 +156,7 @@ namespace DrataRo.CommonControls.UI.ToolTipModlessWindow
             // A null or empty key leaves the current page in place.
             if (!string.IsNullOrEmpty(payload.HelpKey))
             {
-                _pageSource = IheplPageContent(payload.HelpKey);
+                _pageSource = HelpPageContent(payload.HelpKey);
                 OnPropertyChanged("PageSource");
             }
         }
@@ -179,11 +179,11 @@ namespace DrataRo.CommonControls.UI.ToolTipModlessWindow
         /// "True". It is parsed through ToString, and anything that does not parse leaves
         /// IsOfflineMode unchanged.
         /// </summary>
-        private void OfflineModeChangedCommandExecute(object sender)
+        private void OfflineModeChangedCommandExecute(object parameter)
         {
             try
             {
-                if (Boolean.TryParse(sender?.ToString() ?? string.Empty, out bool result))
+                if (Boolean.TryParse(parameter?.ToString() ?? string.Empty, out bool result))
                 {
                     OfflineItemsList.IsOfflineMode = result;
                     OnPropertyChanged("OfflineItemsList");
@@ -257,7 +257,7 @@ namespace DrataRo.CommonControls.UI.ToolTipModlessWindow
         /// Picks the stored offline copy or the online source according to the saved mode. Both use
         /// DefaultHelpPage.png as the fallback image.
         /// </summary>
-        private string IheplPageContent(string key)
+        private string HelpPageContent(string key)
         {
             var provider = new HelpProvider();
             if (OfflineItemsList.IsOfflineMode)
