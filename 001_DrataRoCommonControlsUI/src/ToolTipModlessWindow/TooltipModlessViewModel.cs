@@ -214,8 +214,7 @@ namespace DrataRo.CommonControls.UI.ToolTipModlessWindow
                // so pages can render without a network connection.
                foreach (var helpItem in result.Items)
                {
-                   var content = new HelpProvider().ChangeToOfflineImages(helpItem.Content, _imagesPath);
-                   helpItem.Content = content;
+                   helpItem.Content = new HelpProvider().ChangeToOfflineImages(helpItem.Content, _imagesPath);
                }
                result.IsOfflineMode = true;
                // The list is replaced only after every item has been converted, so a failure
