@@ -271,8 +271,8 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.Model
         /// </summary>
         public static IRepository<ConfigurationPathConfig> ConstructRepository(string configPath, IFactory<ConfigurationPathConfig> defaultSettingsProvider)
         {
-            IXmlReader<ConfigurationPathConfig> r1 = new XmlFullReader<ConfigurationPathConfig>(configPath);
-            return new XmlFileRepository<ConfigurationPathConfig>(configPath, r1, defaultSettingsProvider);
+            IXmlReader<ConfigurationPathConfig> reader = new XmlFullReader<ConfigurationPathConfig>(configPath);
+            return new XmlFileRepository<ConfigurationPathConfig>(configPath, reader, defaultSettingsProvider);
         }
 
         #endregion
