@@ -197,7 +197,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var personalPath = BrowseForFile(Config.PersonalPath);
+                var personalPath = BrowseForPath(Config.PersonalPath);
                 if (personalPath != null)
                 {
                     Config.PersonalPath = personalPath;
@@ -215,7 +215,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath);
+                var sharedPath = BrowseForPath(Config.SharedPath);
                 if (sharedPath != null)
                 {
                     Config.SharedPath = sharedPath;
@@ -230,7 +230,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath1);
+                var sharedPath = BrowseForPath(Config.SharedPath1);
                 if (sharedPath != null)
                 {
                     Config.SharedPath1 = sharedPath;
@@ -245,7 +245,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath2);
+                var sharedPath = BrowseForPath(Config.SharedPath2);
                 if (sharedPath != null)
                 {
                     Config.SharedPath2 = sharedPath;
@@ -260,7 +260,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath3);
+                var sharedPath = BrowseForPath(Config.SharedPath3);
                 if (sharedPath != null)
                 {
                     Config.SharedPath3 = sharedPath;
@@ -274,7 +274,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath4);
+                var sharedPath = BrowseForPath(Config.SharedPath4);
                 if (sharedPath != null)
                 {
                     Config.SharedPath4 = sharedPath;
@@ -289,7 +289,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath5);
+                var sharedPath = BrowseForPath(Config.SharedPath5);
                 if (sharedPath != null)
                 {
                     Config.SharedPath5 = sharedPath;
@@ -303,7 +303,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         {
             try
             {
-                var sharedPath = BrowseForFile(Config.SharedPath6);
+                var sharedPath = BrowseForPath(Config.SharedPath6);
                 if (sharedPath != null)
                 {
                     Config.SharedPath6 = sharedPath;
@@ -318,7 +318,7 @@ namespace DrataRo.CommonControls.UI.RepositoriesUI.RepositoryPath.ModelView
         /// The previous path is passed so a browser can start from it; BrowseForFolder ignores it,
         /// BrowseForRvtFile uses it.
         /// </summary>
-        private string BrowseForFile(string previousPath)
+        private string BrowseForPath(string previousPath)
         {
             return _browseForItem.Browse(previousPath);
         }
