@@ -68,7 +68,7 @@ namespace DrataRo.Revit.Extentions.Common.Controls.SortMarkClasses.Controls
         {
             // Without both enums and parameters the list is left as is; LoadEnum then only clears
             // the grid if nothing is selected.
-            if ((object)_enums == null | _params == null)
+            if (_enums == null | _params == null)
             {
                 LoadEnum();
                 return;
