@@ -52,9 +52,9 @@ namespace DrataRo.Revit.Extentions.Forms.Moddles
                     }
                     else
                     {
-                        var indexContext = (DataContext as CategoryBrowserVM)?.SelectedTypes.Count;
-                        var indexView = lvFamilies.SelectedItems?.Count;
-                        if (indexContext == indexView)
+                        var contextCount = (DataContext as CategoryBrowserVM)?.SelectedTypes.Count;
+                        var viewCount = lvFamilies.SelectedItems?.Count;
+                        if (contextCount == viewCount)
                             keepSelection = true;
                     }
                 }
