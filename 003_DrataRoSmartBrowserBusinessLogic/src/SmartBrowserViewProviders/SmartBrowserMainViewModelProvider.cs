@@ -86,7 +86,7 @@ namespace DrataRo.SmartBrowser.BusinessLogic.SmartBrowserViewProviders
             var browserLibraryLocationRepository = new BrowserLibraryLocationRepositoryFactory(this._browserType).Construct();
             var browserLibrariesConfiguration = new LibrariesConfigFactory().Construct();
             var companyLibrariesConfiguration = new CompanyLibrariesConfigFactory().Construct();
-            var cloudLoginInformationProvider = new CloudLibrariesConfigFactory().Construct();
+            var cloudLibrariesConfiguration = new CloudLibrariesConfigFactory().Construct();
             var existingLibrariesDateAndPathReader = new XmlFamilyDatePathAndExternalPathReader();
             var librarySynchronizationStatusProvider = new XmlLibrarySynchronizationStatusProvider(existingLibrariesDateAndPathReader);
             
@@ -121,7 +121,7 @@ namespace DrataRo.SmartBrowser.BusinessLogic.SmartBrowserViewProviders
 
             var companyLibraryRepositoryViewModel = new CompanyLibraryRepositoryViewModel(new CompanyLibrariesConfigFactory().Construct(), new LibraryLocationFromLibraryXMLProvider(messageDialogService, new XmlRootAndExternalFoldersReader()), xmlInformationProvider, messageDialogService);
 
-            SmartBrowserLibraresConfigurationProvider smartBrowserLibraresConfigurationProvider = new SmartBrowserLibraresConfigurationProvider(this._browserType, browserLibraryLocationRepository, browserLibrariesConfiguration, companyLibrariesConfiguration, cloudLoginInformationProvider);
+            SmartBrowserLibraresConfigurationProvider smartBrowserLibraresConfigurationProvider = new SmartBrowserLibraresConfigurationProvider(this._browserType, browserLibraryLocationRepository, browserLibrariesConfiguration, companyLibrariesConfiguration, cloudLibrariesConfiguration);
 
             var libraryReader = new LibraryReader(document, xmlInformationProvider, new RfaFamilyReader(document, messageDialogService, progressDialogService, familiesXmlLibraryRepositoryFactory, null), new RfaFamilySynchronizer(document, messageDialogService, progressDialogService, familiesXmlLibraryRepositoryFactory, null), new RfaCloudConnector(document, messageDialogService, progressDialogService, familiesXmlLibraryRepositoryFactory), messageDialogService);
 
