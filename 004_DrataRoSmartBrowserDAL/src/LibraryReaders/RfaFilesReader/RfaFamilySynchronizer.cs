@@ -77,7 +77,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                     CorrectWhenToSerialize(nfamilies, args.LibLocation);
                     bool needUpdateJournal = false;
                     bool permissionsDenied = false;
-                    bool deletingBackupsFailedTerminated = false;
+                    bool permissionsCanceled = false;
                     
                     List<string> workedDirs = new List<string>();
                     List<string> noPermissionsDirs = new List<string>();
@@ -104,23 +104,23 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                         }
                     }
                     
-                    bool serialize3 = true;
+                    bool updateRemaining = true;
 
                     if(!CollectionUtils.IsNullOrEmptyIList(familiesWithCorruptedPath)) {
                         removedFiles = familiesWithCorruptedPath.Count;
                         foreach(var notFoundFamily in familiesWithCorruptedPath) {
                             if(args.Config.DeleteBackupsOnSynchronization)
                                 FamilyUtility.DeleteBackupFiles(notFoundFamily.Path);
-                            string qPNGWueryPath = notFoundFamily.PNGPath;
-                            string qDWFXWueryPath = notFoundFamily.DWFXPath;
+                            string pngPath = notFoundFamily.PNGPath;
+                            string dwfxPath = notFoundFamily.DWFXPath;
                             if(args.LibLocation.StorageType == LibraryStorageType.NetShared) {
                                 // Preview paths are rebuilt from the last segment under
                                 // ExtraFilesDirectory whether or not they are URLs.
-                                qPNGWueryPath = $"{args.ExtraFilesDirectory}\\{URLUtils.LastPart(qPNGWueryPath)}";
-                                qDWFXWueryPath = $"{args.ExtraFilesDirectory}\\{URLUtils.LastPart(qDWFXWueryPath)}";
+                                pngPath = $"{args.ExtraFilesDirectory}\\{URLUtils.LastPart(pngPath)}";
+                                dwfxPath = $"{args.ExtraFilesDirectory}\\{URLUtils.LastPart(dwfxPath)}";
                             }
-                            InputOutputUtilities.DeleteFile(qPNGWueryPath);
-                            InputOutputUtilities.DeleteFile(qDWFXWueryPath);
+                            InputOutputUtilities.DeleteFile(pngPath);
+                            InputOutputUtilities.DeleteFile(dwfxPath);
 
                             // This removes every entry sharing the path, not just this one.
                             lib.Family.RemoveAll(a => a.Path == notFoundFamily.Path);
@@ -142,7 +142,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                    ConfigAppDomain.GetComponentDisplayName(),
                                    string.Format(Mui.SmartBrowserMui.GetString("messageRemovedElementsFromLibrary"), removedFiles, nfamilies));
                             }
-                            serialize3 = false;
+                            updateRemaining = false;
                             result = new RfaReaderResult(ReadStatus.Success);
                         }
 
@@ -153,7 +153,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                     }
                     
                     
-                    if(serialize3) {
+                    if(updateRemaining) {
                         List<oFamily> toRemove = new List<oFamily>();
                         // True while updates made since the last batch save are unsaved.
                         bool needSave = false;
@@ -164,15 +164,15 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                 if((args.LibLocation.StorageType == LibraryStorageType.NetShared || args.LibLocation.StorageType == LibraryStorageType.Cloud) && URLUtils.IsValidURL(pathR))
                                     pathR = InputOutputUtilities.GetFilePath(URLUtils.LastPart(pathR), args.FamiliesDir);
 
-                                string qPNGWueryPath = family.PNGPath;
-                                if(!string.IsNullOrEmpty(qPNGWueryPath) && args.LibLocation.StorageType == LibraryStorageType.NetShared && URLUtils.IsValidURL(qPNGWueryPath))
-                                    qPNGWueryPath = $"{args.ExtraFilesDirectory}\\{URLUtils.LastPart(qPNGWueryPath)}";
+                                string pngPath = family.PNGPath;
+                                if(!string.IsNullOrEmpty(pngPath) && args.LibLocation.StorageType == LibraryStorageType.NetShared && URLUtils.IsValidURL(pngPath))
+                                    pngPath = $"{args.ExtraFilesDirectory}\\{URLUtils.LastPart(pngPath)}";
 
                                 if(!permissionsDenied) {
                                     // A write check is made only when the thumbnail is missing.
                                     // Folders that pass go into workedDirs, so each is checked
                                     // once.
-                                    if(string.IsNullOrEmpty(qPNGWueryPath) || (!string.IsNullOrEmpty(qPNGWueryPath) && !InputOutputUtilities.FileExists(qPNGWueryPath))) {
+                                    if(string.IsNullOrEmpty(pngPath) || (!string.IsNullOrEmpty(pngPath) && !InputOutputUtilities.FileExists(pngPath))) {
                                         string copyDir = Path.GetDirectoryName(pathR);
                                         if(!workedDirs.Contains(copyDir)) {
                                             if(!noPermissionsDirs.Contains(copyDir) && !ApplicationData.CheckWritePermissionsInApplicationDataFolder(copyDir)) {
@@ -180,21 +180,21 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                                 // visible, and shown again after an answer other
                                                 // than Cancel.
                                                 this._progressService.Hide();
-                                                MessageDialogResult getpers = this._messageService.ShowYesNoCancelDialog(
+                                                MessageDialogResult answer = this._messageService.ShowYesNoCancelDialog(
                                                     ConfigAppDomain.GetComponentDisplayName(),
                                                     $"{string.Format(Mui.SmartBrowserMui.GetString("messageNoPermissionsForSave"), copyDir)}\n{Mui.SmartBrowserMui.GetString("messagePNGDWFWillNotBeSaved")}\n{Mui.SmartBrowserMui.GetString("messageSkipMessage")}");
                                                 // Yes turns off all further permission checks for
                                                 // the remaining entries. No leaves the folder
                                                 // unrecorded, so it is asked about again for the
                                                 // next entry there.
-                                                if(getpers == MessageDialogResult.Yes)
+                                                if(answer == MessageDialogResult.Yes)
                                                     permissionsDenied = true;
-                                                else if(getpers == MessageDialogResult.Cancel) {
+                                                else if(answer == MessageDialogResult.Cancel) {
                                                     this._progressService.Hide(true);
                                                     // Cancel in the permissions dialog sets this flag,
                                                     // which suppresses both the final save and the
                                                     // summary.
-                                                    deletingBackupsFailedTerminated = true;
+                                                    permissionsCanceled = true;
                                                     break;
                                                 }
                                                 this._progressService.Show();
@@ -214,23 +214,23 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                     // UpdateFamily may replace the entry through ref. It is
                                     // written back only when the call returns true and the entry
                                     // is not null.
-                                    oFamily _r = lib.Family[f];
+                                    oFamily entry = lib.Family[f];
                                     if(famUtils.UpdateFamily(
-                                     ref _r,
+                                     ref entry,
                                      need3Dview: args.Config.Create3DDwfOnSynchronization,
-                                     needPng: CheckIfThumbnailUpdateNeeded(_r, args),
+                                     needPng: CheckIfThumbnailUpdateNeeded(entry, args),
                                      updateThum: args.Config.UpdateThumbnailsOnSynchronization)
-                                        && _r != null) {
-                                        lib.Family[f] = _r;
+                                        && entry != null) {
+                                        lib.Family[f] = entry;
                                         // A cloud library uploads the re-read file and its preview
                                         // with the next save.
                                         (((lRepository as XmlCloudRepository<Families>)?.DataReader) as XmlCloudReader<Families>)?.AddFilePath(pathR);
-                                        (((lRepository as XmlCloudRepository<Families>)?.DataReader) as XmlCloudReader<Families>)?.AddFilePath(_r.PNGPath);
+                                        (((lRepository as XmlCloudRepository<Families>)?.DataReader) as XmlCloudReader<Families>)?.AddFilePath(entry.PNGPath);
                                         updatedFamilies++;
                                         needSave = true;
                                         needUpdateJournal = true;
 
-                                        reportModel.Add(new CommonControls.UI.ReportViews.SimpleReportItemViewModel(Mui.SmartBrowserMui.GetString("messageModifiedFamiliesinLibrary"), _r.DisplayName, ""));
+                                        reportModel.Add(new CommonControls.UI.ReportViews.SimpleReportItemViewModel(Mui.SmartBrowserMui.GetString("messageModifiedFamiliesinLibrary"), entry.DisplayName, ""));
                                     }
                                     // Cancellation is checked after each update, before the batch
                                     // save. The final save and summary still run, and the Canceled
@@ -285,11 +285,11 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                                 }
                             }
                         }
-                        if(!deletingBackupsFailedTerminated && needUpdateJournal && !CollectionUtils.IsNullOrEmptyIList(lib.Family))
+                        if(!permissionsCanceled && needUpdateJournal && !CollectionUtils.IsNullOrEmptyIList(lib.Family))
                             lRepository.Save(lib);
 
                         this._progressService.Hide(true);
-                        if(!deletingBackupsFailedTerminated && !args.LibrarySynchronizationStatus.HasFlag(LibraryStatus.Schedule)) {
+                        if(!permissionsCanceled && !args.LibrarySynchronizationStatus.HasFlag(LibraryStatus.Schedule)) {
                             if(this._reportService is null) {
                                 // Example: 10 entries with 2 removed and 3 updated give "3/8",
                                 // with the total taken after removal.
