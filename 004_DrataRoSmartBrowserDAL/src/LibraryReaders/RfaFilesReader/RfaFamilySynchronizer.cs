@@ -87,7 +87,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                     for(int f = 0; f < nfamilies; f++) {
                         var family = lib.Family[f];
                         // Null entries are skipped and never counted as missing.
-                        if((object)family != null) {
+                        if(family != null) {
                             
                             reportModel.Add(new CommonControls.UI.ReportViews.SimpleReportItemViewModel(Mui.SmartBrowserMui.GetString("messageElementsinLibrary"), family.DisplayName, ""));
                             
@@ -154,12 +154,11 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader {
                     
                     
                     if(updateRemaining) {
-                        List<oFamily> toRemove = new List<oFamily>();
                         // True while updates made since the last batch save are unsaved.
                         bool needSave = false;
                         for(int f = 0; f < nfamilies; f++) {
                             var family = lib.Family[f];
-                            if((object)family != null) {
+                            if(family != null) {
                                 string pathR = family.Path;
                                 if((args.LibLocation.StorageType == LibraryStorageType.NetShared || args.LibLocation.StorageType == LibraryStorageType.Cloud) && URLUtils.IsValidURL(pathR))
                                     pathR = InputOutputUtilities.GetFilePath(URLUtils.LastPart(pathR), args.FamiliesDir);
