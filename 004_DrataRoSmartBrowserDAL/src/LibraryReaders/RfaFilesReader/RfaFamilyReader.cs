@@ -106,7 +106,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
 
                     // True while lib holds additions not yet saved. It drives both the checkpoint
                     // saves and the final save.
-                    bool render = false;
+                    bool needSave = false;
                     for (int i = 0; i < count; i++)
                     {
                         var path = paths[i];
@@ -148,7 +148,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
 
                                 lib.Family.Add(element);
 
-                                render = true;
+                                needSave = true;
 
                                 added++;
 
@@ -169,7 +169,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                         }
 
                         // Cancellation is checked only after the current file is done. Breaking
-                        // leaves render set, so additions made so far are still saved below.
+                        // leaves needSave set, so additions made so far are still saved below.
                         if (_progressService.IsShown() && _progressService.WasTerminatedByUser())
                         {
                             _progressService.Hide(true);
@@ -185,19 +185,19 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                             bool confirmSave = false;
                             string message = string.Empty;
                             // Up to three attempts, and only while there are unsaved additions.
-                            // Clearing render on success skips later checkpoints until something
+                            // Clearing needSave on success skips later checkpoints until something
                             // new is added.
-                            while (render && !confirmSave && (saveAttemps < 3))
+                            while (needSave && !confirmSave && (saveAttemps < 3))
                             {
                                 try
                                 {
-                                    if (render)
+                                    if (needSave)
                                     {
                                         if (lib != null && lib.Family != null && lib.Family.Count > 0)
                                         {
                                             repository.Save(lib);
 
-                                            render = false;
+                                            needSave = false;
                                             confirmSave = true;
                                         }
                                     }
@@ -210,13 +210,13 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
                             }
 
                             // After three failures the user decides. Anything but Yes clears
-                            // render, stops the scan and skips the final save. Yes keeps render
+                            // needSave, stops the scan and skips the final save. Yes keeps needSave
                             // set, so the next checkpoint or the final save tries again.
-                            if (render && saveAttemps > 2)
+                            if (needSave && saveAttemps > 2)
                             {
                                 if (_messageService.ShowYesNoDialog(ConfigAppDomain.GetComponentDisplayName(), string.Format(SmartBrowserMui.GetString("messageSerializationError"), message), MessageDialogResult.Yes) != MessageDialogResult.Yes)
                                 {
-                                    render = false;
+                                    needSave = false;
 
                                     break;
                                 }
@@ -234,7 +234,7 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.RfaFilesReader
 
                     // Final save, only when additions are still unsaved. A failure here is shown
                     // to the user, but the result is still Success.
-                    if (render && (lib != null) && !CollectionUtils.IsNullOrEmptyIList(lib.Family))
+                    if (needSave && (lib != null) && !CollectionUtils.IsNullOrEmptyIList(lib.Family))
                     {
                         try
                         {
