@@ -130,13 +130,13 @@ namespace DrataRo.SmartBrowser.DAL.XmlLibraryStatusProviders
 
         private LibraryStatus CheckFilesDate(List<FamilyDatePathAndExternalFilesPaths> libInfo)
         {
-            foreach (var lib in libInfo)
+            foreach (var entry in libInfo)
             {
                 // Entries whose index date cannot be parsed are skipped. The first date mismatch
                 // decides the result.
-                DateTime modDate = InputOutputUtilities.GetLastWriteTime(lib.Path);
+                DateTime modDate = InputOutputUtilities.GetLastWriteTime(entry.Path);
                 DateTime xmlDate = DateTime.MinValue;
-                if (DateTime.TryParse(lib.Date, out xmlDate) && !modDate.AreEqual(xmlDate))
+                if (DateTime.TryParse(entry.Date, out xmlDate) && !modDate.AreEqual(xmlDate))
                     return LibraryStatus.Modified;
             }
 

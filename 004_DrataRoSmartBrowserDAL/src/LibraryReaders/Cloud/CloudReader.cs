@@ -27,29 +27,29 @@ namespace DrataRo.SmartBrowser.DAL.LibraryReaders.Cloud
             List<LibraryLocation> list = new List<LibraryLocation>();
             foreach (var bucket in buckets)
             {
-                LibraryLocation collection = new LibraryLocation();
-                collection.ID = bucket._id;
-                collection.StorageType = LibraryStorageType.Cloud;
+                LibraryLocation location = new LibraryLocation();
+                location.ID = bucket._id;
+                location.StorageType = LibraryStorageType.Cloud;
                 // With bucket name "lib1", this gives SBApiUrl + "/buckets/lib1".
-                collection.StorageLocation = _fullBucketsAdress + bucket.name;
-                collection.StorageName = bucket.name;
+                location.StorageLocation = _fullBucketsAdress + bucket.name;
+                location.StorageName = bucket.name;
 
-                collection.Image = bucket.image;
-                collection.CompanyName = bucket.company;
+                location.Image = bucket.image;
+                location.CompanyName = bucket.company;
                 // founder and stats must be non-null; a null one throws and no list is returned.
-                collection.PersonCreated = bucket.founder.email;
+                location.PersonCreated = bucket.founder.email;
                 // DateTime.Parse uses the current culture; an unparsable date throws
                 // FormatException and aborts the whole list.
-                collection.CreatedAt = DateTime.Parse(bucket.createdAt);
-                collection.UpdatedAt = DateTime.Parse(bucket.updatedAt);
-                collection.Description = bucket.description;
-                collection.Notes = bucket.notes;
+                location.CreatedAt = DateTime.Parse(bucket.createdAt);
+                location.UpdatedAt = DateTime.Parse(bucket.updatedAt);
+                location.Description = bucket.description;
+                location.Notes = bucket.notes;
 
-                collection.NumbOfElements = bucket.stats.count;
+                location.NumbOfElements = bucket.stats.count;
                 // The size is narrowed to float.
-                collection.Size = (float)bucket.stats.size;
+                location.Size = (float)bucket.stats.size;
 
-                list.Add(collection);
+                list.Add(location);
             }
             return list;
         }
