@@ -12,23 +12,23 @@ namespace DrataRo.SmartBrowser.DAL.FamilyManagers
         /// <summary>
         /// Family for which we clicked on
         /// </summary>
-        public oFamily F { get; set; }
+        public oFamily Family { get; set; }
 
         /// <summary>
         /// Types found for the family
         /// </summary>
-        public List<oType> T { get; set; }
+        public List<oType> Types { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="LoadTypesArgs"/> class.
         /// </summary>
-        /// <param name="f">Family</param>
-        /// <param name="t">Types</param>
-        public LoadTypesArgs(oFamily f, List<oType> t)
+        /// <param name="family">Family</param>
+        /// <param name="types">Types</param>
+        public LoadTypesArgs(oFamily family, List<oType> types)
         {
             // Both values are stored as given, with no null checks.
-            F = f;
-            T = t;
+            Family = family;
+            Types = types;
         }
     }
 }
