@@ -94,7 +94,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
         #endregion
 
         #region Private methods
-        private void OnTextChangedEventHandler2(object sender, TextChangedEventArgs e)
+        private void SearchInput_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Searches run only while the family list is the main control; in any other state
             // typing in the box has no effect here.
@@ -112,7 +112,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
         {
             try
             {
-                var model = new List<SearchModel>();
+                var searches = new List<SearchModel>();
 
                 var famSearchViewModel = ((SmartBrowserMainViewModel)this.DataContext).FamilySearchVM;
 
@@ -142,31 +142,31 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
                         new DrataRo.SmartBrowser.Models.FamiliesRepresentation.Searching.Filters.TextFilters.ContainsSearchFilter()),
                     Type = SearchFilterFactory.FilterType.Factory
                 };
-                var entrySearchFilterFactory = new SearchModel();
-                entrySearchFilterFactory.SearchFilterFactory = containsSearchFilterFactory;
-                entrySearchFilterFactory.FamilyValueGetterFactory = new FamilyValuesGetterFactory()
+                var entry = new SearchModel();
+                entry.SearchFilterFactory = containsSearchFilterFactory;
+                entry.FamilyValueGetterFactory = new FamilyValuesGetterFactory()
                 {
                     Name = SmartBrowserMui.GetString("comboBoxItemSearchFamilyName", "Family Name"),
                     FamilyValueGetterFactory = new QuickFactory<IManyFactory<object, oFamily>, object>(o => new ValueGetter<oFamily>(f => f.FamilyName))
                 };
 
-                entrySearchFilterFactory.SearchCriteria = ((TextBox)sender).Text;
-                model.Add(entrySearchFilterFactory);
+                entry.SearchCriteria = ((TextBox)sender).Text;
+                searches.Add(entry);
 
-                entrySearchFilterFactory = new SearchModel();
-                entrySearchFilterFactory.SearchFilterFactory = containsSearchFilterFactory;
-                entrySearchFilterFactory.FamilyValueGetterFactory = new FamilyValuesGetterFactory()
+                entry = new SearchModel();
+                entry.SearchFilterFactory = containsSearchFilterFactory;
+                entry.FamilyValueGetterFactory = new FamilyValuesGetterFactory()
                 {
                     Name = SmartBrowserMui.GetString("comboBoxItemSearchFamilyType", "Family Type"),
                     FamilyValueGetterFactory = new QuickFactory<IManyFactory<object, oFamily>, object>(o => new FamilyTypeValuesGetter(familyTypeNameGetter)),
                     TypeValueGetterFactory = new QuickFactory<IManyFactory<object, oType>, object>(o => familyTypeNameGetter)
                 };
-                entrySearchFilterFactory.SearchCriteria = ((TextBox)sender).Text;
-                model.Add(entrySearchFilterFactory);
+                entry.SearchCriteria = ((TextBox)sender).Text;
+                searches.Add(entry);
 
-                entrySearchFilterFactory = new SearchModel();
-                entrySearchFilterFactory.SearchFilterFactory = containsSearchFilterFactory;
-                entrySearchFilterFactory.FamilyValueGetterFactory = new FamilyValuesGetterFactory()
+                entry = new SearchModel();
+                entry.SearchFilterFactory = containsSearchFilterFactory;
+                entry.FamilyValueGetterFactory = new FamilyValuesGetterFactory()
                 {
                     Name = SmartBrowserMui.GetString("comboBoxItemSearchParameterName", "Parameter Name"),
                     FamilyValueGetterFactory = new QuickFactory<IManyFactory<object, oFamily>, object>(o => new FamilyTypeParameterValuesGetter(p => p.ParameterName)),
@@ -177,10 +177,10 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
                         SearchFilterFactory = containsSearchFilterFactory
                     }
                 };
-                entrySearchFilterFactory.SearchCriteria = ((TextBox)sender).Text;
-                model.Add(entrySearchFilterFactory);
+                entry.SearchCriteria = ((TextBox)sender).Text;
+                searches.Add(entry);
 
-                famSearchViewModel.ExecuteSearchCommand(model);
+                famSearchViewModel.ExecuteSearchCommand(searches);
             }
             catch (Exception)
             {
@@ -190,8 +190,8 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
         {
             var vm = DataContext as SmartBrowserMainViewModel;
 
-            var iteem = cbLibraryRepository.SelectedItem as BucketGroup;
-            vm.BucketSelector.SelectedBucket = iteem;
+            var item = cbLibraryRepository.SelectedItem as BucketGroup;
+            vm.BucketSelector.SelectedBucket = item;
             vm.FavoritesVM.SetBucketId(null);
             vm.FavoriteButtonVisibilityChecker();
             vm.ShowBucketsListView();
