@@ -129,41 +129,41 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.HelperViewModels {
             }
 
             DateTime today = DateTime.Now;
-            DateTime familyCreation = DateTime.MinValue;
-            DateTime familyModification = DateTime.MinValue;
+            DateTime libraryCreation = DateTime.MinValue;
+            DateTime libraryModification = DateTime.MinValue;
             
             try {
-                var canParseFillCreation = DateTime.TryParse(library.XmlInformation.DateCreated, out familyCreation);
-                var canParseFillModification = DateTime.TryParse(library.XmlInformation.DateModified, out familyModification);
+                var canParseCreation = DateTime.TryParse(library.XmlInformation.DateCreated, out libraryCreation);
+                var canParseModification = DateTime.TryParse(library.XmlInformation.DateModified, out libraryModification);
 
                 var daysCheckNewFile = 30;
-                if (canParseFillCreation && canParseFillModification) {
+                if (canParseCreation && canParseModification) {
                     // TimeSpan.Days truncates, so a change 23 hours after creation gives 0 and
                     // counts as unchanged.
-                    if ((familyModification - familyCreation).Days > 0) {
-                        if (DateTime.TryParse(library.XmlInformation.DateModified, out familyModification)) {
-                            if ((today - familyModification).Days <= daysCheckNewFile) {
-                                foreach (var length in library.Family) {
-                                    DateTime lengthCreation = DateTime.MinValue;
-                                    DateTime lengthModification = DateTime.MinValue;
-                                    if (DateTime.TryParse(length.DateCreated, out lengthCreation)) {
+                    if ((libraryModification - libraryCreation).Days > 0) {
+                        if (DateTime.TryParse(library.XmlInformation.DateModified, out libraryModification)) {
+                            if ((today - libraryModification).Days <= daysCheckNewFile) {
+                                foreach (var family in library.Family) {
+                                    DateTime familyCreation = DateTime.MinValue;
+                                    DateTime familyModification = DateTime.MinValue;
+                                    if (DateTime.TryParse(family.DateCreated, out familyCreation)) {
                                         // New needs creation within 30 days and at least one whole
                                         // day after the library was created. Example: library
                                         // created on the 1st, family created on the 5th, checked
                                         // on the 20th gives 15 and 4 days, so New.
-                                        if ((today - lengthCreation).Days <= daysCheckNewFile) {
-                                            if ((lengthCreation - familyCreation).Days > 0) {
-                                                if (DateTime.TryParse(length.DateModified, out lengthModification)) {
+                                        if ((today - familyCreation).Days <= daysCheckNewFile) {
+                                            if ((familyCreation - libraryCreation).Days > 0) {
+                                                if (DateTime.TryParse(family.DateModified, out familyModification)) {
                                                     // A family modified at least a day after its own
                                                     // creation is JustUpdated even when its creation is
                                                     // recent.
-                                                    if ((lengthModification - lengthCreation).Days > 0) {
-                                                        length.FamilyUpdateStatus = LibraryStatus.JustUpdated;
+                                                    if ((familyModification - familyCreation).Days > 0) {
+                                                        family.FamilyUpdateStatus = LibraryStatus.JustUpdated;
                                                         continue;
                                                     }
                                                 }
 
-                                                length.FamilyUpdateStatus = LibraryStatus.New;
+                                                family.FamilyUpdateStatus = LibraryStatus.New;
                                                 continue;
                                             }
                                         }
@@ -172,9 +172,9 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.Browser.HelperViewModels {
                                     // Families that are not recently created fall back to their
                                     // modified date alone. Statuses are only ever set here, never
                                     // cleared.
-                                    if (DateTime.TryParse(length.DateModified, out lengthModification)) {
-                                        if ((today - lengthModification).Days <= daysCheckNewFile) {
-                                            length.FamilyUpdateStatus = LibraryStatus.JustUpdated;
+                                    if (DateTime.TryParse(family.DateModified, out familyModification)) {
+                                        if ((today - familyModification).Days <= daysCheckNewFile) {
+                                            family.FamilyUpdateStatus = LibraryStatus.JustUpdated;
                                         }
                                     }
                                 }
