@@ -24,12 +24,12 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         public static List<GroupedLibraryLocationViewModel> Construct(List<LibraryLocation> libraries)
         {
             var result = libraries.GroupBy(x => x.StorageDirectory);
-            var cv = new List<GroupedLibraryLocationViewModel>();
+            var groupedLocations = new List<GroupedLibraryLocationViewModel>();
             foreach (var item in result)
             {
-                cv.Add(new GroupedLibraryLocationViewModel(item.Key, item.ToList()));
+                groupedLocations.Add(new GroupedLibraryLocationViewModel(item.Key, item.ToList()));
             }
-            return cv;
+            return groupedLocations;
         }
     }
 }

@@ -54,19 +54,19 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
             var localLibs = _optionsMainVm.Settings.AvailableLibraries.Where(x => x.StorageType != LibraryStorageType.Cloud).ToList();
             // Built from the same list instance that company libraries are appended to next, so
             // they also appear under Local.
-            StorageLoacationViewModel LocalLibLoaction = new StorageLoacationViewModel(SmartBrowserMui.GetString("Local", "Local"), localLibs);
-            var companyLabs = GetCompanyStorageLocations(localLibs);
-            localLibs.AddRange(companyLabs);
-            var cLoudLibs = _optionsMainVm.Settings.AvailableLibraries.Where(x => x.StorageType == LibraryStorageType.Cloud).ToList();
-            StorageLoacationViewModel CloudLibLoaction = new StorageLoacationViewModel(SmartBrowserMui.GetString("Cloud", "Cloud"), cLoudLibs);
+            StorageLoacationViewModel localNode = new StorageLoacationViewModel(SmartBrowserMui.GetString("Local", "Local"), localLibs);
+            var companyLibs = GetCompanyStorageLocations(localLibs);
+            localLibs.AddRange(companyLibs);
+            var cloudLibs = _optionsMainVm.Settings.AvailableLibraries.Where(x => x.StorageType == LibraryStorageType.Cloud).ToList();
+            StorageLoacationViewModel cloudNode = new StorageLoacationViewModel(SmartBrowserMui.GetString("Cloud", "Cloud"), cloudLibs);
             // Empty groups are left out, so StorageLocations[0] may be the Cloud node.
             if (localLibs.Count != 0)
             {
-                StorageLocations.Add(LocalLibLoaction);
+                StorageLocations.Add(localNode);
             }
-            if (cLoudLibs.Count != 0)
+            if (cloudLibs.Count != 0)
             {
-                StorageLocations.Add(CloudLibLoaction);
+                StorageLocations.Add(cloudNode);
             }
             SetSelectedNode();
         }
@@ -119,25 +119,25 @@ namespace DrataRo.SmartBrowser.UI.ViewModels.OptionsViewModel
         /// Returns the company libraries that are not already listed locally; a match needs both
         /// name and location to be the same. Without a company view model, the list is empty.
         /// </summary>
-        private List<LibraryLocation> GetCompanyStorageLocations(List<LibraryLocation> localLabs)
+        private List<LibraryLocation> GetCompanyStorageLocations(List<LibraryLocation> localLibs)
         {
-            List<LibraryLocation> companyLabs = new List<LibraryLocation>();
+            List<LibraryLocation> companyLibs = new List<LibraryLocation>();
             if (_companyVm != null)
             {
                 // Loads the company settings before they are read.
                 _companyVm.ViewLoaded();
-                companyLabs = _companyVm.Settings.AvailableLibraries.ToList();
+                companyLibs = _companyVm.Settings.AvailableLibraries.ToList();
                 // Walks backwards so that RemoveAt does not shift the indices that are still to be
                 // checked.
-                for (int i = companyLabs.Count - 1; i >= 0; i--)
+                for (int i = companyLibs.Count - 1; i >= 0; i--)
                 {
-                    if (localLabs.Any(x => x.StorageName == companyLabs[i].StorageName && x.StorageLocation == companyLabs[i].StorageLocation))
+                    if (localLibs.Any(x => x.StorageName == companyLibs[i].StorageName && x.StorageLocation == companyLibs[i].StorageLocation))
                     {
-                        companyLabs.RemoveAt(i);
+                        companyLibs.RemoveAt(i);
                     }
                 }
             }
-            return companyLabs;
+            return companyLibs;
         }
     }
 }
