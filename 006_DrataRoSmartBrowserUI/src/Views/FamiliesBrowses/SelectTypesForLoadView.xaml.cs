@@ -41,7 +41,7 @@ namespace DrataRo.SmartBrowser.UI.Views.FamiliesBrowses
         private void CloseView(bool b)
         {
             DialogResult = b;
-            if (DataContext is ViewModelBase vv) vv.Close -= CloseView;
+            if (DataContext is ViewModelBase vm) vm.Close -= CloseView;
             Closed -= OptionsMainView_Closed;
             Close();
         }

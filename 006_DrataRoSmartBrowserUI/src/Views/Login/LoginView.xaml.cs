@@ -37,9 +37,9 @@ namespace DrataRo.SmartBrowser.UI.Views.Login
         private void CloseView(bool b)
         {
             DialogResult = b;
-            if (DataContext is ViewModelBase vv)
+            if (DataContext is ViewModelBase vm)
             {
-                vv.Close -= CloseView;
+                vm.Close -= CloseView;
             }
             Closed -= LoginViewModel_Closed;
             Close();
