@@ -945,12 +945,12 @@ namespace DrataRo.Revit.UnitUtilities
         public static string ConvertFromApiToVisibleStringValue(double value, Document doc, Parameter p)
         {
             // Passes null Units, so the document's units are used, and no unit symbol is appended.
-            return ConvertFromApiToVisibleStringValue(value, doc, p.Definition.UnitType, (Units)null, false, (FormatOptions)null, -1.0);
+            return ConvertFromApiToVisibleStringValue(value, doc, p.Definition.UnitType, null, false, null, -1.0);
         }
 
         public static string ConvertFromApiToVisibleStringValue(double value, Document doc, UnitType unitType)
         {
-            return ConvertFromApiToVisibleStringValue(value, doc, unitType, (Units)null, false, (FormatOptions)null, -1.0);
+            return ConvertFromApiToVisibleStringValue(value, doc, unitType, null, false, null, -1.0);
         }
 
         /// <summary>
@@ -1035,7 +1035,7 @@ namespace DrataRo.Revit.UnitUtilities
         public static string ConvertPipeSizeFromApiToVisibleStringValue(double value, Document doc, bool appendUnitSymbol, FormatOptions fo = null, double accuracy = -1.0)
         {
             // Null units resolve to the document's units in the overload called here.
-            return ConvertFromApiToVisibleStringValue(value, doc, UnitType.UT_PipeSize, (Units)null, appendUnitSymbol, fo, accuracy);
+            return ConvertFromApiToVisibleStringValue(value, doc, UnitType.UT_PipeSize, null, appendUnitSymbol, fo, accuracy);
         }
 
         /// <summary>
