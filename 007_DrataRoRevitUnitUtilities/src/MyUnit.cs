@@ -291,8 +291,7 @@ namespace DrataRo.Revit.UnitUtilities
         /// <returns></returns>
         public static double ConvertAngleToApiFromVisibleStringValue(string value, Document doc, ref bool converted)
         {
-            var result = ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Angle, ref converted);
-            return result;
+            return ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Angle, ref converted);
         }
 
         /// <summary>
@@ -304,8 +303,7 @@ namespace DrataRo.Revit.UnitUtilities
         /// <returns></returns>
         public static double ConvertAreaToApiFromVisibleStringValue(string value, Document doc, ref bool converted)
         {
-            var result = ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Area, ref converted);
-            return result;
+            return ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Area, ref converted);
         }
 
         /// <summary>
@@ -1265,8 +1263,7 @@ namespace DrataRo.Revit.UnitUtilities
             // Goes through the internal value, so both units must measure the same quantity. 1 m
             // becomes 3.28084 internal units and then 1000 mm; 32 °F becomes 273.15 and then 0 °C.
             var normalized =CovertToAPI(value, from);
-            var result = CovertFromAPI(to, normalized);
-            return result;
+            return CovertFromAPI(to, normalized);
 
         }
 
