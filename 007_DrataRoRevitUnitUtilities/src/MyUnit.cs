@@ -1645,16 +1645,16 @@ namespace DrataRo.Revit.UnitUtilities
                             // No separator means either exponent form or a whole number. 0.00001
                             // prints as 1E-05 and gives 5 decimals, while an accuracy of 1 prints
                             // as 1 and gives 0.
-                            var splitString1 = splitString[0].Split(new char[] { 'E', 'e' });
+                            var mantissaAndExponent = splitString[0].Split(new char[] { 'E', 'e' });
 
-                            if (splitString1.Length == 2)
+                            if (mantissaAndExponent.Length == 2)
                             {
                                 try
                                 {
                                     // A positive or unreadable exponent leaves the default of 2.
-                                    if (int.TryParse(splitString1[1], out int resultInt) && resultInt < 0)
+                                    if (int.TryParse(mantissaAndExponent[1], out int exponent) && exponent < 0)
                                     {
-                                        rounding = resultInt * -1;
+                                        rounding = exponent * -1;
                                     }
                                 }
                                 catch
