@@ -291,8 +291,7 @@ namespace DrataRo.Revit.UnitUtilities
         /// <returns></returns>
         public static double ConvertAngleToApiFromVisibleStringValue(string value, Document doc, ref bool converted)
         {
-            var result = ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Angle, ref converted);
-            return result;
+            return ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Angle, ref converted);
         }
 
         /// <summary>
@@ -304,8 +303,7 @@ namespace DrataRo.Revit.UnitUtilities
         /// <returns></returns>
         public static double ConvertAreaToApiFromVisibleStringValue(string value, Document doc, ref bool converted)
         {
-            var result = ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Area, ref converted);
-            return result;
+            return ConvertToApiFromVisibleStringValue(value, doc, UnitType.UT_Area, ref converted);
         }
 
         /// <summary>
@@ -945,12 +943,12 @@ namespace DrataRo.Revit.UnitUtilities
         public static string ConvertFromApiToVisibleStringValue(double value, Document doc, Parameter p)
         {
             // Passes null Units, so the document's units are used, and no unit symbol is appended.
-            return ConvertFromApiToVisibleStringValue(value, doc, p.Definition.UnitType, (Units)null, false, (FormatOptions)null, -1.0);
+            return ConvertFromApiToVisibleStringValue(value, doc, p.Definition.UnitType, null, false, null, -1.0);
         }
 
         public static string ConvertFromApiToVisibleStringValue(double value, Document doc, UnitType unitType)
         {
-            return ConvertFromApiToVisibleStringValue(value, doc, unitType, (Units)null, false, (FormatOptions)null, -1.0);
+            return ConvertFromApiToVisibleStringValue(value, doc, unitType, null, false, null, -1.0);
         }
 
         /// <summary>
@@ -1035,7 +1033,7 @@ namespace DrataRo.Revit.UnitUtilities
         public static string ConvertPipeSizeFromApiToVisibleStringValue(double value, Document doc, bool appendUnitSymbol, FormatOptions fo = null, double accuracy = -1.0)
         {
             // Null units resolve to the document's units in the overload called here.
-            return ConvertFromApiToVisibleStringValue(value, doc, UnitType.UT_PipeSize, (Units)null, appendUnitSymbol, fo, accuracy);
+            return ConvertFromApiToVisibleStringValue(value, doc, UnitType.UT_PipeSize, null, appendUnitSymbol, fo, accuracy);
         }
 
         /// <summary>
@@ -1265,8 +1263,7 @@ namespace DrataRo.Revit.UnitUtilities
             // Goes through the internal value, so both units must measure the same quantity. 1 m
             // becomes 3.28084 internal units and then 1000 mm; 32 °F becomes 273.15 and then 0 °C.
             var normalized =CovertToAPI(value, from);
-            var result = CovertFromAPI(to, normalized);
-            return result;
+            return CovertFromAPI(to, normalized);
 
         }
 
@@ -1648,16 +1645,16 @@ namespace DrataRo.Revit.UnitUtilities
                             // No separator means either exponent form or a whole number. 0.00001
                             // prints as 1E-05 and gives 5 decimals, while an accuracy of 1 prints
                             // as 1 and gives 0.
-                            var splitString1 = splitString[0].Split(new char[] { 'E', 'e' });
+                            var mantissaAndExponent = splitString[0].Split(new char[] { 'E', 'e' });
 
-                            if (splitString1.Length == 2)
+                            if (mantissaAndExponent.Length == 2)
                             {
                                 try
                                 {
                                     // A positive or unreadable exponent leaves the default of 2.
-                                    if (int.TryParse(splitString1[1], out int resultInt) && resultInt < 0)
+                                    if (int.TryParse(mantissaAndExponent[1], out int exponent) && exponent < 0)
                                     {
-                                        rounding = resultInt * -1;
+                                        rounding = exponent * -1;
                                     }
                                 }
                                 catch
