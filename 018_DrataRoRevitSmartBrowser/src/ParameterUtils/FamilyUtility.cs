@@ -262,7 +262,7 @@ namespace DrataRo.Revit.SmartBrowser.ParameterUtils
             }
             foreach (FamilyType type in manager.Types)
             {
-                var libraryType = new oType { Name = type.Name, Family = family, FamilyPath = entryPath, Parameters = new System.Collections.Generic.List<ParameterData>() };
+                var libraryType = new oType { Name = type.Name, Family = family, FamilyPath = entryPath, Parameters = new List<ParameterData>() };
                 foreach (FamilyParameter parameter in manager.Parameters)
                 {
                     if (!parameter.IsInstance)
