@@ -7,7 +7,7 @@ namespace DrataRo.Repository.Data.Xml.Implemantations
     /// <summary>
     /// Reads and writes the whole XML file as one serialized T.
     /// </summary>
-    public partial class XmlFullReader<T> : IXmlReader<T>
+    public class XmlFullReader<T> : IXmlReader<T>
     {
         /// <summary>
         /// Full path of the XML file.
